@@ -1,0 +1,12 @@
+public class ConsumingXmlData
+{
+    public int id;
+    public string name;
+    public int type;
+    public int sailPrice;
+    public int sailPriceArg;
+    public string introduce;
+    public int overlap;
+    public int itemIcon;
+    public int quality;
+}

@@ -1,0 +1,5 @@
+public class HeroLevelXmlData
+{
+    public int level;
+    public int exp;
+}

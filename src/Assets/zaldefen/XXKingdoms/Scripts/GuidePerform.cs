@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GuidePerform : MonoBehaviour {
+	void OnClick() {
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using LitJson;
+
+public class DayTask
+{
+    public int status;
+    public int tableId;
+    public int taskValue;
+}
