@@ -23,7 +23,7 @@ public class TFLoginPanel : MonoBehaviour {
         if (InputName.value == string.Empty||InputPassword.value == string.Empty)
         {
             string errorstr = "用户名和密码不能为空，请重新输入!";
-            TFTipPanelManager.GetInstance().OpenTipPanel(TFTipPanel.TipPanelType.OneButton, string.Empty, errorstr, null);
+            TFTipPanelManager.GetInstance().OpenTipPanel(TFTipPanelManager.TipType.OneButton, string.Empty, errorstr, null);
         }
         else
         {

@@ -1,19 +1,19 @@
 using UnityEngine;
 
-public enum TextureType
-{
-	Prop,
-	HeroHead,
-	HeroCard,
-}
-
 public enum PropType
 {
 	propType = 11,
 	boxtype = 21,
 	equiptype = 31,
 	equipPieceType = 41,
+	heroType = 51,
 	heroPieceType = 61,
+}
+
+public static class ShopType
+{
+	public const int PropStore = (int)PropType.propType;	// 道具商品
+	public const int GiftStore = (int)PropType.boxtype;	// 礼包商品
 }
 
 public enum MainBtnEvent
@@ -75,6 +75,7 @@ public enum FunctionReward
 
 public enum EquipType
 {
+	none,			// 未装备
 	Weapons,		// 武器
 	Cape,			// 披风
 	Cuirass,		// 铠甲
@@ -171,6 +172,7 @@ public enum AttributeType
 	HeroBasic,		// 英雄基本属性
 	HeroUpGrade,	// 英雄升级属性
 	HeroEvolve,		// 英雄进阶属性
+	ServerHero,		// 英雄当前属性
 }
 public enum TaskGuideType
 {
@@ -207,47 +209,9 @@ public enum ItemRewardType
 	PointFor,		// 聚点领取
 	PKFight,	// 竞技场领取
 }
-public struct VipData
-{
-	public int vipLevel;	// vip等级
-	public int heroNum;		// 英雄携带数量
-	public int packNum;		// 背包总数量
-	public int fightNum;	// 可扫荡总数量
-	public int challengeNum;	// 可挑战总次数
-	public int trainNum;	// 可训练总数量
-	public int masterNum;	// 点金总次数
-	public int buyFightNum; // 挑战购买总次数
-	public int pkNum; // 竞技场挑战总次数
-	public int buyDiamond;  // 购买挑战需要的钻石
-}
-public struct SpecialPriceData
-{
-	public int rmb;	
-	public int diamond;
-	public int times;
-	public int dayDiamond;
-	public string remarks;
-	public string des;
-}
 
-public struct PriceData
-{
-	public int rmb;	
-	public int diamond;
-	public int present;
-	public string remarks;
-}
 public struct PKBuffData
 {
 	public int buffType;		// buff类型
 	public int changeValue;		// buff的环比增长
-}
-public struct EquipExchangeData
-{
-	public int equipId;
-	public int part;
-	public int material;
-	public int materialNum;
-	public int source;
-	public int wave;
 }

@@ -880,7 +880,7 @@ public class WindowElementFunction
         }
     }
 
-    public static void PlayerData(Transform parent, Vector3 vect3,string sprname,int datatype)
+    public static void PlayerData(Transform parent, Vector3 vect3,string sprname,int datatype = 1)
     {
         Transform traMap_window = parent.Find("PlayData");
         GameObject target = null;

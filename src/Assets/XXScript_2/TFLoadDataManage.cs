@@ -499,7 +499,7 @@ public class DrawPageFunction
 		element.elementNumber = prop.propStackCount;
 		element.elementLevel = prop.propLevel;
 		element.propType = prop.propTypeID;
-		if(prop.propTypeID == (int)TFPropType.SHENGQIXIANGLIAN || prop.propTypeID == (int)TFPropType.CHONGWUYUN)
+		if(prop.propTypeID == (int)PropType.equiptype || prop.propTypeID == (int)PropType.equipPieceType)
 		{		
 			element.isPrepared = ChangeServerData.GetInstance.Prepared(prop.isRandom, prop.propTypeID, prop.propID);
 		}
@@ -519,7 +519,7 @@ public class DrawPageFunction
 	/// <param name="parent"></param>
 	/// <param name="type"></param>
 	/// <param name="pagecount"></param>
-	public static void FillHeroItemElement(List<HeroData> hero_list, EventDelegate.Callback clickBtn, Transform parent,TextureType type,int pagecount)
+	public static void FillHeroItemElement(List<HeroData> hero_list, EventDelegate.Callback clickBtn, Transform parent,TextureType type,int pagecount = 6)
 	{
 		List<FillChildElement> hero_childElement = new List<FillChildElement>();
 		for (int i = 0; i < hero_list.Count; i++)
@@ -546,7 +546,7 @@ public class DrawPageFunction
 		element.serverId = hero.serverID;
 		element.iconId = hero.headIconID;
 		element.elementLevel = hero.curLevel;
-		element.propType = (int)TFPropType.HERT_L;
+		element.propType = (int)PropType.heroType;
 		element.topLeft = "profession_"+hero.vocation;
 		if(hero.ownerTowerId == string.Empty)
 		{

@@ -1,20 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-/// <summary>
-/// 按钮功能枚举类型
-/// </summary>
-public enum FunctionReward
-{
-	
-	BtnReceive,
-	
-	BtnNoReceive,
-	
-}
-/// <summary>
-/// 事件
-/// </summary>
-public delegate void BtnRewardEventHandel(GameObject target);
 
 
 public class RewardEventDialog {

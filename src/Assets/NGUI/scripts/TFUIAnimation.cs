@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TFUIAnimation : MonoBehaviour
 {
-    public static TweenPosition AddPostionAnimation(GameObject target, int from, int to, float duration, float delay)
+    public static TweenPosition AddPostionAnimation(GameObject target, int from, int to, float duration, float delay = 0f)
     {
         TweenPosition pos = target.AddComponent<TweenPosition>();
         pos.from = new Vector3(from, 0, 0);
@@ -16,7 +16,7 @@ public class TFUIAnimation : MonoBehaviour
         });
         return pos;
     }
-    public static TweenPosition AddPostionAnimation(GameObject target, Vector3 from, Vector3 to, float duration, float delay)
+    public static TweenPosition AddPostionAnimation(GameObject target, Vector3 from, Vector3 to, float duration, float delay = 0f)
     {
         TweenPosition pos = target.AddComponent<TweenPosition>();
         pos.from = from;
@@ -30,7 +30,7 @@ public class TFUIAnimation : MonoBehaviour
         });
         return pos;
     }
-    public static TweenAlpha AddAlphaAnimation(GameObject target, float from, float to, float duration, float delay)
+    public static TweenAlpha AddAlphaAnimation(GameObject target, float from, float to, float duration, float delay = 0f)
     {
         TweenAlpha alpha = target.AddComponent<TweenAlpha>();
         alpha.from = from;
@@ -44,7 +44,7 @@ public class TFUIAnimation : MonoBehaviour
         });
         return alpha;
     }
-    public static TweenScale AddScaleAnimation(GameObject target, Vector3 from, Vector3 to, float duration, float delay)
+    public static TweenScale AddScaleAnimation(GameObject target, Vector3 from, Vector3 to, float duration, float delay = 0f)
     {
         TweenScale scale = target.AddComponent<TweenScale>();
         scale.from = from;

@@ -277,7 +277,7 @@ public class SevenDaysOperation : MessageModel
             gift_texture.name = id + "";
         }
 
-        string propItemId = prop.propItemID;
+        int propItemId = prop.propItemID;
 
         LoadTexture.GetInsatnce.FindBundleTexture(propItemId, type, gift_texture);
 

@@ -126,7 +126,7 @@ public class TFAssetsManager:MonoBehaviour {
         TFNetWorkManager.instance.ResultSuccessEvent = StartCheckPackageVersion;
         TFNetWorkManager.instance.ResultFailEvent = () => {            
              string msg = "网络不给力，请检测网络是否开启。点击【确定】刷新试试！";
-             TFTipPanelManager.GetInstance().OpenTipPanel(TipType.Tp_One, string.Empty, msg, this.StartCheckGame);            
+             TFTipPanelManager.GetInstance().OpenTipPanel(TFTipPanelManager.TipType.OneButton, string.Empty, msg, this.StartCheckGame);            
         };
         StartCoroutine(TFNetWorkManager.instance.InitPostDataToServer(TFNetWorkManager.assetsUrl, null));
     }
@@ -211,7 +211,7 @@ public class TFAssetsManager:MonoBehaviour {
             if (dicPackageVersion[packageVersion]) {
                 if (dicPackageVersion.Count>index) {
                     string tipMsg = "检测到新版本,点击[确定]下载新版本!";
-                    TFTipPanelManager.GetInstance().OpenTipPanel(TipType.Tp_Two, string.Empty, tipMsg, DownloadNewPackage);
+                    TFTipPanelManager.GetInstance().OpenTipPanel(TFTipPanelManager.TipType.TwoButton, string.Empty, tipMsg, DownloadNewPackage);
                     TFTipPanelManager.GetInstance().SetButtonText("确定", "忽略");
                 }else {
                     StartCheckAssetVersion();
@@ -220,7 +220,7 @@ public class TFAssetsManager:MonoBehaviour {
             } else {
                 //强制更新
                 string tipMsg = "你的版本比较旧,请更新至新版本.点击[确定]下载新版本！";
-                TFTipPanelManager.GetInstance().OpenTipPanel(TipType.Tp_One, string.Empty, tipMsg, DownloadNewPackage);
+                TFTipPanelManager.GetInstance().OpenTipPanel(TFTipPanelManager.TipType.OneButton, string.Empty, tipMsg, DownloadNewPackage);
             }
         }else {
             //检查资源更新
@@ -378,7 +378,7 @@ public class TFAssetsManager:MonoBehaviour {
                 allsizestr = "【" + allFileSize + "】KB";
             }
             string tipStr = "本次需要更新" + lsNeedDownloadFiles.Count + "个资源,其大小为" + allsizestr + "\n\n如果你觉得资源较大,请在wifi模式下更新";
-            TFTipPanelManager.GetInstance().OpenTipPanel(TipType.Tp_One, string.Empty, tipStr, DownLoadAssets);
+            TFTipPanelManager.GetInstance().OpenTipPanel(TFTipPanelManager.TipType.OneButton, string.Empty, tipStr, DownLoadAssets);
             pfbDownloadProgressBar =  TFGameTool.LoadUIObject("DownloadProgressBar");
         }else {
             //没有一个文件需要更新

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using TW.Packages.PackStruct.Request;
 
 //装备强化界面
 public class StrengthenOperation : MessageModel {

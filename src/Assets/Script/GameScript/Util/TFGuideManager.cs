@@ -562,7 +562,7 @@ public class TFGuideManager : MonoBehaviour {
 	void GuideWave6 () {
 		MainUpdateOpenModel.Instance.UpdateModelBtn5 ();
 		equipherodata = TFGameManager.instance.lsAllOwnHero [0];
-		if (equipherodata.equipType_List [1] != EquipType.none && equipherodata.equipType_List [2] != EquipType.none && equipherodata.equipType_List [3] != EquipType.none) {
+		if ((EquipType)equipherodata.equipType_List [1] != EquipType.none && (EquipType)equipherodata.equipType_List [2] != EquipType.none && (EquipType)equipherodata.equipType_List [3] != EquipType.none) {
 			CreateGuideOpenTaskPanel();
 		} else {
 			//如果魔导士没有装备,应该创建对话框石 怎么回事,黑暗公会已经这么牛脖子了
@@ -588,11 +588,11 @@ public class TFGuideManager : MonoBehaviour {
 		Transform mainUI = TFMainMenuPanel.instance.transform;
 		string btnpath = "WindowPanel/ZoomTarget/BottomLeftAnchor/Element/ButtonLeftBottom/ButtonCare_0";
 		NoviciateWaveGuide intor = null;
-		if (equipherodata.equipType_List [1] == EquipType.none) {
+		if ((EquipType)equipherodata.equipType_List [1] == EquipType.none) {
 			intor = CreateGuideSelectEquip1;
-		} else if (equipherodata.equipType_List [1] != EquipType.none && equipherodata.equipType_List [2] == EquipType.none) {
+		} else if ((EquipType)equipherodata.equipType_List [1] != EquipType.none && (EquipType)equipherodata.equipType_List [2] == EquipType.none) {
 			CreateGuideSelectEquip2 ();
-		} else if (equipherodata.equipType_List [1] != EquipType.none && equipherodata.equipType_List [2] != EquipType.none &&equipherodata.equipType_List [3] == EquipType.none) {
+		} else if ((EquipType)equipherodata.equipType_List [1] != EquipType.none && (EquipType)equipherodata.equipType_List [2] != EquipType.none &&(EquipType)equipherodata.equipType_List [3] == EquipType.none) {
 			CreateGuideSelectEquip3 ();
 		}
 		TFGuideTool.GetInstance ().ShowGuideButtonPanel (1, Vector3.zero, FindTransform (mainUI, btnpath), intor);

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 using System;
-using XBLHJ;
 
 public class EquipTypeListOperation : MessageModel {
 

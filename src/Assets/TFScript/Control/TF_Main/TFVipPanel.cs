@@ -374,7 +374,7 @@ public class TFVipPanel : TFDestroySelf
 
         if (button.gameObject.name == "Button1")
         {         
-               PropDataManage.GetInstance.SetSkillDialog(transform, button.gameObject, heroXmlData.towerSkill, heroXmlData.attack);      
+               PropDataManage.GetInstance.SetSkillDialog(transform, button.gameObject, heroXmlData.towerSkill, heroXmlData.attack, 0);      
         }
         else if (button.gameObject.name == "Button2")
         {

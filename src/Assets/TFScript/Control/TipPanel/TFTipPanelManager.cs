@@ -2,6 +2,16 @@ using UnityEngine;
 
 public class TFTipPanelManager
 {
+    /// <summary>
+    /// 提示面板的按钮个数
+    /// </summary>
+    public enum TipType
+    {
+        OneButton = 1,
+        TwoButton = 2,
+        ThreeButton = 3,
+    }
+
     private static TFTipPanelManager instance;
 
     /// <summary>
@@ -44,7 +54,12 @@ public class TFTipPanelManager
     /// <param name="title"></param>
     /// <param name="content"></param>
     /// <param name="callback"></param>
-    public void OpenTipPanel(int type, string title, string content, EventDelegate.Callback callback)
+    public void OpenTipPanel(TipType type, string title, string content, EventDelegate.Callback callback)
+    {
+        OpenTipPanel((int)type, title, content, callback);
+    }
+
+    public void OpenTipPanel(int type, string title, string content, EventDelegate.Callback callback = null)
     {
         if (null == pfbTipPanel)
         {

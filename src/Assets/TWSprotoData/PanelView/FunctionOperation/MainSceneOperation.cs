@@ -769,5 +769,6 @@ public enum TextureType
 	Equip,
 	Prop,
 	TreasureHunt,
-    HeroHead //头像
+    HeroHead, //头像
+	HeroCard,
 }

@@ -289,7 +289,7 @@ public class TFFightManager : MonoBehaviour {
         for (int i = 0; i < towercount; i++)
         {
             int towerId = TFGameManager.instance.lsTower[i].towerData.towerId - 1;
-            TowerInfo info = TFGameManager.instance.mtfGameXmlData.lsTowerAttribute[towerId];
+            TowerAttribute info = TFGameManager.instance.mtfGameXmlData.lsTowerAttribute[towerId];
             int id = info.weaponeffectid;
             if (id == 0)
             {
