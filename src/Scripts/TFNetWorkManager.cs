@@ -13,7 +13,7 @@ public class TFNetWorkManager : MonoBehaviour
 
 	public static TFNetWorkManager instance;
 
-	public const string rootUrl = "http://203.0.113.10:8080/tongji/";
+	public static string rootUrl = "http://203.0.113.10:8080/tongji/";
 	public JsonData jsRootData;
 
 	public ServerResultHandler ResultSuccessEvent;

@@ -166,7 +166,7 @@ public class TFServerAreaManager : MonoBehaviour
 		TFNetWorkManager.serverIp = "http://" + ip;
 		TFNetWorkManager.tryPlayUrl = TFNetWorkManager.serverIp + "login/operator.do";
 		TFNetWorkManager.loginUrl = TFNetWorkManager.serverIp + "login/operator.do";   //登陆url
-		TFNetWorkManager.registerUrl = "http://203.0.113.10:8080/tongji/registerUser/operator.do" ;  //注册url
+		TFNetWorkManager.registerUrl = TFNetWorkManager.rootUrl + "registerUser/operator.do" ;  //注册url
 		serverId = lsAllServer[curserverid - 1].id;
 	}
 }

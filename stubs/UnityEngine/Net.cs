@@ -22,8 +22,6 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         static readonly List<WWW> pending = new List<WWW>();
-        /// <summary>Every request the game made over HTTP: url and form, in order.</summary>
-        public static readonly List<KeyValuePair<string, Dictionary<string, string>>> Requests = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
         readonly Task task;
         byte[] data;
@@ -43,8 +41,6 @@ namespace UnityEngine
             this.url = url;
             if (url.StartsWith("http://") || url.StartsWith("https://"))
             {
-                Dictionary<string, string> sent = form == null ? null : form.fields.GroupBy(f => f.Key).ToDictionary(g => g.Key, g => g.Last().Value);
-                Requests.Add(new KeyValuePair<string, Dictionary<string, string>>(url, sent));
                 task = Fetch(url, form);
                 pending.Add(this);
             }

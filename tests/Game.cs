@@ -1,0 +1,35 @@
+// A game started as the host example starts it, against its own stand-in server and data folder.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Game : IDisposable
+{
+    public readonly GameServer.Server Server = new GameServer.Server(Path.Combine(Host.Root, "src", "Assets", "StreamingAssets", "ExternalRes"));
+    public readonly string Data = Path.Combine(Path.GetTempPath(), "tf-test-" + Guid.NewGuid().ToString("N"));
+    public readonly Host Host;
+
+    public Game(Action<GameServer.Server> setup = null)
+    {
+        Debug.Verbose = false;
+        setup?.Invoke(Server);
+        Host = new Host(Server, Data);
+        Host.Start();
+    }
+
+    public string Show() { return Host.Show(); }
+    public void Wait(float seconds) { Host.Wait(seconds); }
+    public void Click(string path) { Host.Click(path); }
+    public bool Has(string path) { return Host.Find(path) != null; }
+    public string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
+
+    public void Dispose()
+    {
+        Server.Dispose();
+        if (Directory.Exists(Data)) Directory.Delete(Data, true);
+    }
+}
