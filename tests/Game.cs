@@ -16,6 +16,7 @@ public sealed class Game : IDisposable
     public Game(Action<GameServer.Server> setup = null)
     {
         Debug.Verbose = false;
+        PlayerPrefs.DeleteAll();
         setup?.Invoke(Server);
         Host = new Host(Server, Data);
         Host.Start();

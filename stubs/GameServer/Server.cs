@@ -52,6 +52,7 @@ namespace GameServer
         public Server(string resourceDir)
         {
             this.resourceDir = resourceDir;
+            Catalog = new Catalog(resourceDir);
             string version = Path.Combine(resourceDir, "Version.txt");
             if (File.Exists(version))
                 foreach (string entry in File.ReadAllText(version).Split(';'))

@@ -86,7 +86,7 @@ namespace UnityEngine
     /// <summary>
     /// Prefab views and Instantiate. A view is a text file, one object a line, indented two spaces
     /// a level under its parent:
-    ///   Name [!inactive] Script Script.field=value tag=T layer=L onClick=Script.Method
+    ///   Name [!] Script Script.field=value tag=T layer=L onClick|onChange|onFinished=Script.Method
     /// A value is a number, true/false, an enum member, "a string", @path/of/an/object in the
     /// same view, res:Resources/path, or [v1,v2] for an array or list.
     /// </summary>
@@ -137,7 +137,7 @@ namespace UnityEngine
                     string key = tk.Substring(0, eq), value = tk.Substring(eq + 1);
                     if (key == "tag") go.tag = value;
                     else if (key == "layer") go.layer = LayerMask.NameToLayer(value);
-                    else if (key == "onClick" || key == "onChange")
+                    else if (key == "onClick" || key == "onChange" || key == "onFinished")
                         later.Add(() => Bind(target, key, value));
                     else
                     {
@@ -167,8 +167,8 @@ namespace UnityEngine
             return tokens;
         }
 
-        // onClick=Script.Method: an EventDelegate on the object's UIButton (or UIToggle for
-        // onChange) whose target is that script on this object or its nearest parent that has it.
+        // onClick=Script.Method: an EventDelegate on the object's UIButton (UIToggle for onChange,
+        // its tween for onFinished) whose target is that script on this object or its nearest parent that has it.
         static void Bind(GameObject go, string key, string value)
         {
             int dot = value.LastIndexOf('.');
@@ -176,7 +176,7 @@ namespace UnityEngine
             Component target = null;
             for (Transform p = go.transform; p != null && target == null; p = p.parent) target = p.gameObject.Find(t);
             if (target == null) throw new InvalidDataException("no " + t.Name + " above " + go.name);
-            Type host = FindType(key == "onClick" ? "UIButton" : "UIToggle");
+            Type host = FindType(key == "onClick" ? "UIButton" : key == "onChange" ? "UIToggle" : "UITweener");
             Component c = go.Find(host) ?? go.AddComponent(host);
             object ed = Activator.CreateInstance(FindEventDelegate(), target, value.Substring(dot + 1));
             IList list = (IList)host.GetField(key).GetValue(c);

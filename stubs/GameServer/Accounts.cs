@@ -1,0 +1,117 @@
+// The stand-in server's accounts: registration and binding (central server), guest and account
+// login with character creation, sessions, and the dispatch of a game area's requests to the
+// handler of their module.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    /// <summary>Marks the handler of an operator.do module: JsonObject Handler(Player, Request).</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public class ModuleAttribute : System.Attribute
+    {
+        public readonly string Name;
+        public ModuleAttribute(string name) { Name = name; }
+    }
+
+    public partial class Server
+    {
+        static readonly Dictionary<string, MethodInfo> modules = typeof(Server)
+            .GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+            .Where(m => m.GetCustomAttribute<ModuleAttribute>() != null)
+            .ToDictionary(m => m.GetCustomAttribute<ModuleAttribute>().Name);
+
+        Area AreaOf(string path) { return Areas.FirstOrDefault(a => a.Path == path); }
+
+        bool HasPlayer(Area a, string mac, string username)
+        {
+            return Players.Any(p => p.Area == a.Path && (username.Length > 0 ? p.Username == username : p.Mac == mac && p.Username == null));
+        }
+
+        // registerUser: a new account; a guest character of this device on that area becomes the account's.
+        JsonObject Register(Request req)
+        {
+            string name = req.Get("username");
+            if (name.Length == 0 || accounts.ContainsKey(name)) return Result("21");
+            accounts[name] = req.Get("password");
+            Area area = Areas.FirstOrDefault(a => a.Id == req.Int("serverId"));
+            Player guest = area == null ? null : Players.FirstOrDefault(p => p.Area == area.Path && p.Mac == req.Get("macAddress") && p.Username == null);
+            if (guest != null) guest.Username = name;
+            return Ok();
+        }
+
+        JsonObject Game(Request req)
+        {
+            Area area = AreaOf(req.Area);
+            if (area == null) return null;
+            if (req.Module == "login") return Login(area, req);
+            if (req.Session == null || !sessions.TryGetValue(req.Session, out Player player)) return Result("-1");
+            if (!modules.TryGetValue(req.Module, out MethodInfo handler)) return null;
+            return (JsonObject)handler.Invoke(this, new object[] { player, req });
+        }
+
+        // login: type=tryPlay with macAddress for a guest, or username/password; nickName creates the character.
+        JsonObject Login(Area area, Request req)
+        {
+            bool guest = req.Get("type") == "tryPlay";
+            string name = req.Get("username"), mac = req.Get("macAddress");
+            if (!guest)
+            {
+                if (!accounts.TryGetValue(name, out string password)) return Result("22");
+                if (password != req.Get("password")) return Result("23");
+            }
+            Player p = Players.FirstOrDefault(x => x.Area == area.Path && (guest ? x.Mac == mac && x.Username == null : x.Username == name));
+            if (p == null)
+            {
+                string nick = req.Get("nickName");
+                if (nick.Length == 0) return Result("24");
+                if (Players.Any(x => x.Area == area.Path && x.NickName == nick)) return Result("25");
+                p = NewPlayer(area, guest ? mac : null, guest ? null : name, nick);
+            }
+            string session = Guid.NewGuid().ToString("N");
+            sessions[session] = p;
+            return Ok(LoginAnswer(p, session));
+        }
+
+        // A new character starts with what the game's first minutes need: two heroes, fight orders, gold.
+        Player NewPlayer(Area area, string mac, string username, string nick)
+        {
+            Player p = new Player { Id = ++nextPlayerId, Area = area.Path, Mac = mac, Username = username, NickName = nick };
+            p.Hire(10101, Catalog);
+            p.Hire(10201, Catalog);
+            p.Give(11, 58, 20);
+            Players.Add(p);
+            return p;
+        }
+
+        JsonObject LoginAnswer(Player p, string session)
+        {
+            JsonArray Each<T>(IEnumerable<T> items, Func<T, JsonNode> json) { JsonArray a = new JsonArray(); foreach (T i in items) a.Add(json(i)); return a; }
+            return new JsonObject
+            {
+                ["jsessionid"] = session,
+                ["player"] = p.Json(),
+                ["bag"] = Each(p.Bag.Where(b => b.OwnerHeroId == 0), b => b.Json(Catalog)),
+                ["hideBag"] = Each(p.Bag.Where(b => b.OwnerHeroId != 0), b => b.Json(Catalog)),
+                ["heroList"] = Each(p.Heroes, h => h.Json(Catalog)),
+                ["towerList"] = Each(p.Towers, t => t.Json()),
+                ["trainList"] = new JsonArray(), ["activityConfigList"] = new JsonArray(), ["activityRecruitConfigList"] = new JsonArray(),
+                ["xinshouList"] = new JsonArray(), ["marqueueList"] = new JsonArray(), ["msgList"] = new JsonArray(),
+                ["flickerList"] = new JsonArray(), ["chengzhangList"] = new JsonArray(), ["pkMsgList"] = new JsonArray(),
+                ["magic"] = 0, ["isZhaocaiEnd"] = 0, ["xinshouReceiveDays"] = 0, ["firstRechargeGiftStatus"] = 0,
+                ["vipAdd"] = p.VipAdd, ["vip"] = p.Vip, ["isAutoBuy"] = p.IsAutoBuy, ["needExploit"] = "",
+                ["midReceive"] = "1", ["nightReceive"] = "1",
+                ["isBind"] = p.Username == null ? 0 : 1, ["num"] = p.Num, ["annouContent"] = Announcement,
+            };
+        }
+
+        /// <summary>An account made beforehand (as if registered on another device).</summary>
+        public void AddAccount(string name, string password) { accounts[name] = password; }
+
+        /// <summary>The announcement that the login answer carries: "title_text|title_text".</summary>
+        public string Announcement = "公告_欢迎来到魔导士守塔！|活动_每日登录即可领取奖励";
+    }
+}
