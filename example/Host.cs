@@ -118,6 +118,7 @@ public class Host
             else if (c is UISprite s && s.spriteName.Length > 0) parts.Add("sprite=" + s.spriteName);
             else if (c is UIToggle g) parts.Add(g.value ? "[x]" : "[ ]");
             else if (c is UIButton b && !b.isEnabled) parts.Add("(disabled)");
+            else if (c is UIPanel p && p.alpha == 0) parts.Add("(alpha 0)");
         }
         if (Clickable(t.gameObject)) parts.Insert(0, "*");
         sb.Append(path);

@@ -22,7 +22,11 @@ public sealed class Game : IDisposable
         Host.Start();
     }
 
+    /// <summary>The app starts again on the same device: PlayerPrefs and the server's state stay.</summary>
+    public void Restart() { Host.Start(); }
+
     public string Show() { return Host.Show(); }
+    public void Type(string path, string text) { Host.Type(path, text); }
     public void Wait(float seconds) { Host.Wait(seconds); }
     public void Click(string path) { Host.Click(path); }
     public bool Has(string path) { return Host.Find(path) != null; }

@@ -4,10 +4,10 @@ using Xunit;
 
 public class LoginTests
 {
-    // A player who has already played past the tutorial, with an account.
+    // A player with an account who has played past the tutorial (wave 13).
     static void Veteran(GameServer.Server s)
     {
-        s.AddAccount("hero01", "pass01");
+        s.AddPlayer("s2", "hero01", "pass01", "老玩家").Num = 13;
     }
 
     static Game AtWelcome(System.Action<GameServer.Server> setup = null)
@@ -61,6 +61,111 @@ public class LoginTests
             Assert.Equal(name, HeroDataManage.GetInstance.playerBasicData.nickName);
             Assert.Equal(2, TFGameManager.instance.lsAllOwnHero.Count);
             Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void AnAccountLogsInAndReadsTheAnnouncementThenTheChapterIntro()
+    {
+        using (Game g = AtWelcome(Veteran))
+        {
+            LogIn(g, "hero01", "pass01");
+            g.Wait(10);
+            Assert.Equal("老玩家", HeroDataManage.GetInstance.playerBasicData.nickName);
+            Assert.Equal("\n\n欢迎来到魔导士守塔！", g.Text("NoticePanel/AnchorTop/Panel/ClipPanel/Content"));
+            g.Click("NoticePanel/AnchorTop/Panel/Grid/notice1");
+            Assert.Equal("\n\n每日登录即可领取奖励", g.Text("NoticePanel/AnchorTop/Panel/ClipPanel/Content"));
+            g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
+            Assert.False(g.Has("NoticePanel"));
+            Assert.Equal("第13关", g.Text("LevelAnimationPanel/Wave"));
+            Assert.Equal(1, PlayerPrefs.GetInt("isUseAccountLogin"));
+        }
+    }
+
+    [Fact]
+    public void AccountLoginErrorsShowTheirTips()
+    {
+        using (Game g = AtWelcome(Veteran))
+        {
+            LogIn(g, "hero01", "wrong");
+            Assert.StartsWith("登陆失败，帐号或密码错误", g.Text("TipPanel/Panel/Label2"));
+            g.Click("TipPanel/Panel/Sure");
+            g.Type("LoginPanel/InputName", "nobody");
+            g.Click("LoginPanel/LoginButton");
+            g.Wait(2);
+            Assert.StartsWith("登陆失败，该账号不存在", g.Text("TipPanel/Panel/Label2"));
+            g.Click("TipPanel/Panel/Sure");
+            int sent = g.Server.Received.Count;
+            g.Type("LoginPanel/InputPassword", "");
+            g.Click("LoginPanel/LoginButton");
+            Assert.StartsWith("用户名和密码不能为空", g.Text("TipPanel/Panel/Label2"));
+            Assert.Equal(sent, g.Server.Received.Count);
+            Assert.False(g.Has("Main_ui"));
+        }
+    }
+
+    [Fact]
+    public void RegisteringAnAccountLogsInWithItAndATakenNameIsRefused()
+    {
+        using (Game g = AtWelcome(Veteran))
+        {
+            g.Click("WelcomePanel/WelcomeButton");
+            g.Type("RegisterPanel/InputName", "hero01");
+            g.Type("RegisterPanel/InputPassword", "newpass");
+            g.Type("RegisterPanel/InputSure", "newpass");
+            g.Click("RegisterPanel/RegisterButton");
+            g.Wait(1);
+            Assert.StartsWith("注册失败，该用户名已存在", g.Text("TipPanel/Panel/Label2"));
+            g.Click("TipPanel/Panel/Sure");
+            g.Type("RegisterPanel/InputName", "newbie");
+            g.Click("RegisterPanel/RegisterButton");
+            g.Wait(1);
+            Assert.Equal("恭喜您，注册成功！", g.Text("SmallTipPanel/Label"));
+            Assert.Equal("帐号登录", g.Text("WelcomePanel/WelcomeButton/Label"));
+            g.Click("WelcomePanel/StartButton");
+            g.Wait(2);
+            g.Click("InputNamePanel/LoginGame");
+            g.Wait(15);
+            GameServer.Player p = g.Server.Player("newbie");
+            Assert.Equal(p.NickName, HeroDataManage.GetInstance.playerBasicData.nickName);
+            Assert.True(g.Has("Main_ui/WindowPanel"));
+        }
+    }
+
+    [Fact]
+    public void AnExpiredSessionBringsThePlayerBackThroughTheLogin()
+    {
+        using (Game g = AtWelcome(Veteran))
+        {
+            LogIn(g, "hero01", "pass01");
+            g.Wait(10);
+            g.Server.ExpireSessions();
+            g.Click("Main_ui/WindowPanel/BottomRightAnchor/Element/ButtonWorldMap");
+            g.Wait(1);
+            Assert.StartsWith("您长时间未操作", g.Text("TipPanel/Panel/Label2"));
+            int logins = g.Server.Received.Count(r => r.Module == "login");
+            g.Click("TipPanel/Panel/Sure");
+            g.Wait(10);
+            Assert.Equal(logins + 1, g.Server.Received.Count(r => r.Module == "login"));
+            Assert.True(g.Has("Main_ui/WindowPanel"));
+            Assert.False(g.Has("TipPanel"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void EscapeAsksAndConfirmingQuits()
+    {
+        using (Game g = AtWelcome())
+        {
+            g.Host.Key("Escape");
+            Assert.True(g.Has("QuitPanel/Panel/Sure"));
+            g.Click("QuitPanel/Panel/Cancel");
+            Assert.False(g.Has("QuitPanel"));
+            Assert.False(Application.IsQuitting);
+            g.Host.Key("Escape");
+            g.Click("QuitPanel/Panel/Sure");
+            Assert.True(Application.IsQuitting);
         }
     }
 }

@@ -111,6 +111,13 @@ namespace GameServer
         /// <summary>An account made beforehand (as if registered on another device).</summary>
         public void AddAccount(string name, string password) { accounts[name] = password; }
 
+        /// <summary>An account that already has a character on that area (as if played on another device).</summary>
+        public Player AddPlayer(string area, string name, string password, string nick)
+        {
+            AddAccount(name, password);
+            return NewPlayer(AreaOf(area), null, name, nick);
+        }
+
         /// <summary>The announcement that the login answer carries: "title_text|title_text".</summary>
         public string Announcement = "公告_欢迎来到魔导士守塔！|活动_每日登录即可领取奖励";
     }

@@ -338,7 +338,9 @@ namespace UnityEngine
                 return copy;
             }
             if (type.IsValueType) return v;
-            object obj = Activator.CreateInstance(v.GetType(), true);
+            Type vt = v.GetType();
+            object obj = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(vt, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
             CopyFields(v, obj, map);
             return obj;
         }

@@ -465,6 +465,7 @@ public class TFWelcomePanel : MonoBehaviour
         PlayerPrefs.SetString("password", password);
 
         PlayerPrefs.SetInt("isUseAccountLogin", 1);
+        isUseAccountLogin = true;
         PlayerPrefs.SetInt("logintimes", 1);
     }
 
