@@ -9,12 +9,12 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-    /// <summary>Marks the handler of an operator.do module: JsonObject Handler(Player, Request).</summary>
+    /// <summary>Marks the handler of an operator.do module, or of one request type of it: JsonObject Handler(Player, Request).</summary>
     [AttributeUsage(AttributeTargets.Method)]
     public class ModuleAttribute : System.Attribute
     {
         public readonly string Name;
-        public ModuleAttribute(string name) { Name = name; }
+        public ModuleAttribute(string name, string type = null) { Name = type == null ? name : name + ":" + type; }
     }
 
     public partial class Server
@@ -49,7 +49,7 @@ namespace GameServer
             if (area == null) return null;
             if (req.Module == "login") return Login(area, req);
             if (req.Session == null || !sessions.TryGetValue(req.Session, out Player player)) return Result("-1");
-            if (!modules.TryGetValue(req.Module, out MethodInfo handler)) return null;
+            if (!modules.TryGetValue(req.Module + ":" + req.Get("type"), out MethodInfo handler) && !modules.TryGetValue(req.Module, out handler)) return null;
             return (JsonObject)handler.Invoke(this, new object[] { player, req });
         }
 
