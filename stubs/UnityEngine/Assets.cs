@@ -88,7 +88,8 @@ namespace UnityEngine
     /// a level under its parent:
     ///   Name [!] Script Script.field=value tag=T layer=L onClick|onChange|onFinished=Script.Method
     /// A value is a number, true/false, an enum member, "a string", @path/of/an/object in the
-    /// same view, res:Resources/path, or [v1,v2] for an array or list.
+    /// same view, res:Resources/path, or [v1,v2] for an array or list. Script.field.member sets a
+    /// member of a serialized class field, Script.field.N.member one of element N of its array.
     /// </summary>
     public static class Prefabs
     {
@@ -193,15 +194,32 @@ namespace UnityEngine
             int dot = path.IndexOf('.');
             string member = dot < 0 ? path : path.Substring(0, dot);
             Type type = target.GetType();
+            if (target is Array items)
+            {
+                // field.N.member: element N (Unity serializes it, like a class field, as a blank object, never null).
+                int n = int.Parse(member);
+                object item = items.GetValue(n) ?? Activator.CreateInstance(type.GetElementType());
+                Set(item, path.Substring(dot + 1), value, root);
+                items.SetValue(item, n);
+                return;
+            }
             FieldInfo f = Field(type, member);
             PropertyInfo p = f == null ? type.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) : null;
             if (f == null && p == null) throw new InvalidDataException(type.Name + " has no field " + member);
             Type mt = f != null ? f.FieldType : p.PropertyType;
             if (dot >= 0)
             {
-                object inner = f != null ? f.GetValue(target) : p.GetValue(target);
+                object inner = f != null ? f.GetValue(target) : p.GetValue(target), before = inner;
+                if (mt.IsArray)
+                {
+                    int n = int.Parse(path.Substring(dot + 1).Split('.')[0]);
+                    Array grown = Array.CreateInstance(mt.GetElementType(), Math.Max(n + 1, ((Array)inner)?.Length ?? 0));
+                    ((Array)inner)?.CopyTo(grown, 0);
+                    inner = grown;
+                }
+                else if (inner == null) inner = Activator.CreateInstance(mt);
                 Set(inner, path.Substring(dot + 1), value, root);
-                if (mt.IsValueType) { if (f != null) f.SetValue(target, inner); else p.SetValue(target, inner); }
+                if (mt.IsValueType || inner != before) { if (f != null) f.SetValue(target, inner); else p.SetValue(target, inner); }
                 return;
             }
             object v = Parse(mt, value, root);
