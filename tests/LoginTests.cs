@@ -10,14 +10,14 @@ public class LoginTests
         s.AddPlayer("s2", "hero01", "pass01", "老玩家").Num = 13;
     }
 
-    static Game AtWelcome(System.Action<GameServer.Server> setup = null)
+    internal static Game AtWelcome(System.Action<GameServer.Server> setup = null)
     {
         Game g = new Game(setup);
         g.Wait(5);
         return g;
     }
 
-    static void LogIn(Game g, string name, string password)
+    internal static void LogIn(Game g, string name, string password)
     {
         g.Click("WelcomePanel/LoginButton");
         g.Host.Type("LoginPanel/InputName", name);

@@ -101,7 +101,7 @@ namespace GameServer
                 ["trainList"] = new JsonArray(), ["activityConfigList"] = new JsonArray(), ["activityRecruitConfigList"] = new JsonArray(),
                 ["xinshouList"] = new JsonArray(), ["marqueueList"] = new JsonArray(), ["msgList"] = new JsonArray(),
                 ["flickerList"] = new JsonArray(), ["chengzhangList"] = new JsonArray(), ["pkMsgList"] = new JsonArray(),
-                ["magic"] = 0, ["isZhaocaiEnd"] = 0, ["xinshouReceiveDays"] = 0, ["firstRechargeGiftStatus"] = 0,
+                ["magic"] = 0, ["isZhaocaiEnd"] = 0, ["xinshouReceiveDays"] = 0, ["firstRechargeGiftStatus"] = p.Counters.GetValueOrDefault("firstRecharge"),
                 ["vipAdd"] = p.VipAdd, ["vip"] = p.Vip, ["isAutoBuy"] = p.IsAutoBuy, ["needExploit"] = "",
                 ["midReceive"] = "1", ["nightReceive"] = "1",
                 ["isBind"] = p.Username == null ? 0 : 1, ["num"] = p.Num, ["annouContent"] = Announcement,

@@ -27,6 +27,7 @@ public class FirstChargeOperation : MessageModel
     {
         MainSceneOperation.LoadEventHandl -= LoadAssetSuccessful;
         MainSceneOperation.LoadEventHandl += LoadAssetPay;
+        firstPay = transform.Find("FirstPayPanel").gameObject;
 
         RequestFirst();
     }

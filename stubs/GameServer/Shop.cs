@@ -1,0 +1,119 @@
+// The stand-in server's shop: goods bought with diamonds, recharge orders (payment is a billing
+// service: an order stays unpaid until its notification, Paid, arrives), VIP levels that follow
+// the recharged diamonds, and the first-charge gift.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Xml;
+
+namespace GameServer
+{
+    /// <summary>A recharge order: goods id of PriceData (normal prices first, then the special ones).</summary>
+    public class Order
+    {
+        public Player Player;
+        public int Goods;
+        public bool Paid;
+    }
+
+    public partial class Server
+    {
+        /// <summary>Every recharge order by its serial number (tn).</summary>
+        public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
+
+        static int Today { get { return (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay); } }
+
+        List<XmlElement> Prices(string kind)
+        {
+            return Catalog.Rows("PriceData").First(x => x.Name == kind).ChildNodes.OfType<XmlElement>().ToList();
+        }
+
+        // buy: id of ShopData, num; 9 below the goods' VIP level, 6 too few diamonds (VIP4 pays vip4Diamond).
+        [Module("shop", "buy")]
+        JsonObject Buy(Player p, Request r)
+        {
+            XmlElement goods = Catalog.Rows("ShopData").FirstOrDefault(x => Catalog.Int(x, "id") == r.Int("id"));
+            int num = r.Int("num");
+            if (goods == null || num < 1 || num > 100) return Result("4");
+            if (p.Vip < Catalog.Int(goods, "vipLevel")) return Result("9");
+            int price = num * Catalog.Int(goods, p.Vip >= 4 ? "vip4Diamond" : "diamond");
+            if (p.Diamond < price) return Result("6");
+            p.Diamond -= price;
+            int type = Catalog.Int(goods, "type"), item = Catalog.Int(goods, "items");
+            bool had = p.Item(type, item) != null;
+            Prop prop = p.Give(type, item, num);
+            return Ok(new JsonObject
+            {
+                ["resultDiamond"] = p.Diamond,
+                ["updateList"] = had ? new JsonArray(new JsonObject { ["id"] = prop.Id, ["stackCount"] = num }) : new JsonArray(),
+                ["addList"] = had ? new JsonArray() : new JsonArray(prop.Json(Catalog)),
+                ["heroList"] = new JsonArray(),
+            });
+        }
+
+        // orderGoods: a new unpaid order for a recharge goods id; its serial number goes to the pay bridge.
+        [Module("shop", "orderGoods")]
+        JsonObject OrderGoods(Player p, Request r)
+        {
+            int goods = r.Int("id");
+            if (goods < 1 || goods > Prices("normalprice").Count + Prices("specialprice").Count) return Result("13");
+            string tn = DateTime.Now.ToString("yyyyMMdd") + (Orders.Count + 1).ToString("D7");
+            Orders[tn] = new Order { Player = p, Goods = goods };
+            return Ok(new JsonObject { ["tn"] = tn });
+        }
+
+        // payResult: 14 unknown order, 16 not paid; a paid order reports the diamonds and VIP level it brought.
+        [Module("shop", "payResult")]
+        JsonObject PayResult(Player p, Request r)
+        {
+            if (!Orders.TryGetValue(r.Get("tn"), out Order o) || o.Player != p) return Result("14");
+            if (!o.Paid) return Result("16");
+            return Ok(new JsonObject { ["resultDiamond"] = p.Diamond, ["vipLevel"] = p.Vip, ["rechargeDiamond"] = p.RechargeDiamond });
+        }
+
+        /// <summary>The billing service's notification that an order is paid: its diamonds (and month card) go to the player.</summary>
+        public void Paid(string tn)
+        {
+            lock (gate)
+            {
+                Order o = Orders[tn];
+                if (o.Paid) return;
+                o.Paid = true;
+                Player p = o.Player;
+                int normal = Prices("normalprice").Count;
+                XmlElement price = o.Goods <= normal ? Prices("normalprice")[o.Goods - 1] : Prices("specialprice")[o.Goods - normal - 1];
+                p.Diamond += Catalog.Int(price, "diamond") + Catalog.Int(price, "present");
+                p.RechargeDiamond += Catalog.Int(price, "diamond");
+                string card = "monthCard" + (o.Goods - normal);
+                if (o.Goods > normal) p.Counters[card] = p.Counters.GetValueOrDefault(card) + Catalog.Int(price, "times");
+                int total = p.RechargeDiamond + p.VipAdd;
+                p.Vip = Math.Max(p.Vip, Catalog.Rows("VipData").Where(v => Catalog.Int(v, "buyDiamond") <= total).Max(v => Catalog.Int(v, "vipLevel")));
+                if (p.Counters.GetValueOrDefault("firstRecharge") == 0) p.Counters["firstRecharge"] = 1;
+            }
+        }
+
+        // firstRechargeEnter: 0 before any paid recharge, 1 the gift waits, 2 taken.
+        [Module("shop", "firstRechargeEnter")]
+        JsonObject FirstRechargeEnter(Player p, Request r)
+        {
+            return Ok(new JsonObject { ["firstRechargeGiftStatus"] = p.Counters.GetValueOrDefault("firstRecharge") });
+        }
+
+        // firstRechargeReceive: the gift (the luxury gift bag) once, after a paid recharge.
+        [Module("shop", "firstRechargeReceive")]
+        JsonObject FirstRechargeReceive(Player p, Request r)
+        {
+            int status = p.Counters.GetValueOrDefault("firstRecharge");
+            if (status != 1) return Result(status == 0 ? "137" : "138");
+            p.Counters["firstRecharge"] = 2;
+            bool had = p.Item(21, 2) != null;
+            Prop gift = p.Give(21, 2, 1);
+            return Ok(new JsonObject
+            {
+                ["addBase"] = had ? new Prop().Json(Catalog) : gift.Json(Catalog),
+                ["updateBase"] = had ? new JsonObject { ["id"] = gift.Id, ["stackCount"] = gift.StackCount } : null,
+            });
+        }
+    }
+}
