@@ -100,10 +100,12 @@ namespace GameServer
                 ["towerList"] = Each(p.Towers, t => t.Json()),
                 ["trainList"] = new JsonArray(), ["activityConfigList"] = new JsonArray(), ["activityRecruitConfigList"] = new JsonArray(),
                 ["xinshouList"] = new JsonArray(), ["marqueueList"] = new JsonArray(), ["msgList"] = new JsonArray(),
-                ["flickerList"] = new JsonArray(), ["chengzhangList"] = new JsonArray(), ["pkMsgList"] = new JsonArray(),
-                ["magic"] = 0, ["isZhaocaiEnd"] = 0, ["xinshouReceiveDays"] = 0, ["firstRechargeGiftStatus"] = p.Counters.GetValueOrDefault("firstRecharge"),
+                ["flickerList"] = new JsonArray(), ["pkMsgList"] = new JsonArray(),
+                ["chengzhangList"] = Each(GrowthFund, g => new JsonObject { ["lv"] = g[0], ["diamond"] = g[1] }),
+                ["magic"] = 0, ["isZhaocaiEnd"] = p.Counters.GetValueOrDefault("zhaocai") >= CatTimes ? 1 : 0, ["xinshouReceiveDays"] = 0,
+                ["firstRechargeGiftStatus"] = p.Counters.GetValueOrDefault("firstRecharge"),
                 ["vipAdd"] = p.VipAdd, ["vip"] = p.Vip, ["isAutoBuy"] = p.IsAutoBuy, ["needExploit"] = "",
-                ["midReceive"] = "1", ["nightReceive"] = "1",
+                ["midReceive"] = MealTaken(p, "midReceive"), ["nightReceive"] = MealTaken(p, "nightReceive"),
                 ["isBind"] = p.Username == null ? 0 : 1, ["num"] = p.Num, ["annouContent"] = Announcement,
             };
         }
