@@ -79,7 +79,7 @@ namespace GameServer
         // A new character starts with what the game's first minutes need: two heroes, fight orders, gold.
         Player NewPlayer(Area area, string mac, string username, string nick)
         {
-            Player p = new Player { Id = ++nextPlayerId, Area = area.Path, Mac = mac, Username = username, NickName = nick };
+            Player p = new Player { Id = ++nextPlayerId, Area = area.Path, Mac = mac, Username = username, NickName = nick, Registered = Now().Date };
             p.Hire(10101, Catalog);
             p.Hire(10201, Catalog);
             p.Give(11, 58, 20);
@@ -98,10 +98,10 @@ namespace GameServer
                 ["hideBag"] = Each(p.Bag.Where(b => b.OwnerHeroId != 0), b => b.Json(Catalog)),
                 ["heroList"] = Each(p.Heroes, h => h.Json(Catalog)),
                 ["towerList"] = Each(p.Towers, t => t.Json()),
-                ["trainList"] = new JsonArray(), ["activityConfigList"] = new JsonArray(), ["activityRecruitConfigList"] = new JsonArray(),
-                ["xinshouList"] = new JsonArray(), ["marqueueList"] = new JsonArray(), ["msgList"] = new JsonArray(),
+                ["trainList"] = new JsonArray(), ["activityConfigList"] = ActivityConfigs(), ["activityRecruitConfigList"] = RecruitActivityConfigs(),
+                ["xinshouList"] = SevenDayGifts(), ["marqueueList"] = new JsonArray(), ["msgList"] = new JsonArray(),
                 ["flickerList"] = new JsonArray(), ["chengzhangList"] = new JsonArray(), ["pkMsgList"] = new JsonArray(),
-                ["magic"] = 0, ["isZhaocaiEnd"] = 0, ["xinshouReceiveDays"] = 0, ["firstRechargeGiftStatus"] = 0,
+                ["magic"] = 0, ["isZhaocaiEnd"] = 0, ["xinshouReceiveDays"] = p.Claimed.Count(c => c.StartsWith("xinshou ")), ["firstRechargeGiftStatus"] = 0,
                 ["vipAdd"] = p.VipAdd, ["vip"] = p.Vip, ["isAutoBuy"] = p.IsAutoBuy, ["needExploit"] = "",
                 ["midReceive"] = "1", ["nightReceive"] = "1",
                 ["isBind"] = p.Username == null ? 0 : 1, ["num"] = p.Num, ["annouContent"] = Announcement,

@@ -67,6 +67,9 @@ namespace GameServer
         public readonly List<Prop> Bag = new List<Prop>();
         public readonly List<Tower> Towers = new List<Tower>();
         public readonly Dictionary<string, int> Counters = new Dictionary<string, int>();
+        public readonly HashSet<string> Claimed = new HashSet<string>();   // rewards claimed and days signed
+        public readonly Dictionary<int, int> Stars = new Dictionary<int, int>();   // stars won per server level id
+        public DateTime Registered = DateTime.Today;
         int nextId = 100;
 
         public int NewId() { return ++nextId; }
