@@ -70,4 +70,144 @@ public class DailyPlayTests
             Assert.Empty(Engine.Errors);
         }
     }
+
+    // Today's free make-up sign is used: the next one costs a make-up card (prop 60), and ten a month at most.
+    static Game FreeMakeUpUsed(int cardsUsed)
+    {
+        return AtMainMenu(p =>
+        {
+            p.Claimed.Add("freeFill " + Today);
+            p.Counters["freeFill " + Month] = 1;
+            p.Counters["fillCheck " + Month] = cardsUsed;
+            p.Give(11, 60, 1);
+        });
+    }
+
+    [Fact]
+    public void AMakeUpSignPastTheFreeOneCostsACardAndTenAMonthAtMost()
+    {
+        if (DateTime.Now.Day == 1) return;   // the first of a month has no missed day
+        string missed = Days + (DateTime.Now.Day - 1);
+        using (Game g = FreeMakeUpUsed(0))
+        {
+            Open(g, "ButtonSign_0");
+            g.Click(missed);
+            Assert.Equal("今日免费补签已用", g.Text("SignInDialog/LabelElement/BottomLeftLabel"));
+            Confirm(g, "BtnCatchUpCheck");
+            Assert.Equal(0, g.Server.Player("hero01").Count(11, 60));
+            Assert.Equal(0, Bag(60));
+            Assert.Contains("补签令次数1/10", g.Text("SignIn_ui/BottomElement/Label"));
+        }
+        using (Game g = FreeMakeUpUsed(10))
+        {
+            Open(g, "ButtonSign_0");
+            g.Click(missed);
+            Confirm(g, "BtnCatchUpCheck");
+            Assert.Equal("每月最多补签10次", g.Text("WarnWords/LabelText"));
+            Assert.Equal(1, g.Server.Player("hero01").Count(11, 60));
+            Assert.DoesNotContain(g.Server.Player("hero01").Claimed, c => c.StartsWith("sign "));
+        }
+    }
+
+    [Fact]
+    public void SigningADayTheServerHasNotReachedOrHasSignedIsRefused()
+    {
+        string today = Days + DateTime.Now.Day;
+        using (Game g = AtMainMenu(p => { }))
+        {
+            GameServer.Player p = g.Server.Player("hero01");
+            Open(g, "ButtonSign_0");
+            g.Server.Now = () => DateTime.Now.AddDays(-1);
+            g.Click(today);
+            Confirm(g, "BtnReceieve");
+            Assert.Equal("补签日期有误", g.Text("WarnWords/LabelText"));
+            g.Server.Now = () => DateTime.Now;
+            p.Claimed.Add("sign " + Month + " " + DateTime.Now.Day);
+            int gold = p.Gold, exploit = p.Exploit;
+            g.Click(today);
+            Confirm(g, "BtnReceieve");
+            Assert.Equal("已经领取过奖励", g.Text("WarnWords/LabelText"));
+            Assert.Equal((gold, exploit), (p.Gold, p.Exploit));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    const string Boxes = "DayTask_ui/BottomElement/";
+
+    [Fact]
+    public void TheDayTasksScoreFillsAScoreBoxThatIsClaimedOnce()
+    {
+        using (Game g = AtMainMenu(p => { p.Counters["fight " + Today] = 3; p.Counters["train " + Today] = 1; }))
+        {
+            GameServer.Player p = g.Server.Player("hero01");
+            Open(g, "ButtonDaily_4");
+            Assert.Equal("[55ff00]20", g.Text("DayTask_ui/BottomPanel/Integral/Label"));
+            Assert.Equal("3/3", g.Text("Page_0/item_0/LabelProgress"));
+            g.Click(Boxes + "30/30");
+            Assert.False(g.Has("SignInDialog/BtnReceieve"));
+            g.Click(Boxes + "20/20");
+            Confirm(g, "BtnReceieve");
+            Assert.Equal("50", g.Text("SignInDialog/Text/ExpLoit"));
+            Assert.Equal(50, p.Exploit);
+            Assert.Equal("22", g.Host.Find(Boxes + "20/20/Background").GetComponent<UISprite>().spriteName);
+            g.Click("SignInDialog/BtnSure");
+            g.Click(Boxes + "20/20");
+            Assert.True(g.Has("SignInDialog/BtnHasReceieve"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void YesterdaysTasksScoreNothingToday()
+    {
+        string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+        using (Game g = AtMainMenu(p => { p.Counters["fight " + yesterday] = 3; p.Claimed.Add("daily " + yesterday + " 10"); }))
+        {
+            Open(g, "ButtonDaily_4");
+            Assert.Equal("[55ff00]0", g.Text("DayTask_ui/BottomPanel/Integral/Label"));
+            Assert.Equal("11", g.Host.Find(Boxes + "10/10/Background").GetComponent<UISprite>().spriteName);
+            g.Server.Player("hero01").Counters["fight " + Today] = 3;
+            g.Click("DayTask_ui/CloseButton");
+            Open(g, "ButtonDaily_4");
+            g.Click(Boxes + "10/10");
+            Confirm(g, "BtnReceieve");
+            Assert.Equal(2000, g.Server.Player("hero01").Gold);
+        }
+    }
+
+    const string Task = "GeneralTask_ui/Panelparent/ClipPanel/Gird/Page_0/item_0/";
+
+    [Fact]
+    public void AFinishedMainTaskIsClaimedAndTheNextOfTheChainLeadsToTheFight()
+    {
+        using (Game g = AtMainMenu(p => { }))
+        {
+            Open(g, "ButtonTask_3");
+            Assert.Equal("[5d310f]通关第5波", g.Text(Task + "Label"));
+            Assert.Equal("领取", g.Text(Task + "Receive/id_1"));
+            g.Click(Task + "Receive");
+            g.Wait(1);
+            Assert.Equal(3000, g.Server.Player("hero01").Gold);
+            Assert.Equal("2000", g.Text("SignInDialog/Text/Gold"));
+            Assert.Equal("[5d310f]队长等级达到5级", g.Text(Task + "Label"));
+            Assert.Equal("去完成", g.Text(Task + "Complete/id_2"));
+            g.Click(Task + "Complete");
+            Assert.False(g.Has("GeneralTask_ui"));
+            Assert.Equal("开始战斗", g.Text("BottomRightAnchor/Element/GuideTilt/Label"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void GoingToAnUnfinishedHeroTaskOpensTheTraining()
+    {
+        using (Game g = AtMainMenu(p => { p.Claimed.Add("mainTask 1"); p.Claimed.Add("mainTask 2"); }))
+        {
+            Open(g, "ButtonTask_3");
+            Assert.Equal("[5d310f]魔导士等级达到10级", g.Text(Task + "Label"));
+            g.Click(Task + "Complete");
+            Assert.Equal("enter", g.Server.Received.Last().Get("type"));
+            Assert.Equal("train", g.Server.Received.Last().Module);
+        }
+    }
 }
