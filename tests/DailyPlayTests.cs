@@ -210,4 +210,91 @@ public class DailyPlayTests
             Assert.Equal("train", g.Server.Received.Last().Module);
         }
     }
+
+    const string Maps = "PointsFor_ui/Panelparent/ClipPanel/Gird/Page_0/";
+
+    static void WinStars(GameServer.Player p, int from, int to)
+    {
+        for (int level = from; level <= to; level++) p.Stars[level] = 3;
+    }
+
+    [Fact]
+    public void AMapWhoseStarsAreReachedGivesItsRewardAndAnotherLeadsToTheWorldMap()
+    {
+        using (Game g = AtMainMenu(p => { p.Num = 22; WinStars(p, 1, 20); p.Stars[21] = 2; }))
+        {
+            GameServer.Player p = g.Server.Player("hero01");
+            Open(g, "ButtonPointFor");
+            Assert.Equal("[5d310f]第一章 波拉平原 波拉[-]\n[9e5101]★ 60/60", g.Text(Maps + "item_0/Label"));
+            Assert.Equal("[5d310f]第一章 波拉平原 青石村[-]\n[9e5101]★ 2/60", g.Text(Maps + "item_1/Label"));
+            g.Click(Maps + "item_0/Receive");
+            g.Wait(1);
+            Assert.Equal(6000, p.Gold);
+            Assert.Equal(2, Bag(53));
+            Assert.True(g.Has("SignInDialog/BtnSure"));
+            Assert.Equal("已领取", g.Text(Maps + "item_0/Receive/id_0"));
+            Assert.False(g.Host.Find(Maps + "item_0/Receive").GetComponent<BoxCollider>().enabled);
+            g.Click(Maps + "item_1/Complete");
+            g.Wait(1);
+            Assert.Equal("worldMap", g.Server.Received.Last().Get("type"));
+            Assert.False(g.Has("PointsFor_ui"));
+        }
+    }
+
+    [Fact]
+    public void AClaimedMapOrOneNotReachedCannotBeClaimed()
+    {
+        using (Game g = AtMainMenu(p => { WinStars(p, 1, 40); p.Claimed.Add("integration 0"); }))
+        {
+            Open(g, "ButtonPointFor");
+            Assert.Equal("已领取", g.Text(Maps + "item_0/Complete/id_0"));
+            Assert.Equal("领取", g.Text(Maps + "item_1/Complete/id_1"));
+            Assert.False(g.Host.Find(Maps + "item_0/Complete").GetComponent<BoxCollider>().enabled);
+            Assert.False(g.Host.Find(Maps + "item_1/Complete").GetComponent<BoxCollider>().enabled);
+        }
+    }
+
+    const string Gifts = "Activiity_ui/WindowPanel/ClipPanel/Grid/ItemPanel/";
+
+    [Fact]
+    public void TheDailyLoginGiftOfTheActivitiesIsClaimedOnceADay()
+    {
+        using (Game g = AtMainMenu(p => { }))
+        {
+            Open(g, "ButtonActivity_3");
+            Assert.Equal("活动期间每天登录即可领取一个礼包", g.Text("Desc/LabelContent"));
+            Assert.Equal("领取", g.Text(Gifts + "item_0/Button/0"));
+            g.Click(Gifts + "item_0/Button");
+            g.Wait(1);
+            Assert.Equal(1, g.Server.Player("hero01").Count(21, 1));
+            Assert.Equal(1, PropDataManage.GetInstance.GetPropDataByID(PropType.boxtype, 1).propStackCount);
+            Assert.Equal("[FFFFFF]新手礼包", g.Text("SignInDialog/Panelparent/Panel/ClipPanel/Gird/Page_0/item_0/Bottom_name"));
+            Assert.Equal("已领取", g.Text(Gifts + "item_0/Button/0"));
+            Assert.False(g.Host.Find(Gifts + "item_0/Button").GetComponent<BoxCollider>().enabled);
+            g.Click("SignInDialog/CloseBtn");
+            g.Click("Activiity_ui/CloseButton");
+            Open(g, "ButtonActivity_3");
+            Assert.Equal("已领取", g.Text(Gifts + "item_0/Button/0"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void ARecruitmentActivityGivesTheGiftsOfTheCountsReachedAndOfItsHero()
+    {
+        using (Game g = AtMainMenu(p => p.Counters["recruit 1"] = 5, s => s.Player("hero01").Hire(20201, s.Catalog)))
+        {
+            GameServer.Player p = g.Server.Player("hero01");
+            Open(g, "ButtonActivity_3");
+            g.Click("Gird/Activity_1_1");
+            Assert.Equal("招募赵霆", g.Text(Gifts + "item_0/LabelValue"));
+            Assert.False(g.Host.Find(Gifts + "item_2/Button").GetComponent<BoxCollider>().enabled);
+            g.Click(Gifts + "item_0/Button");
+            g.Wait(1);
+            g.Click(Gifts + "item_1/Button");
+            g.Wait(1);
+            Assert.Equal((1, 1, 0), (p.Count(21, 3), p.Count(21, 2), p.Count(21, 1)));
+            Assert.Equal("已领取", g.Text(Gifts + "item_1/Button/5"));
+        }
+    }
 }

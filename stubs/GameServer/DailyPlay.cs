@@ -260,7 +260,7 @@ namespace GameServer
                 list.Add(new JsonObject
                 {
                     ["activityType"] = a.Type, ["duration"] = days, ["hasArrive"] = 0, ["hasReceive"] = "",
-                    ["receiveStatus"] = p.Claimed.Contains("activity " + a.Type + " " + now.ToString("yyyy-MM-dd")) ? 1 : 0,
+                    ["receiveStatus"] = p.Claimed.Contains("activity " + a.Type + " " + now.ToString("yyyy-MM-dd") + " " + a.Target) ? 1 : 0,
                 });
             foreach (Activity a in recruitActivities)
                 recruits.Add(new JsonObject
