@@ -297,4 +297,102 @@ public class DailyPlayTests
             Assert.Equal("已领取", g.Text(Gifts + "item_1/Button/5"));
         }
     }
+
+    const string SevenDays = "SeventDays_ui/WindowPanel/SevenPagePanel/Panel/ClipPanel/Gird/";
+
+    [Fact]
+    public void ANewcomerClaimsTheGiftOfADayReachedButNotOfALaterDay()
+    {
+        using (Game g = AtMainMenu(p => p.Registered = DateTime.Today.AddDays(-2)))
+        {
+            GameServer.Player p = g.Server.Player("hero01");
+            Open(g, "ButtonSevenDays_2");
+            Assert.Equal("3/7", g.Text("SevenPagePanel/PageNumber/LabelValue"));
+            g.Click(SevenDays + "Page_1/SevenBtn");
+            g.Wait(1);
+            Assert.Equal((1, 10), (p.Count(21, 2), p.Count(61, 30001)));
+            Assert.Equal("已领取", g.Text(SevenDays + "Page_1/SevenBtn/Label"));
+            Assert.False(g.Host.Find(SevenDays + "Page_1/SevenBtn").GetComponent<BoxCollider>().enabled);
+            Assert.Equal("[00f2ff]豪华礼包", g.Text("SignInDialog/Panelparent/Panel/ClipPanel/Gird/Page_0/item_0/Bottom_name"));
+            int sent = g.Server.Received.Count;
+            g.Click(SevenDays + "Page_3/SevenBtn");
+            Assert.Equal("登陆4天可以领取", g.Text("WarnWords/LabelText"));
+            Assert.Equal(sent, g.Server.Received.Count);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheLastSevenDayGiftAddsToTheChipsAndHidesTheButtonAtTheNextLogin()
+    {
+        Action<GameServer.Player> sixClaimed = p =>
+        {
+            p.Registered = DateTime.Today.AddDays(-6);
+            for (int day = 1; day < 7; day++) p.Claimed.Add("xinshou " + day);
+            p.Give(61, 30001, 5);
+        };
+        using (Game g = AtMainMenu(sixClaimed))
+        {
+            Open(g, "ButtonSevenDays_2");
+            Assert.False(g.Host.Find(SevenDays + "Page_5/SevenBtn").GetComponent<BoxCollider>().enabled);
+            g.Click(SevenDays + "Page_6/SevenBtn");
+            g.Wait(1);
+            Assert.Equal(40, PropDataManage.GetInstance.GetPropDataByID(PropType.heroPieceType, 30001).propStackCount);
+            Assert.Equal("35", g.Text("SignInDialog/Panelparent/Panel/ClipPanel/Gird/Page_0/item_1/TopLeft_Number"));
+        }
+        using (Game g = AtMainMenu(p => { sixClaimed(p); p.Claimed.Add("xinshou 7"); }))
+        {
+            Assert.True(g.Has("ButtonSign_0"));
+            Assert.False(g.Has("ButtonSevenDays_2"));
+        }
+    }
+
+    [Fact]
+    public void TheRanksListTheAreasPlayersByLevelAndStarsThenByTheirBestHeroes()
+    {
+        using (Game g = AtMainMenu(p => WinStars(p, 1, 4), s =>
+        {
+            s.AddPlayer("s2", "rival1", "pw", "高手").Num = 20;
+            GameServer.Player rival = s.AddPlayer("s2", "rival2", "pw", "新秀");
+            rival.Num = 13;
+            WinStars(rival, 1, 2);
+            rival.Hire(40501, s.Catalog);
+            rival.Hire(40501, s.Catalog).Color = 5;
+            s.AddPlayer("s1", "other", "pw", "别区").Num = 30;
+        }))
+        {
+            Open(g, "ButtonRanke_0");
+            string level = "RankType/LevelParent/Page_1/", hero = "RankType/HeroParent/Page_1/";
+            Assert.Equal(new[] { "[f9b232]高手", "[e730e4]老玩家", "[2a96f8]新秀" }, Enumerable.Range(0, 3).Select(i => g.Text(level + "rank" + i + "/Two")));
+            Assert.Equal("[e730e4]12", g.Text(level + "rank1/Five"));
+            Assert.Equal("[3b2920]2", g.Text("GameRank_ui/Player/Rank"));
+            Assert.False(g.Has(level + "rank3"));
+            g.Click("GameRank_ui/ToggleHero");
+            g.Wait(1);
+            Assert.Equal("heroRank", g.Server.Received.Last().Get("type"));
+            Assert.Equal("[f9b232]新秀", g.Text(hero + "rank0/Two"));
+            Assert.Equal(("[f9b232]1", "[f9b232]1"), (g.Text(hero + "rank0/Four"), g.Text(hero + "rank0/Five")));
+            Assert.Equal("1/1", g.Text("GameRank_ui/Bottom/Label"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheLevelRankTurnsPagesOfNine()
+    {
+        using (Game g = AtMainMenu(p => p.Num = 1, s =>
+        {
+            for (int i = 0; i < 11; i++) s.AddPlayer("s2", "p" + i, "pw", "玩家" + i).Num = 50 - i;
+        }))
+        {
+            Open(g, "ButtonRanke_0");
+            Assert.Equal("1/2", g.Text("GameRank_ui/Bottom/Label"));
+            g.Click("GameRank_ui/ButtonRight");
+            g.Wait(1);
+            Assert.Equal(("10", "18"), (g.Server.Received.Last().Get("start"), g.Server.Received.Last().Get("end")));
+            Assert.Equal(new[] { "玩家9", "玩家10", "老玩家" }, Enumerable.Range(0, 3).Select(i => g.Text("LevelParent/Page_2/rank" + i + "/Two")));
+            Assert.Equal("12", g.Text("LevelParent/Page_2/rank2/One"));
+            Assert.Equal("[3b2920]12", g.Text("GameRank_ui/Player/Rank"));
+        }
+    }
 }
