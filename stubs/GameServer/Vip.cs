@@ -33,37 +33,5 @@ namespace GameServer
             p.Counters[key] = daily ? Today : 1;
             return Ok(Reward(p, award));
         }
-
-        // The REWARD block of an award row (coins exp exploit diamond items gift equip equipChip hero heroChip,
-        // each "id:base:ratio|...", a count of base + (level-1)*ratio): player, gainProp, addList, resultHero, gold, exploit, exp.
-        JsonObject Reward(Player p, XmlElement row)
-        {
-            JsonArray gain = new JsonArray(), added = new JsonArray(), heroes = new JsonArray();
-            int gold = 0, exp = 0, exploit = 0;
-            string[] kinds = { "coins", "exp", "exploit", "diamond", "items", "gift", "equip", "equipChip", "hero", "heroChip" };
-            int[] types = { 1, 2, 3, 4, 11, 21, 31, 41, 51, 61 };
-            for (int i = 0; i < kinds.Length; i++)
-                foreach (string entry in (row[kinds[i]]?.InnerText ?? "").Split('|').Where(e => e.Length > 1))
-                {
-                    string[] v = entry.Split(':');
-                    int id = int.Parse(v[0]), n = int.Parse(v[1]) + (int)((p.Level - 1) * float.Parse(v[2], System.Globalization.CultureInfo.InvariantCulture));
-                    if (types[i] == 1) gold += n;
-                    else if (types[i] == 2) exp += n;
-                    else if (types[i] == 3) exploit += n;
-                    else if (types[i] == 4) p.Diamond += n;
-                    else if (types[i] == 51) for (int h = 0; h < n; h++) heroes.Add(p.Hire(id, Catalog).Json(Catalog));
-                    else if (types[i] == 31) for (int e = 0; e < n; e++) added.Add(p.Give(31, id, 1).Json(Catalog));
-                    else if (p.Item(types[i], id) != null) gain.Add(new JsonObject { ["id"] = p.Give(types[i], id, n).Id, ["stackCount"] = n });
-                    else added.Add(p.Give(types[i], id, n).Json(Catalog));
-                }
-            p.Gold += gold;
-            p.Exp += exp;
-            p.Exploit += exploit;
-            return new JsonObject
-            {
-                ["player"] = p.Json(), ["gainProp"] = gain, ["addList"] = added, ["resultHero"] = heroes,
-                ["gold"] = gold, ["exploit"] = exploit, ["exp"] = exp,
-            };
-        }
     }
 }
