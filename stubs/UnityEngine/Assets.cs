@@ -86,9 +86,10 @@ namespace UnityEngine
     /// <summary>
     /// Prefab views and Instantiate. A view is a text file, one object a line, indented two spaces
     /// a level under its parent:
-    ///   Name [!] Script Script.field=value tag=T layer=L onClick|onChange|onFinished=Script.Method
+    ///   Name [!] [closed] Script Script.field=value tag=T layer=L onClick|onChange|onFinished|onTrigger=Script.Method
     /// A value is a number, true/false, an enum member, "a string", @path/of/an/object in the
-    /// same view, res:Resources/path, or [v1,v2] for an array or list.
+    /// same view, res:Resources/path, or [v1,v2] for an array or list. `closed`: the object has only the
+    /// children that the view names, so that looking up another finds none (as the code's checks for one expect).
     /// </summary>
     public static class Prefabs
     {
@@ -132,12 +133,13 @@ namespace UnityEngine
                     GameObject target = go;
                     string tk = token;
                     if (tk == "!") { go.SetActive(false); continue; }
+                    if (tk == "closed") { go.closed = true; continue; }
                     int eq = tk.IndexOf('=');
                     if (eq < 0) { if (go.Find(FindType(tk)) == null) go.AddComponent(FindType(tk)); continue; }
                     string key = tk.Substring(0, eq), value = tk.Substring(eq + 1);
                     if (key == "tag") go.tag = value;
                     else if (key == "layer") go.layer = LayerMask.NameToLayer(value);
-                    else if (key == "onClick" || key == "onChange" || key == "onFinished")
+                    else if (key == "onClick" || key == "onChange" || key == "onFinished" || key == "onTrigger")
                         later.Add(() => Bind(target, key, value));
                     else
                     {
@@ -168,7 +170,8 @@ namespace UnityEngine
         }
 
         // onClick=Script.Method: an EventDelegate on the object's UIButton (UIToggle for onChange,
-        // its tween for onFinished) whose target is that script on this object or its nearest parent that has it.
+        // its tween for onFinished, its UIEventTrigger's onClick for onTrigger) whose target is that script on this
+        // object or its nearest parent that has it.
         static void Bind(GameObject go, string key, string value)
         {
             int dot = value.LastIndexOf('.');
@@ -176,10 +179,10 @@ namespace UnityEngine
             Component target = null;
             for (Transform p = go.transform; p != null && target == null; p = p.parent) target = p.gameObject.Find(t);
             if (target == null) throw new InvalidDataException("no " + t.Name + " above " + go.name);
-            Type host = FindType(key == "onClick" ? "UIButton" : key == "onChange" ? "UIToggle" : "UITweener");
+            Type host = FindType(key == "onClick" ? "UIButton" : key == "onChange" ? "UIToggle" : key == "onTrigger" ? "UIEventTrigger" : "UITweener");
             Component c = go.Find(host) ?? go.AddComponent(host);
             object ed = Activator.CreateInstance(FindEventDelegate(), target, value.Substring(dot + 1));
-            IList list = (IList)host.GetField(key).GetValue(c);
+            IList list = (IList)host.GetField(key == "onTrigger" ? "onClick" : key).GetValue(c);
             list.Add(ed);
         }
 
@@ -275,6 +278,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name);
             go.SetActiveSilently(src.activeSelf);
+            go.closed = src.closed;
             go.tag = src.tag;
             go.layer = src.layer;
             map[src] = go;
@@ -303,6 +307,16 @@ namespace UnityEngine
                     if (!Serialized(f)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map));
                 }
+        }
+
+        /// <summary>Unity's serializer makes an object of each serializable class that a component's serialized fields hold.</summary>
+        internal static void MakeSerializedObjects(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (Serialized(f) && f.GetValue(c) == null && f.FieldType.IsClass && !f.FieldType.IsArray && !f.FieldType.IsGenericType
+                        && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(c, Activator.CreateInstance(f.FieldType));
         }
 
         static bool Serialized(FieldInfo f)

@@ -65,6 +65,8 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool prefabRoot;
+        /// <summary>A view marks it closed: its children are only those named, and a look-up of another finds none.</summary>
+        internal bool closed;
         internal bool isPrefab { get { return transform.root.gameObject.prefabRoot; } }
         bool active = true;
         public string tag = "Untagged";
@@ -114,6 +116,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type);
+            Prefabs.MakeSerializedObjects(c);
             c.gameObjectRef = this;
             components.Add(c);
             if (activeInHierarchy) Engine.Wake(c);
@@ -390,6 +393,7 @@ namespace UnityEngine
                 Transform next = t.FindExisting(part);
                 if (next == null)
                 {
+                    if (t.gameObject.closed) return null;
                     GameObject go = new GameObject(part, gameObject.isPrefab);
                     go.layer = gameObject.layer;
                     go.transform.SetParent(t);
