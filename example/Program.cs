@@ -19,6 +19,8 @@ public static class Program
         }
         string data = Path.Combine(Path.GetTempPath(), "tf-client-" + Guid.NewGuid().ToString("N"));
         Host host = new Host(server, data);
+        DateTime started = DateTime.Now;
+        server.Clock = () => started.AddSeconds(Time.time);   // the server's time passes with the game's simulated time
         host.Start();
         Console.WriteLine("ready: show, click PATH, type PATH TEXT, key NAME, wait SECONDS, quit");
         string line;

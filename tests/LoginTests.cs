@@ -17,7 +17,7 @@ public class LoginTests
         return g;
     }
 
-    static void LogIn(Game g, string name, string password)
+    internal static void LogIn(Game g, string name, string password)
     {
         g.Click("WelcomePanel/LoginButton");
         g.Host.Type("LoginPanel/InputName", name);

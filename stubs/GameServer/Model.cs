@@ -67,7 +67,8 @@ namespace GameServer
         public readonly List<Prop> Bag = new List<Prop>();
         public readonly List<Tower> Towers = new List<Tower>();
         public readonly Dictionary<string, int> Counters = new Dictionary<string, int>();
-        int nextId = 100;
+        public readonly ArenaState Arena = new ArenaState();
+        static int nextId = 100;                              // ids are unique server-wide, as a fight shows both players' heroes
 
         public int NewId() { return ++nextId; }
 

@@ -203,6 +203,7 @@ public class PKSoulOperation : MessageModel
 			if (soul_List[i].count >= 3)
 			{
 				num++;
+				soulID = soul_List[i].soulId;
 			}
 		}
 		if (num > 1)
