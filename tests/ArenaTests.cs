@@ -47,6 +47,8 @@ public class ArenaTests
         g.Wait(seconds);
     }
 
+    static void Equip(Server s, Player p, int soul) { p.Arena.Equipped.Add(s.AddSouls(p, soul, 1).Id); }
+
     static JsonData Strikes() { return TFPKManager.instance.resultJsonDaata["battleProgressList"]; }
 
     [Fact]
@@ -125,8 +127,7 @@ public class ArenaTests
         using (Game g = InArena((s, me, rival) =>
         {
             LineUp(me, 10101);
-            s.AddSouls(me, 1, 1);
-            me.Arena.Equipped.Add(me.Arena.Souls[0].Id);
+            Equip(s, me, 1);
             rival.Arena.LineUp.RemoveAt(0);
         }))
         {
@@ -174,6 +175,30 @@ public class ArenaTests
             Assert.Equal("300", g.Text("PKResultPanel/AniPanel/Gold"));
             Assert.Equal(2, Me(g).Arena.Rank);
             Assert.Equal(0, Me(g).Arena.WinStreak);
+        }
+    }
+
+    [Fact]
+    public void SoulsRatesBringDodgesCriticalHitsAndBlocks()
+    {
+        using (Game g = InArena((s, me, rival) =>
+        {
+            LineUp(me, 10101);
+            Equip(s, me, 7);
+            rival.Arena.LineUp.RemoveAt(0);
+            Equip(s, rival, 6);
+            Equip(s, rival, 8);
+        }))
+        {
+            Challenge(g);
+            JsonData strikes = Strikes();
+            Assert.Equal(new[] { 100, 100, 0, 100, 100, 100, 0, 100, 150, 150 }, Enumerable.Range(0, strikes.Count).Select(i => (int)strikes[i]["atkHp"]));
+            Assert.Equal(1, (int)strikes[2]["shanbi"]);
+            Assert.Equal(1, (int)strikes[4]["baoji"]);
+            Assert.Equal(1, (int)strikes[4]["gedang"]);
+            Assert.Equal(0, (int)strikes[8]["baoji"] + (int)strikes[8]["gedang"] + (int)strikes[8]["shanbi"]);
+            Assert.True(g.Has("PKResultPanel/AniPanel/Fail"));
+            Assert.Empty(Engine.Errors);
         }
     }
 
