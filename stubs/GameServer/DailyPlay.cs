@@ -11,9 +11,6 @@ namespace GameServer
 {
     public partial class Server
     {
-        /// <summary>The server's clock: every rule that depends on the date reads it here.</summary>
-        public Func<DateTime> Now = () => DateTime.Now;
-
         static readonly string[] rewardKinds = { "coins", "exp", "exploit", "diamond", "items", "gift", "equip", "equipChip", "hero", "heroChip" };
         static readonly int[] rewardTypes = { 1, 2, 3, 4, 11, 21, 31, 41, 51, 61 };
 

@@ -70,7 +70,8 @@ namespace GameServer
         public readonly HashSet<string> Claimed = new HashSet<string>();   // rewards claimed and days signed
         public readonly Dictionary<int, int> Stars = new Dictionary<int, int>();   // stars won per server level id
         public DateTime Registered = DateTime.Today;
-        int nextId = 100;
+        public readonly ArenaState Arena = new ArenaState();
+        static int nextId = 100;                              // ids are unique server-wide, as a fight shows both players' heroes
 
         public int NewId() { return ++nextId; }
 

@@ -15,13 +15,13 @@ namespace GameServer
         const int CatTimes = 50;
 
         // "1" when the meal's fight orders (mid 12-14h, night 18-23h) are taken today.
-        static string MealTaken(Player p, string meal) { return p.Counters.GetValueOrDefault(meal) == Today ? "1" : "0"; }
+        string MealTaken(Player p, string meal) { return p.Counters.GetValueOrDefault(meal) == Today ? "1" : "0"; }
 
         // gainZhandouLing: five fight orders once a meal; 140 outside meal times, 141 taken.
         [Module("clientJob", "gainZhandouLing")]
         JsonObject GainFightOrders(Player p, Request r)
         {
-            int hour = DateTime.Now.Hour;
+            int hour = Now().Hour;
             string meal = hour >= 12 && hour < 14 ? "midReceive" : hour >= 18 ? "nightReceive" : null;
             if (meal == null) return Result("140");
             if (MealTaken(p, meal) == "1") return Result("141");
@@ -99,7 +99,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["times"] = times, ["config"] = new JsonObject { ["diamond"] = CatCost(times).ToString(), ["returnDiamond"] = (2 * CatCost(times)).ToString() },
-                ["currentTime"] = DateTime.Now.ToString("HH-mm"), ["day"] = (DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month) - DateTime.Today.Day).ToString(),
+                ["currentTime"] = Now().ToString("HH-mm"), ["day"] = (DateTime.DaysInMonth(Now().Year, Now().Month) - Now().Day).ToString(),
             };
         }
 

@@ -41,6 +41,8 @@ namespace GameServer
         readonly List<string> packageVersions = new List<string>();
 
         public string Url { get; private set; }
+        /// <summary>The server's clock: every rule that depends on the date or the hour reads it here.</summary>
+        public Func<DateTime> Now = () => DateTime.Now;
         /// <summary>Every operator.do request received, in order.</summary>
         public readonly List<Request> Received = new List<Request>();
         public readonly List<Area> Areas = new List<Area>

@@ -22,7 +22,7 @@ namespace GameServer
         /// <summary>Every recharge order by its serial number (tn).</summary>
         public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
 
-        static int Today { get { return (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay); } }
+        int Today { get { return (int)(Now().Date.Ticks / TimeSpan.TicksPerDay); } }
 
         List<XmlElement> Prices(string kind)
         {
@@ -58,7 +58,7 @@ namespace GameServer
         {
             int goods = r.Int("id");
             if (goods < 1 || goods > Prices("normalprice").Count + Prices("specialprice").Count) return Result("13");
-            string tn = DateTime.Now.ToString("yyyyMMdd") + (Orders.Count + 1).ToString("D7");
+            string tn = Now().ToString("yyyyMMdd") + (Orders.Count + 1).ToString("D7");
             Orders[tn] = new Order { Player = p, Goods = goods };
             return Ok(new JsonObject { ["tn"] = tn });
         }
