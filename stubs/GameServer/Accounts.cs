@@ -102,7 +102,7 @@ namespace GameServer
                 ["xinshouList"] = new JsonArray(), ["marqueueList"] = new JsonArray(), ["msgList"] = new JsonArray(),
                 ["flickerList"] = new JsonArray(), ["chengzhangList"] = new JsonArray(), ["pkMsgList"] = new JsonArray(),
                 ["magic"] = 0, ["isZhaocaiEnd"] = 0, ["xinshouReceiveDays"] = 0, ["firstRechargeGiftStatus"] = 0,
-                ["vipAdd"] = p.VipAdd, ["vip"] = p.Vip, ["isAutoBuy"] = p.IsAutoBuy, ["needExploit"] = "",
+                ["vipAdd"] = p.VipAdd, ["vip"] = p.Vip, ["isAutoBuy"] = p.IsAutoBuy, ["needExploit"] = NeedExploit,
                 ["midReceive"] = "1", ["nightReceive"] = "1",
                 ["isBind"] = p.Username == null ? 0 : 1, ["num"] = p.Num, ["annouContent"] = Announcement,
             };

@@ -32,7 +32,7 @@ namespace GameServer
 
     public class Prop
     {
-        public int Id, Type, PropId, Level, Star, StackCount = 1, Part, OwnerHeroId;
+        public int Id, Type, PropId, Level, Star, StackCount = 1, Part, OwnerHeroId, CurChip;
 
         public JsonObject Json(Catalog c)
         {
@@ -41,8 +41,9 @@ namespace GameServer
             {
                 ["id"] = Id, ["type"] = Type, ["propId"] = PropId, ["name"] = x?.GetAttribute("name") ?? "",
                 ["level"] = Level, ["star"] = Star, ["quality"] = x == null ? 1 : Catalog.Int(x, "quality"),
-                ["stackCount"] = StackCount, ["bindType"] = 0, ["price"] = 0, ["part"] = Part, ["ownerHeroId"] = OwnerHeroId,
-                ["useLevel"] = 1, ["vacation"] = "0", ["itemIcon"] = x == null ? PropId : Catalog.Int(x, "itemIcon"), ["curChip"] = 0,
+                ["stackCount"] = StackCount, ["bindType"] = 0, ["price"] = x == null ? 0 : Catalog.Int(x, "sailPrice"),
+                ["part"] = x == null ? Part : Catalog.Int(x, "part"), ["ownerHeroId"] = OwnerHeroId, ["useLevel"] = 1,
+                ["vacation"] = Type == 31 && x != null ? x.GetAttribute("occurId") : "0", ["itemIcon"] = x == null ? PropId : Catalog.Int(x, "itemIcon"), ["curChip"] = CurChip,
             };
             if (Type == 31) o["properString"] = x == null ? "" : x.GetAttribute("attribute").Split(':').Where(a => a.Length > 0)
                 .Aggregate("", (s, a) => s + (s.Length > 0 ? "|" : "") + a + "," + Catalog.Int(x, Catalog.StatOf(a)) + "," + Catalog.Int(x, Catalog.StatOf(a) + "Arg"));
@@ -78,7 +79,7 @@ namespace GameServer
         public Prop Give(int type, int propId, int count)
         {
             Prop p = type == 31 ? null : Item(type, propId);
-            if (p == null) Bag.Add(p = new Prop { Id = NewId(), Type = type, PropId = propId, StackCount = 0 });
+            if (p == null) Bag.Add(p = new Prop { Id = NewId(), Type = type, PropId = propId, StackCount = 0, Level = type == 31 ? 1 : 0 });
             p.StackCount += count;
             return p;
         }

@@ -44,7 +44,8 @@ namespace UnityEngine
         public Object mainAsset { get; internal set; }
         public Object Load(string name) { return mainAsset; }
         public Object Load(string name, Type type) { return type.IsInstanceOfType(mainAsset) ? mainAsset : Resources.Blank(type); }
-        public Object[] LoadAll() { return new[] { mainAsset }; }
+        internal Object[] frames;
+        public Object[] LoadAll() { return frames ?? new[] { mainAsset }; }
         public Object[] LoadAll(Type type) { return new[] { Load(name, type) }; }
         public void Unload(bool unloadAllLoadedObjects) { }
     }
@@ -167,7 +168,7 @@ namespace UnityEngine
             return tokens;
         }
 
-        // onClick=Script.Method: an EventDelegate on the object's UIButton (UIToggle for onChange,
+        // onClick=Script.Method: an EventDelegate on the object's UIEventTrigger if it has one, else its UIButton (UIToggle for onChange,
         // its tween for onFinished) whose target is that script on this object or its nearest parent that has it.
         static void Bind(GameObject go, string key, string value)
         {
@@ -176,7 +177,7 @@ namespace UnityEngine
             Component target = null;
             for (Transform p = go.transform; p != null && target == null; p = p.parent) target = p.gameObject.Find(t);
             if (target == null) throw new InvalidDataException("no " + t.Name + " above " + go.name);
-            Type host = FindType(key == "onClick" ? "UIButton" : key == "onChange" ? "UIToggle" : "UITweener");
+            Type host = FindType(key == "onClick" ? (go.Find(FindType("UIEventTrigger")) != null ? "UIEventTrigger" : "UIButton") : key == "onChange" ? "UIToggle" : "UITweener");
             Component c = go.Find(host) ?? go.AddComponent(host);
             object ed = Activator.CreateInstance(FindEventDelegate(), target, value.Substring(dot + 1));
             IList list = (IList)host.GetField(key).GetValue(c);

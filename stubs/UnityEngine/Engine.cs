@@ -206,6 +206,7 @@ namespace UnityEngine
         public static void Frame()
         {
             WWW.WaitPending();
+            Flush();                                      // what a touch between frames destroyed goes at that frame's end
             Time.Advance(Step);
             foreach (MonoBehaviour m in behaviours.ToArray())
                 if (!m.started && Live(m)) { m.started = true; Messages.Call(m, "Start", null); }

@@ -89,7 +89,9 @@ namespace UnityEngine
                 if (!isDone || error != null) return null;
                 Object main = isArt ? (Object)new Texture2D(1, 1) : new TextAsset(text);
                 main.name = Path.GetFileNameWithoutExtension(url);
-                return new AssetBundle { mainAsset = main, name = main.name };
+                // A tower's bundle holds its frames, sorted by the game by name: tower, tman1 (waiting), tman2 (attacking), weapon.
+                Object[] frames = isArt && url.Contains("TowerTexture/") ? new[] { "tower", "tman1", "tman2", "weapon" }.Select(f => (Object)new Texture2D(1, 1) { name = f + "_0" }).ToArray() : null;
+                return new AssetBundle { mainAsset = main, name = main.name, frames = frames };
             }
         }
 
