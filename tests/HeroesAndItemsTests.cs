@@ -140,4 +140,131 @@ public class HeroesAndItemsTests
             Assert.Equal(50, P(g).Exploit);
         }
     }
+
+    // 林风 evolves into 林啸 using three 苏雪 (needHero) and three one-star heroes (randHero), for 5000 gold and 100 exploit.
+    static void Evolvable(GameServer.Player p, GameServer.Server s)
+    {
+        p.Heroes[0].Level = 12;
+        p.Exploit = 100;
+        for (int i = 0; i < 3; i++) { p.Hire(10301, s.Catalog); p.Hire(10201, s.Catalog); }
+    }
+
+    static void OpenEvolution(Game g)
+    {
+        Menu(g, "ButtonCare_0");
+        g.Click(Cell(g, "Hero_ui", P(g).Heroes[0].Id));
+        Menu(g, "ButtonEvolution");
+        for (int i = 3; i < 6; i++)
+        {
+            Menu(g, "Items/item" + i);
+            g.Click("RandHeroWindow/Panelparent/Panel/ClipPanel/Gird/Page_0/item_0");
+            g.Click("RandHeroWindow/Dialog/ButtonS/BtnSure");
+            g.Wait(1);
+        }
+    }
+
+    [Fact]
+    public void AHeroEvolvesUsingUpTheHeroesItNeeds()
+    {
+        using (Game g = Veteran((p, s) => { Evolvable(p, s); p.Gold = 6000; }))
+        {
+            GameServer.Player p = P(g);
+            OpenEvolution(g);
+            g.Click("EvolutionWindow/ButtonEvolution");
+            g.Wait(1);
+            Assert.Equal(new[] { 20101, 10201 }, p.Heroes.Select(h => h.TableId));
+            Assert.Equal(1000, p.Gold);
+            Assert.Equal(0, p.Exploit);
+            Assert.Equal(new[] { "林啸", "赵雷" }, HeroDataManage.GetInstance.GetAllHeroData().Select(h => h.heroName).OrderBy(n => n));
+            Assert.Equal("1000", g.Text("TopLeftAnchor/Element/Gold/Label"));
+            Assert.True(g.Has("EvolutionWindow/Animation"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void EvolvingWithoutTheGoldIsRefused()
+    {
+        using (Game g = Veteran((p, s) => { Evolvable(p, s); p.Gold = 4000; }))
+        {
+            OpenEvolution(g);
+            int sent = g.Server.Received.Count;
+            g.Click("EvolutionWindow/ButtonEvolution");
+            g.Wait(1);
+            Assert.Equal("金币不足", g.Text("WarnWords/LabelText"));
+            Assert.Equal(sent, g.Server.Received.Count);
+            Assert.Equal(10101, P(g).Heroes[0].TableId);
+        }
+    }
+
+    static void OpenTraining(Game g, GameServer.Hero h)
+    {
+        Menu(g, "ButtonTrain_1");
+        g.Click(Cell(g, "Train_ui", h.Id));
+    }
+
+    [Fact]
+    public void ATrainedHeroGainsExperienceEachTenMinutesUntilTrainingStops()
+    {
+        using (Game g = Veteran((p, s) => { p.Heroes[0].Level = 12; p.Gold = 5000; }))
+        {
+            GameServer.Player p = P(g);
+            GameServer.Hero h = p.Heroes[0];
+            OpenTraining(g, h);
+            g.Click("Toggle8H");
+            g.Click("TrainingWindow/StartTraining");
+            g.Wait(1);
+            Assert.Equal(3800, p.Gold);
+            Assert.Equal("[ffd800]1/2", g.Text("TrainingWindow/BottomRightQueue"));
+            g.Wait(600);
+            Assert.Equal(20, h.Exp);
+            Assert.Equal(20, HeroDataManage.GetInstance.GetHeroServerIdData(h.Id).curExp);
+            g.Click("TrainingWindow/StopTraining");
+            g.Wait(1);
+            Assert.Equal("[ffd800]0/2", g.Text("TrainingWindow/BottomRightQueue"));
+            Assert.True(g.Has("TrainingWindow/StartTraining"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void LevelUpCardsRaiseAHeroUntilTheCooldownThatASpeedUpCharmClears()
+    {
+        using (Game g = Veteran((p, s) => { p.Heroes[0].Level = 12; p.Give(11, 57, 4); p.Give(11, 52, 1); }))
+        {
+            GameServer.Player p = P(g);
+            GameServer.Hero h = p.Heroes[0];
+            OpenTraining(g, h);
+            g.Click("GenerallyToggle");
+            for (int i = 0; i < 3; i++)
+            {
+                g.Click("TrainingWindow/StartTraining");
+                g.Wait(1);
+            }
+            Assert.Equal(15, h.Level);
+            Assert.Equal("1", g.Text("TrainingInfo/Item/Number_Value"));
+            Assert.True(g.Has("TrainingWindow/ButtonSpeed"));
+            g.Click("TrainingWindow/ButtonSpeed");
+            g.Wait(1);
+            Assert.Equal(0, p.Count(11, 52));
+            Assert.Equal(0, p.Counters["fastAdd"]);
+            Assert.True(g.Has("TrainingWindow/StartTraining/Label"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void AHeroCannotBeRaisedAboveThePlayersLevel()
+    {
+        using (Game g = Veteran((p, s) => { p.Heroes[0].Level = 30; p.Give(11, 57, 1); }))
+        {
+            OpenTraining(g, P(g).Heroes[0]);
+            g.Click("GenerallyToggle");
+            g.Click("TrainingWindow/StartTraining");
+            g.Wait(1);
+            Assert.Equal("魔导士等级不能超过队长等级", g.Text("WarnWords/LabelText"));
+            Assert.Equal(30, P(g).Heroes[0].Level);
+            Assert.Equal(1, P(g).Count(11, 57));
+        }
+    }
 }

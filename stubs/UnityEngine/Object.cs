@@ -220,7 +220,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool isEnabled = true;
+        [SerializeField] bool isEnabled = true;          // kept by Instantiate, as Unity keeps m_Enabled
         internal bool awoken, started;
 
         public bool enabled
