@@ -267,4 +267,230 @@ public class HeroesAndItemsTests
             Assert.Equal(1, P(g).Count(11, 57));
         }
     }
+
+    [Fact]
+    public void ARecruitOrderBringsTheTavernsHeroesAndOneIsHired()
+    {
+        using (Game g = Veteran((p, s) => { p.Give(11, 54, 2); }))
+        {
+            GameServer.Player p = P(g);
+            Menu(g, "ButtonRecrute_5");
+            g.Click("ButtonS/ButtonRecruit1");
+            g.Wait(1);
+            Assert.Equal(1, p.Count(11, 54));
+            Assert.Equal("1", g.Text("ButtonS/ButtonRecruit1/Label"));
+            Assert.Equal("1000", g.Text("GoldInfo/gold_Value"));
+            string hero = g.Text("HeroElement/Role_Name");
+            g.Click("ButtonS/ButtonRecruitment");
+            g.Wait(1);
+            Assert.Equal(3, p.Heroes.Count);
+            Assert.Equal(0, p.Gold);
+            Assert.Equal(hero, "[00e003]" + HeroDataManage.GetInstance.GetHeroServerIdData(p.Heroes.Last().Id).heroName + "【C级】");
+            Assert.Equal(3, HeroDataManage.GetInstance.GetAllHeroData().Count);
+            Assert.Equal("0", g.Text("TopLeftAnchor/Element/Gold/Label"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheHighTavernNeedsVipThree()
+    {
+        using (Game g = Veteran((p, s) => { p.Give(11, 56, 1); p.Vip = 2; }))
+        {
+            Menu(g, "ButtonRecrute_5");
+            int sent = g.Server.Received.Count;
+            g.Click("ButtonS/ButtonRecruit3");
+            g.Wait(1);
+            Assert.Equal("高级招募，VIP3开启！", g.Text("Main_ui/WarnWords/LabelText"));
+            Assert.Equal(sent, g.Server.Received.Count);
+            Assert.Equal(1, P(g).Count(11, 56));
+        }
+    }
+
+    const string Stren = "OnlyReinforce/EqupiType/Type1/Panelparent/Panel/ClipPanel/Gird/Page_0/item_0";
+
+    [Fact]
+    public void EquipmentIsStrengthenedGainsAStarAndItsCooldownIsSpedUp()
+    {
+        using (Game g = Veteran((p, s) => { p.Give(31, 10001, 1); p.Give(31, 10001, 1); p.Give(11, 52, 1); p.Gold = 2000; }))
+        {
+            GameServer.Player p = P(g);
+            GameServer.Prop sword = p.Bag.First(b => b.Type == 31);
+            Menu(g, "ButtonStrengthe_2");
+            g.Click(Stren);
+            Assert.Equal("消耗: 200", g.Text("OnlyReinforce/Bottom/LabelValue"));
+            for (int i = 0; i < 4; i++)
+            {
+                g.Click("OnlyReinforce/ButtonStren");
+                g.Wait(1);
+            }
+            Assert.Equal(5, sword.Level);
+            Assert.Equal(2000 - 200 - 300 - 400 - 500, p.Gold);
+            Assert.Equal("600", g.Text("TopLeftAnchor/Element/Gold/Label"));
+            Assert.True(g.Has("OnlyReinforce/ButtonSpeed"));
+            g.Click("OnlyReinforce/ButtonSpeed");
+            g.Wait(1);
+            Assert.Equal(0, p.Count(11, 52));
+            Assert.Equal(0, p.Counters["strengthen"]);
+
+            g.Click("L_star");
+            g.Wait(1);
+            g.Click("TopPanel/Panelparent/Panel/ClipPanel/Gird/Page_0/item_0");
+            string top = g.Host.Find("TopPanel/Panelparent/Panel/ClipPanel/Gird/Page_0/item_0").GetComponentInChildren<UITexture>().name;
+            GameServer.Prop other = p.Bag.First(b => b.Type == 31 && b.Id.ToString() != top);
+            g.Click(Cell(g, "Strengthen_ui/ChangeType/Reinforce_type/L_Star/PagePanel/DownPanel", other.Id));
+            g.Click("L_Star/ButtonStar");
+            g.Wait(1);
+            Assert.Equal(1, p.Bag.Single(b => b.Type == 31).CurChip);
+            Assert.Equal("1/3", g.Text("DownElement/Progress/Label_Bottom"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void StrengtheningPastTheGoldIsRefused()
+    {
+        using (Game g = Veteran((p, s) => { p.Give(31, 10001, 1); p.Gold = 150; }))
+        {
+            Menu(g, "ButtonStrengthe_2");
+            g.Click(Stren);
+            g.Click("OnlyReinforce/ButtonStren");
+            g.Wait(1);
+            Assert.Equal("金币不足", g.Text("Strengthen_ui/WarnWords/LabelText"));
+            Assert.Equal(1, P(g).Bag.Single(b => b.Type == 31).Level);
+        }
+    }
+
+    const string Slot = "BackpackType/Panelparent/Panel/ClipPanel/Gird/Page_0/item_0";
+
+    [Fact]
+    public void TheBackpackOpensAGiftBagCombinesPiecesAndSells()
+    {
+        using (Game g = Veteran((p, s) => { p.Give(21, 1, 1); p.Give(41, 20001, 12); p.Give(11, 53, 3); }))
+        {
+            GameServer.Player p = P(g);
+            Menu(g, "ButtonBackpack_4");
+            g.Click("Toggle_Box");
+            g.Click(Slot);
+            g.Click("Dialog/ButtonS/BtnOpen");
+            g.Wait(1);
+            Assert.Equal(2000, p.Gold);
+            Assert.Equal(25, p.Count(11, 58));
+            Assert.Equal(0, p.Count(21, 1));
+            Assert.Equal("[3b2920]礼 包", g.Text("DialogWindow/TopTitle/Label_Name"));
+            g.Click("DialogWindow/CloseButton");
+
+            g.Click("Toggle_EquipDebris");
+            g.Click(Slot);
+            g.Click("Dialog/ButtonS/BtnCompound");
+            g.Wait(1);
+            Assert.Equal(2, p.Count(41, 20001));
+            Assert.Contains(p.Bag, b => b.Type == 31 && b.PropId == 10078);
+            Assert.Equal("装备 精钢剑 合成成功", g.Text("Main_ui/WarnWords/LabelText"));
+
+            g.Click("Toggle_Prop");
+            g.Click(Cell(g, "Backpack_ui", p.Bag.Single(b => b.PropId == 53).Id));
+            g.Click("Dialog/ButtonS/BtnSell");
+            g.Click("Dialog/ButtonS/BtnSure");
+            g.Wait(1);
+            Assert.Equal(2060, p.Gold);
+            Assert.Equal(0, p.Count(11, 53));
+            Assert.Equal("2060", g.Text("TopLeftAnchor/Element/Gold/Label"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void AVipGiftBagStaysShutBelowItsVipLevel()
+    {
+        using (Game g = Veteran((p, s) => { p.Give(21, 3, 1); }))
+        {
+            Menu(g, "ButtonBackpack_4");
+            g.Click("Toggle_Box");
+            g.Click(Slot);
+            g.Click("Dialog/ButtonS/BtnOpen");
+            g.Wait(1);
+            Assert.Equal("vip等级不够", g.Text("Backpack_ui/WarnWords/LabelText"));
+            Assert.Equal(1, P(g).Count(21, 3));
+        }
+    }
+
+    [Fact]
+    public void TheMidasTouchGivesGoldAndTheSpecialOneSpendsMidasStones()
+    {
+        using (Game g = Veteran((p, s) => { p.Give(11, 59, 2); }))
+        {
+            GameServer.Player p = P(g);
+            Menu(g, "ButtonMidas_3");
+            Assert.Equal("[ffd800]4000 金币", g.Text("LabelS/LabelValue"));
+            g.Click("ButtonCom");
+            g.Wait(1);
+            Assert.Equal(5000, p.Gold);
+            Assert.Equal("今日次数: 1/10", g.Text("LeftTarget/LabelElement/LabelValue"));
+            g.Click("ButtonSpecia");
+            g.Wait(1);
+            Assert.Equal(13000, p.Gold);
+            Assert.Equal(1, p.Count(11, 59));
+            Assert.Equal("剩余 1 点石令", g.Text("RightTarget/Rest/LabelValue"));
+            Assert.Equal("13000", g.Text("TopLeftAnchor/Element/Gold/Label"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void AutoBuyingMidasStonesWithoutTheDiamondsAnswersNotEnoughDiamonds()
+    {
+        using (Game g = Veteran((p, s) => { p.IsAutoBuy = "1"; p.Diamond = 5; }))
+        {
+            Menu(g, "ButtonMidas_3");
+            g.Click("ButtonSpecia");
+            g.Wait(1);
+            Assert.Equal("您的钻石不足", g.Text("TipPanel/Panel/Label1"));
+            Assert.Equal(5, P(g).Diamond);
+            Assert.Equal(1000, P(g).Gold);
+        }
+    }
+
+    [Fact]
+    public void TreasureHuntDrawsOnceAndTenTimesBuyingMissingTokens()
+    {
+        using (Game g = Veteran((p, s) => { p.Give(11, 61, 1); p.IsAutoBuy = "1"; p.Diamond = 200; }))
+        {
+            GameServer.Player p = P(g);
+            Menu(g, "ButtonTreasureHunt_6");
+            g.Click("ButtonOne");
+            g.Wait(4);
+            Assert.Equal(0, p.Count(11, 61));
+            Assert.Single(p.Bag.Where(b => b.Type == 31 && b.PropId == 10001));
+            Assert.True(g.Has("SignInDialog/ButtonS/BtnNice"));
+            g.Click("SignInDialog/CloseBtn");
+            g.Click("ButtonTen");
+            g.Wait(4);
+            Assert.Equal(0, p.Diamond);
+            Assert.Equal(6, p.Bag.Count(b => b.Type == 31 && b.PropId == 10001));
+            Assert.Equal(5, p.Count(11, 53));
+            Assert.Equal("0", g.Text("TopLeftAnchor/Element/Diamond/Label"));
+            Menu(g, "TreasureHunt_ui/CloseButton");
+            Menu(g, "ButtonTreasureHunt_6");
+            Assert.StartsWith("恭喜，【老玩家】通过【初级宝屋】获得了【[-][00e003]铁剑[-]】*1", g.Text("VerticalLabel/Panel/ClipPanel/Label"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheHigherTreasureBoxesStayLockedBelowTheirVipLevel()
+    {
+        using (Game g = Veteran((p, s) => { p.Vip = 1; p.Give(11, 62, 1); }))
+        {
+            Menu(g, "ButtonTreasureHunt_6");
+            Assert.False(g.Has("ToggleS/MediumBoxCollide"));
+            g.Click("ToggleS/HighBoxCollide");
+            Assert.Equal("高级宝屋，VIP4开启！", g.Text("Main_ui/WarnWords/LabelText"));
+            g.Click("ToggleS/ToggleMedium");
+            g.Click("ButtonOne");
+            g.Wait(4);
+            Assert.Equal(0, P(g).Count(11, 62));
+            Assert.Contains(P(g).Bag, b => b.Type == 11 && b.PropId == 53);
+        }
+    }
 }

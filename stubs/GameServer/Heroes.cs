@@ -125,7 +125,7 @@ namespace GameServer
             if (h == null) return Result("2");
             if (h.Level >= p.Level) return Result("46");
             p.Counters.TryGetValue("fastAdd", out int cool);
-            if (cool >= CooldownLimit) return Result("99");
+            if (cool > CooldownLimit) return Result("99");
             string refused = Pay(p, 57, 1);
             if (refused != null) return Result(refused);
             XmlElement l = Row("HeroLevel", "heroLevel", h.Level);

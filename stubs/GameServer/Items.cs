@@ -87,7 +87,7 @@ namespace GameServer
             if (e == null || e.Type != 31) return Result("3");
             if (e.Level >= p.Level) return Result("100");
             p.Counters.TryGetValue("strengthen", out int cool);
-            if (cool >= CooldownLimit) return Result("99");
+            if (cool > CooldownLimit) return Result("99");
             XmlElement x = Catalog.Item(31, e.PropId);
             int cost = Catalog.Int(x, "strongPrice") + (e.Level - 1) * Catalog.Int(x, "strongPriceArg");
             if (p.Gold < cost) return Result("5");
