@@ -105,7 +105,7 @@ namespace GameServer
                 ["magic"] = 0, ["isZhaocaiEnd"] = p.Counters.GetValueOrDefault("zhaocai") >= CatTimes ? 1 : 0,
                 ["xinshouReceiveDays"] = p.Claimed.Count(c => c.StartsWith("xinshou ")),
                 ["firstRechargeGiftStatus"] = p.Counters.GetValueOrDefault("firstRecharge"),
-                ["vipAdd"] = p.VipAdd, ["vip"] = p.Vip, ["isAutoBuy"] = p.IsAutoBuy, ["needExploit"] = "",
+                ["vipAdd"] = p.VipAdd, ["vip"] = p.Vip, ["isAutoBuy"] = p.IsAutoBuy, ["needExploit"] = NeedExploit,
                 ["midReceive"] = MealTaken(p, "midReceive"), ["nightReceive"] = MealTaken(p, "nightReceive"),
                 ["isBind"] = p.Username == null ? 0 : 1, ["num"] = p.Num, ["annouContent"] = Announcement,
             };

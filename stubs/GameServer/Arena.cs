@@ -170,7 +170,7 @@ namespace GameServer
             Settle();
             if (p.Arena.Added >= VipExtraTries(p)) return Result("120");
             Prop ticket = p.Item(11, 51);
-            string refused = Pay(p, 51);
+            string refused = Pay(p, 51, 1);
             if (refused != null) return Result(refused);
             p.Arena.Added++;
             return Ok(new JsonObject
@@ -185,22 +185,10 @@ namespace GameServer
         JsonObject ArenaSpeedUp(Player p, Request r)
         {
             if (p.Arena.CoolUntil <= Settle()) return Result("0");
-            string refused = Pay(p, 52);
+            string refused = Pay(p, 52, 1);
             if (refused != null) return Result(refused);
             p.Arena.CoolUntil = default(DateTime);
             return Ok();
-        }
-
-        // Spends one consumable, or with auto-buy on its shop price in diamonds; the refusal's code, else null.
-        string Pay(Player p, int propId)
-        {
-            if (p.Spend(11, propId, 1)) return null;
-            XmlElement g = Catalog.Rows("ShopData").FirstOrDefault(x => Catalog.Int(x, "type") == 11 && Catalog.Int(x, "items") == propId);
-            if (p.IsAutoBuy != "1" || g == null) return "10";
-            int price = Catalog.Int(g, p.Vip >= 4 ? "vip4Diamond" : "diamond");
-            if (p.Diamond < price) return "6";
-            p.Diamond -= price;
-            return null;
         }
 
         // yesterdayEnter: the top three of each tier yesterday, and the first twenty of the tier asked.

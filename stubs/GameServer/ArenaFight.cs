@@ -49,18 +49,17 @@ namespace GameServer
             return double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0;
         }
 
-        XmlElement Row(string file, int id) { return Catalog.Rows(file).FirstOrDefault(x => Catalog.Int(x, "id") == id); }
 
         /// <summary>The cards of a player's line-up, in its order.</summary>
         List<Card> Cards(Player p)
         {
-            Func<string, double> soul = stat => p.Arena.Souls.Where(s => p.Arena.Equipped.Contains(s.Id)).Sum(s => Float(Row("FightSpiritData", s.TableId), stat));
+            Func<string, double> soul = stat => p.Arena.Souls.Where(s => p.Arena.Equipped.Contains(s.Id)).Sum(s => Float(Row("FightSpiritData", "id", s.TableId), stat));
             List<Card> cards = new List<Card>();
             foreach (Hero h in p.Arena.LineUp.Select(id => p.Heroes.FirstOrDefault(x => x.Id == id)).Where(h => h != null))
             {
                 JsonObject stats = h.Json(Catalog);
                 Func<string, string, int> stat = (key, change) => (int)((int)stats[key] * (1 + soul(change)));
-                XmlElement x = Catalog.Hero(h.TableId), skill = Row("PKSkillData", x == null ? 0 : Catalog.Int(x, "pkSkill1"));
+                XmlElement x = Catalog.Hero(h.TableId), skill = Row("PKSkillData", "id", x == null ? 0 : Catalog.Int(x, "pkSkill1"));
                 cards.Add(new Card
                 {
                     Hero = h, Atk = stat("atk", "attackChange"), Hp = stat("hp", "hpChange"), Speed = stat("atkSpeed", "speedChange"),

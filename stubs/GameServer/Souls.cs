@@ -18,7 +18,7 @@ namespace GameServer
     {
         JsonObject SoulJson(Soul s)
         {
-            return new JsonObject { ["id"] = s.Id, ["tableId"] = s.TableId, ["type"] = Catalog.Int(Row("FightSpiritData", s.TableId), "type"), ["count"] = s.Count };
+            return new JsonObject { ["id"] = s.Id, ["tableId"] = s.TableId, ["type"] = Catalog.Int(Row("FightSpiritData", "id", s.TableId), "type"), ["count"] = s.Count };
         }
 
         JsonArray SoulList(Player p) { return new JsonArray(p.Arena.Souls.Select(s => (JsonNode)SoulJson(s)).ToArray()); }
@@ -34,7 +34,7 @@ namespace GameServer
         // The soul of the same type one level up, or null at the top level.
         XmlElement NextSoul(Soul s)
         {
-            XmlElement row = Row("FightSpiritData", s.TableId);
+            XmlElement row = Row("FightSpiritData", "id", s.TableId);
             return Catalog.Rows("FightSpiritData").FirstOrDefault(x => Catalog.Int(x, "type") == Catalog.Int(row, "type")
                 && Catalog.Int(x, "level") == Catalog.Int(row, "level") + 1);
         }
@@ -72,7 +72,7 @@ namespace GameServer
         [Module("zhanhun", "yijianhecheng")]
         JsonObject CombineAllSouls(Player p, Request r)
         {
-            while (p.Arena.Souls.OrderBy(s => Catalog.Int(Row("FightSpiritData", s.TableId), "level")).ToList().Any(s => Combine(p, s) != null)) { }
+            while (p.Arena.Souls.OrderBy(s => Catalog.Int(Row("FightSpiritData", "id", s.TableId), "level")).ToList().Any(s => Combine(p, s) != null)) { }
             return Ok(new JsonObject { ["zhanhunList"] = SoulList(p) });
         }
 
@@ -82,7 +82,7 @@ namespace GameServer
         {
             Soul[] souls = r.Get("value").Split(',').Where(v => v.Length > 0).Select(v => p.Arena.Souls.FirstOrDefault(s => s.Id.ToString() == v)).ToArray();
             if (souls.Length > 5 || souls.Any(s => s == null || s.Count == 0)) return Result("121");
-            if (souls.Select(s => Catalog.Int(Row("FightSpiritData", s.TableId), "type")).Distinct().Count() != souls.Length) return Result("146");
+            if (souls.Select(s => Catalog.Int(Row("FightSpiritData", "id", s.TableId), "type")).Distinct().Count() != souls.Length) return Result("146");
             p.Arena.Equipped.Clear();
             p.Arena.Equipped.AddRange(souls.Select(s => s.Id));
             return Ok();
@@ -92,7 +92,7 @@ namespace GameServer
         [Module("pkExchange", "exchange")]
         JsonObject ExchangeMedals(Player p, Request r)
         {
-            XmlElement row = Row("ExchangeXml", r.Int("id"));
+            XmlElement row = Row("ExchangeXml", "id", r.Int("id"));
             int num = r.Int("num");
             if (row == null || num < 1) return Result("4");
             if (!p.Spend(11, Catalog.Int(row, "material"), Catalog.Int(row, "materialNum") * num)) return Result("117");
