@@ -1,6 +1,6 @@
 // The host example: plays Unity's part for the game and no more. It builds the first scene in
 // code, points the game's server setting at the stand-in server, runs the frame loop and reads
-// typed commands: show, click PATH, type PATH TEXT, key NAME, wait SECONDS, quit.
+// typed commands: show, click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -158,7 +158,7 @@ public class Host
         return p;
     }
 
-    /// <summary>A touch on the object: NGUI sends OnPress(true), OnPress(false) and OnClick to its components.</summary>
+    /// <summary>A touch on the object: NGUI sends OnPress(true), OnPress(false) and OnClick to its components; what they destroy goes at the end of that frame.</summary>
     public void Click(string path)
     {
         GameObject go = Need(path);
@@ -168,6 +168,7 @@ public class Host
         go.SendMessage("OnPress", true);
         go.SendMessage("OnPress", false);
         go.SendMessage("OnClick");
+        Engine.Flush();
         Engine.Frame();
     }
 
@@ -201,13 +202,18 @@ public class Host
             case "show": return Show();
             case "click": Click(arg); return "";
             case "key": Key(arg); return "";
+            case "tap":
+                float[] xy = arg.Split(' ').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                Input.Tap(new Vector3(xy[0], xy[1], 0));
+                Engine.Frame();
+                return "";
             case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); return "";
             case "type":
                 int space = arg.IndexOf(' ');
                 Type(space < 0 ? arg : arg.Substring(0, space), space < 0 ? "" : arg.Substring(space + 1));
                 return "";
             case "": return "";
-            default: throw new ArgumentException("commands: show, click PATH, type PATH TEXT, key NAME, wait SECONDS, quit");
+            default: throw new ArgumentException("commands: show, click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, quit");
         }
     }
 }

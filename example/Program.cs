@@ -20,7 +20,7 @@ public static class Program
         string data = Path.Combine(Path.GetTempPath(), "tf-client-" + Guid.NewGuid().ToString("N"));
         Host host = new Host(server, data);
         host.Start();
-        Console.WriteLine("ready: show, click PATH, type PATH TEXT, key NAME, wait SECONDS, quit");
+        Console.WriteLine("ready: show, click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, quit");
         string line;
         while (!Application.IsQuitting && (line = Console.ReadLine()) != null)
         {

@@ -52,7 +52,7 @@ namespace GameServer
 
     public class Tower
     {
-        public int Id, Pos, HeroId, TableId;
+        public int Id, Pos, HeroId, TableId, Map = 1;
         public JsonObject Json() { return new JsonObject { ["id"] = Id, ["pos"] = Pos, ["heroId"] = HeroId, ["towerTableId"] = TableId }; }
     }
 
@@ -66,6 +66,7 @@ namespace GameServer
         public readonly List<Hero> Heroes = new List<Hero>();
         public readonly List<Prop> Bag = new List<Prop>();
         public readonly List<Tower> Towers = new List<Tower>();
+        public readonly Dictionary<int, int> Stars = new Dictionary<int, int>();    // the stars won at each level id
         public readonly Dictionary<string, int> Counters = new Dictionary<string, int>();
         int nextId = 100;
 

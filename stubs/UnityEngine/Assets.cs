@@ -38,13 +38,14 @@ namespace UnityEngine
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    /// <summary>A bundle of one asset: a data file's text, or a blank placeholder for art.</summary>
+    /// <summary>A bundle of a data file's text, or of blank placeholder frames for art.</summary>
     public class AssetBundle : Object
     {
+        internal Object[] frames;
         public Object mainAsset { get; internal set; }
         public Object Load(string name) { return mainAsset; }
         public Object Load(string name, Type type) { return type.IsInstanceOfType(mainAsset) ? mainAsset : Resources.Blank(type); }
-        public Object[] LoadAll() { return new[] { mainAsset }; }
+        public Object[] LoadAll() { return frames ?? new[] { mainAsset }; }
         public Object[] LoadAll(Type type) { return new[] { Load(name, type) }; }
         public void Unload(bool unloadAllLoadedObjects) { }
     }
@@ -302,6 +303,18 @@ namespace UnityEngine
                 {
                     if (!Serialized(f)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map));
+                }
+        }
+
+        // Unity's serializer never leaves a field of a serializable class of the game null.
+        internal static void InitSerialized(object c)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (Serialized(f) && ft.IsClass && !ft.IsArray && !ft.IsGenericType && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft)
+                        && ft.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(ft));
                 }
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop: a frame loop on a simulated clock that calls the
 // game's messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy) by
-// name, runs coroutines, Invoke/InvokeRepeating and deferred Destroy, as Unity does.
+// name, runs FixedUpdate with the 2D triggers, coroutines, Invoke/InvokeRepeating and deferred Destroy, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -202,13 +202,19 @@ namespace UnityEngine
 
         static bool Live(MonoBehaviour m) { return !m.destroyed && m.enabled && m.gameObject.activeInHierarchy; }
 
-        /// <summary>Runs one frame: Start, Update, coroutines, invokes, LateUpdate, then the destroys due.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate and 2D triggers (unless paused), Update, coroutines, invokes, LateUpdate, then the destroys due.</summary>
         public static void Frame()
         {
             WWW.WaitPending();
             Time.Advance(Step);
             foreach (MonoBehaviour m in behaviours.ToArray())
                 if (!m.started && Live(m)) { m.started = true; Messages.Call(m, "Start", null); }
+            if (Time.timeScale > 0)
+            {
+                foreach (MonoBehaviour m in behaviours.ToArray())
+                    if (m.started && Live(m)) Messages.Call(m, "FixedUpdate", null);
+                Physics2D.Step();
+            }
             foreach (MonoBehaviour m in behaviours.ToArray())
                 if (m.started && Live(m)) Messages.Call(m, "Update", null);
             foreach (Coroutine co in coroutines.ToArray())

@@ -62,9 +62,9 @@ namespace UnityEngine
         void ReadFile(string address)
         {
             string path = LocalPath(address);
+            isArt = IsArt(path);
             if (File.Exists(path)) data = File.ReadAllBytes(path);
-            else if (IsArt(path)) isArt = true;
-            else error = "Couldn't open file " + path;
+            else if (!isArt || !path.StartsWith(Application.streamingAssetsPath)) error = "Couldn't open file " + path;
         }
 
         // file:///<path>, or jar:file://<dataPath>!/assets/<path> read from StreamingAssets.
@@ -76,7 +76,8 @@ namespace UnityEngine
             return address.Replace("//", "/");
         }
 
-        // Art bundles (textures, models, effects) are not shipped: each stands as a blank placeholder.
+        // Art bundles (textures, models, effects) are not shipped: each stands in StreamingAssets as a blank placeholder,
+        // or as a plain text file naming its frames, one a line, when the game reads them by name or count.
         static bool IsArt(string path)
         {
             return path.Replace('\\', '/').Contains("/ExternalRes/") && !path.Contains("/Document/") && path.EndsWith(".assetbundle");
@@ -87,9 +88,11 @@ namespace UnityEngine
             get
             {
                 if (!isDone || error != null) return null;
-                Object main = isArt ? (Object)new Texture2D(1, 1) : new TextAsset(text);
-                main.name = Path.GetFileNameWithoutExtension(url);
-                return new AssetBundle { mainAsset = main, name = main.name };
+                string name = Path.GetFileNameWithoutExtension(url);
+                if (!isArt) return new AssetBundle { mainAsset = new TextAsset(text) { name = name }, name = name };
+                Object[] frames = (data == null ? name : text).Split('\n').Where(f => f.Trim().Length > 0)
+                    .Select(f => (Object)new Texture2D(1, 1) { name = f.Trim() }).ToArray();
+                return new AssetBundle { mainAsset = frames[0], frames = frames, name = name };
             }
         }
 

@@ -114,6 +114,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type);
+            Prefabs.InitSerialized(c);
             c.gameObjectRef = this;
             components.Add(c);
             if (activeInHierarchy) Engine.Wake(c);
@@ -174,8 +175,10 @@ namespace UnityEngine
             foreach (GameObject go in GetComponentsInChildren<Transform>().Select(t => t.gameObject).ToArray()) go.SendMessage(method, value);
         }
 
+        // A name without '/' is any active object of that name; a path is followed from a root.
         public static GameObject Find(string path)
         {
+            if (!path.Contains("/")) return Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == path);
             foreach (GameObject root in Engine.Roots())
             {
                 if (!root.activeInHierarchy) continue;
@@ -220,7 +223,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool isEnabled = true;
+        [SerializeField] bool isEnabled = true;
         internal bool awoken, started;
 
         public bool enabled

@@ -187,9 +187,58 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
     }
 
-    public class Collider2D : Behaviour { }
-    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; public Vector2 center; }
+    public class Collider2D : Behaviour
+    {
+        internal virtual Vector2 Half { get { return Vector2.zero; } }
+        internal Vector3 Center(Vector2 offset) { return transform.position + Vector3.Scale(offset, transform.lossyScale); }
+        internal Vector2 Scale { get { Vector3 s = transform.lossyScale; return new Vector2(Mathf.Abs(s.x), Mathf.Abs(s.y)); } }
+    }
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one; public Vector2 center;
+        internal override Vector2 Half { get { return new Vector2(size.x * Scale.x, size.y * Scale.y) / 2; } }
+    }
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+
+    /// <summary>2D triggers: each physics step, colliders that start or stop overlapping get OnTriggerEnter2D / OnTriggerExit2D.</summary>
+    public static class Physics2D
+    {
+        static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+        internal static void Step()
+        {
+            List<Collider2D> all = Engine.AllComponents(typeof(Collider2D)).Cast<Collider2D>().Where(c => c.enabled).OrderBy(c => c.GetInstanceID()).ToList();
+            HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                    if (Overlap(all[i], all[j])) now.Add((all[i], all[j]));
+            foreach ((Collider2D a, Collider2D b) in now.Where(p => !touching.Contains(p))) { Send(a, "OnTriggerEnter2D", b); Send(b, "OnTriggerEnter2D", a); }
+            foreach ((Collider2D a, Collider2D b) in touching.Where(p => !now.Contains(p))) { Send(a, "OnTriggerExit2D", b); Send(b, "OnTriggerExit2D", a); }
+            touching = now;
+        }
+
+        static void Send(Collider2D to, string message, Collider2D other)
+        {
+            if (to && other) to.gameObject.SendMessage(message, other);
+        }
+
+        // Circles and boxes (axis-aligned) in world space.
+        static bool Overlap(Collider2D a, Collider2D b)
+        {
+            if (a is CircleCollider2D && !(b is CircleCollider2D)) return Overlap(b, a);
+            BoxCollider2D box = a as BoxCollider2D;
+            Vector3 ca = a.Center(box == null ? Vector2.zero : box.center);
+            Vector3 cb = b.Center(b is BoxCollider2D bb ? bb.center : Vector2.zero);
+            Vector2 d = new Vector2(Mathf.Abs(ca.x - cb.x), Mathf.Abs(ca.y - cb.y)), ha = a.Half, hb = b.Half;
+            if (b is CircleCollider2D circle)
+            {
+                float r = circle.radius * Mathf.Max(b.Scale.x, b.Scale.y);
+                if (box == null) return d.magnitude < r + ((CircleCollider2D)a).radius * Mathf.Max(a.Scale.x, a.Scale.y);
+                return new Vector2(Mathf.Max(d.x - ha.x, 0), Mathf.Max(d.y - ha.y, 0)).magnitude < r;
+            }
+            return d.x < ha.x + hb.x && d.y < ha.y + hb.y;
+        }
+    }
     public class Rigidbody : Component { public bool isKinematic; public bool useGravity; }
     public class Light : Behaviour { }
 

@@ -239,10 +239,9 @@ public class TFEquipExchange : TFDestroySelf
 
         UIToggle uitoggle = UIToggle.current;
 
-        selectId = int.Parse(uitoggle.name.Substring(6)) - 1;
-
         if (uitoggle.value)
         {
+            selectId = int.Parse(uitoggle.name.Substring(6)) - 1;
             for (int i = 0; i < Grid.childCount; i++)
             {
                 Destroy(Grid.GetChild(i).gameObject);
