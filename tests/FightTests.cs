@@ -295,6 +295,26 @@ public class FightTests
     }
 
     [Fact]
+    public void WinningTheLastLevelOfAMapGoesOnToTheNextMap()
+    {
+        using (Game g = AtMainMenu(20, p => { Tower(p, 1, 0); Tower(p, 3, 1); p.Heroes.ForEach(h => h.Level = 30); }))
+        {
+            StartFight(g);
+            WaitFor(g, () => g.Has("ScorePanel/AniPanel/Win"), 90);
+            g.Wait(2);
+            g.Click("ScorePanel/AniPanel/CloseButton");
+            g.Wait(3);
+            Assert.Equal("2", Last(g, "detail").Get("mapId"));
+            Assert.Equal("[ffffff]第一章 波拉平原[-]\n[33cc33]青石村[-]", g.Text("Main_ui/WindowPanel/MapInfo"));
+            Assert.Equal("第1波", g.Text("Main_ui/WindowPanel/MonsterWave"));
+            Assert.True(g.Has("TowerParent/TowerNull1"));
+            Assert.False(g.Has("TowerParent/Tower1"));
+            Assert.Equal(21, g.Server.Player("hero01").Num);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
     public void AQuickFightOfAWonLevelNeedsLevel30OrVip4()
     {
         using (Game g = AtMainMenu(13, p => { p.Stars[12] = 3; Tower(p, 1, 0); }))

@@ -27,7 +27,7 @@ namespace UnityEngine
         /// <summary>Clears the scene and the clock (PlayerPrefs stay, as on a device).</summary>
         public static void Reset()
         {
-            roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); Errors.Clear();
+            roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); Errors.Clear(); Physics2D.touching.Clear();
             Time.Reset(); Input.Reset(); Application.isQuit = false;
         }
 

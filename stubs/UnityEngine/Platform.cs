@@ -203,7 +203,7 @@ namespace UnityEngine
     /// <summary>2D triggers: each physics step, colliders that start or stop overlapping get OnTriggerEnter2D / OnTriggerExit2D.</summary>
     public static class Physics2D
     {
-        static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         internal static void Step()
         {
