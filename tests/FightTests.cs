@@ -5,7 +5,7 @@ using Xunit;
 
 public class FightTests
 {
-    // A player past the tutorial at that level id, logged in at the main menu.
+    // A player past the tutorial at that level id, logged in at the main menu (crits and the like repeat from run to run).
     static Game AtMainMenu(int num, Action<GameServer.Player> setup = null)
     {
         Game g = new Game(s =>
@@ -14,6 +14,7 @@ public class FightTests
             p.Num = num;
             setup?.Invoke(p);
         });
+        UnityEngine.Random.InitState(1);
         g.Wait(5);
         g.Click("WelcomePanel/LoginButton");
         g.Type("LoginPanel/InputName", "hero01");
@@ -419,6 +420,7 @@ public class FightTests
     {
         using (Game g = new Game())
         {
+            UnityEngine.Random.InitState(1);
             g.Wait(5);
             g.Click("WelcomePanel/StartButton");
             g.Wait(2);
