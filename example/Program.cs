@@ -22,7 +22,7 @@ public static class Program
         DateTime started = DateTime.Now;
         server.Now = () => started.AddSeconds(Time.time);   // the server's time passes with the game's simulated time
         host.Start();
-        Console.WriteLine("ready: show, click PATH, type PATH TEXT, key NAME, wait SECONDS, quit");
+        Console.WriteLine("ready: show, click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, quit");
         string line;
         while (!Application.IsQuitting && (line = Console.ReadLine()) != null)
         {

@@ -97,7 +97,7 @@ namespace GameServer
                 ["bag"] = Each(p.Bag.Where(b => b.OwnerHeroId == 0), b => b.Json(Catalog)),
                 ["hideBag"] = Each(p.Bag.Where(b => b.OwnerHeroId != 0), b => b.Json(Catalog)),
                 ["heroList"] = Each(p.Heroes, h => h.Json(Catalog)),
-                ["towerList"] = Each(p.Towers, t => t.Json()),
+                ["towerList"] = Each(p.Towers.Where(t => t.Map == (p.Num - 1) / 20 + 1), t => t.Json()),
                 ["trainList"] = new JsonArray(), ["activityConfigList"] = ActivityConfigs(), ["activityRecruitConfigList"] = RecruitActivityConfigs(),
                 ["xinshouList"] = SevenDayGifts(), ["marqueueList"] = new JsonArray(), ["msgList"] = new JsonArray(),
                 ["flickerList"] = new JsonArray(), ["pkMsgList"] = new JsonArray(),

@@ -201,7 +201,6 @@ namespace GameServer
         }
 
         // The stars won on a map: its 20 levels (server level ids 20*map+1 .. 20*map+20).
-        static int MapStars(Player p, int map) { return p.Stars.Where(s => (s.Key - 1) / 20 == map).Sum(s => s.Value); }
 
         // integration enter: the maps the player has reached with their stars, and the map rewards claimed.
         [Module("integration", "enter")]
@@ -210,7 +209,7 @@ namespace GameServer
             JsonArray maps = new JsonArray(), claimed = new JsonArray();
             foreach (XmlElement m in Catalog.Rows("PointForXml").Where(m => Catalog.Int(m, "mapId") <= (p.Num - 1) / 20))
             {
-                int id = Catalog.Int(m, "mapId"), stars = MapStars(p, id);
+                int id = Catalog.Int(m, "mapId"), stars = MapStars(p, id + 1);
                 bool has = p.Claimed.Contains("integration " + id);
                 maps.Add(new JsonObject { ["status"] = has ? 2 : stars >= Catalog.Int(m, "score") ? 1 : 0, ["mapId"] = id, ["starNum"] = stars });
                 if (has) claimed.Add(id);
@@ -224,7 +223,7 @@ namespace GameServer
         {
             int id = r.Int("mapId");
             XmlElement m = Row("PointForXml", "mapId", id);
-            if (m == null || id > (p.Num - 1) / 20 || MapStars(p, id) < Catalog.Int(m, "score")) return Result("11");
+            if (m == null || id > (p.Num - 1) / 20 || MapStars(p, id + 1) < Catalog.Int(m, "score")) return Result("11");
             if (!p.Claimed.Add("integration " + id)) return Result("12");
             JsonObject answer = Reward(p, m);
             answer["diamond"] = 0;

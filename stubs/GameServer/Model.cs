@@ -53,7 +53,7 @@ namespace GameServer
 
     public class Tower
     {
-        public int Id, Pos, HeroId, TableId;
+        public int Id, Pos, HeroId, TableId, Map = 1;
         public JsonObject Json() { return new JsonObject { ["id"] = Id, ["pos"] = Pos, ["heroId"] = HeroId, ["towerTableId"] = TableId }; }
     }
 
@@ -67,9 +67,9 @@ namespace GameServer
         public readonly List<Hero> Heroes = new List<Hero>();
         public readonly List<Prop> Bag = new List<Prop>();
         public readonly List<Tower> Towers = new List<Tower>();
+        public readonly Dictionary<int, int> Stars = new Dictionary<int, int>();    // the stars won at each level id
         public readonly Dictionary<string, int> Counters = new Dictionary<string, int>();
         public readonly HashSet<string> Claimed = new HashSet<string>();   // rewards claimed and days signed
-        public readonly Dictionary<int, int> Stars = new Dictionary<int, int>();   // stars won per server level id
         public DateTime Registered = DateTime.Today;
         public readonly ArenaState Arena = new ArenaState();
         static int nextId = 100;                              // ids are unique server-wide, as a fight shows both players' heroes

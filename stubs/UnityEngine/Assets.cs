@@ -38,13 +38,13 @@ namespace UnityEngine
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    /// <summary>A bundle of one asset: a data file's text, or a blank placeholder for art.</summary>
+    /// <summary>A bundle of a data file's text, or of blank placeholder frames for art.</summary>
     public class AssetBundle : Object
     {
+        internal Object[] frames;
         public Object mainAsset { get; internal set; }
         public Object Load(string name) { return mainAsset; }
         public Object Load(string name, Type type) { return type.IsInstanceOfType(mainAsset) ? mainAsset : Resources.Blank(type); }
-        internal Object[] frames;
         public Object[] LoadAll() { return frames ?? new[] { mainAsset }; }
         public Object[] LoadAll(Type type) { return new[] { Load(name, type) }; }
         public void Unload(bool unloadAllLoadedObjects) { }
@@ -330,14 +330,16 @@ namespace UnityEngine
                 }
         }
 
-        /// <summary>Unity's serializer makes an object of each serializable class that a component's serialized fields hold.</summary>
-        internal static void MakeSerializedObjects(Component c)
+        // Unity's serializer never leaves a field of a serializable class of the game null.
+        internal static void InitSerialized(object c)
         {
-            for (Type t = c.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Serialized(f) && f.GetValue(c) == null && f.FieldType.IsClass && !f.FieldType.IsArray && !f.FieldType.IsGenericType
-                        && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                {
+                    Type ft = f.FieldType;
+                    if (Serialized(f) && ft.IsClass && !ft.IsArray && !ft.IsGenericType && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft)
+                        && ft.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(ft));
+                }
         }
 
         static bool Serialized(FieldInfo f)
