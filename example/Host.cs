@@ -42,6 +42,7 @@ public class Host
         GameObject uiRoot = new GameObject("UI Root");
         uiRoot.layer = LayerMask.NameToLayer("UI");
         uiRoot.AddComponent<UIRoot>();
+        uiRoot.transform.localScale = Vector3.one * (2f / Screen.height);   // NGUI's root: the screen's height is two world units
         GameObject camera = Child(uiRoot, "Camera");
         camera.AddComponent<Camera>();
         camera.AddComponent<UICamera>();
@@ -204,7 +205,7 @@ public class Host
             case "key": Key(arg); return "";
             case "tap":
                 float[] xy = arg.Split(' ').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-                Input.Tap(new Vector3(xy[0], xy[1], 0));
+                Input.Tap(new Vector3(xy[0] + Screen.width / 2f, xy[1] + Screen.height / 2f, 0));   // X Y on the UI, 0 0 the centre
                 Engine.Frame();
                 return "";
             case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); return "";

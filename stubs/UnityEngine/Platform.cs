@@ -173,10 +173,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera main;
-        /// <summary>Screen points map one to one to world points (an orthographic UI camera of size 1).</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
-        public Ray ScreenPointToRay(Vector3 p) { return new Ray(p, Vector3.forward); }
+        /// <summary>An orthographic UI camera of size 1 at the origin: the screen's height is two world units.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p) { return new Vector3(p.x - Screen.width / 2f, p.y - Screen.height / 2f, 0) * (2f / Screen.height); }
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(p), Vector3.forward); }
     }
 
     public class Collider : Component { public bool enabled = true; }
