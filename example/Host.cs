@@ -165,7 +165,6 @@ public class Host
         GameObject go = Need(path);
         Collider c = go.GetComponents<Collider>().FirstOrDefault();
         if (c != null && !c.enabled) throw new InvalidOperationException(path + " does not take touches");
-        UICamera.hoveredObject = go;
         go.SendMessage("OnPress", true);
         go.SendMessage("OnPress", false);
         go.SendMessage("OnClick");

@@ -23,7 +23,6 @@ public class EventDelegate
 
     public MonoBehaviour target { get { return mTarget; } }
     public string methodName { get { return mMethodName; } }
-    public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
     public bool Execute()
     {
@@ -85,18 +84,7 @@ public class EventDelegate
 
 public class UIWidgetContainer : MonoBehaviour { }
 
-public class UIButtonColor : UIWidgetContainer
-{
-    public enum State { Normal, Hover, Pressed, Disabled }
-    public GameObject tweenTarget;
-    public Color defaultColor = Color.white;
-    public Color hover = Color.white;
-    public Color pressed = Color.grey;
-    public Color disabledColor = Color.grey;
-    public float duration = 0.2f;
-    public State state { get; set; }
-    public void SetState(State s, bool instant) { state = s; }
-}
+public class UIButtonColor : UIWidgetContainer { }
 
 /// <summary>A click runs onClick with UIButton.current set, unless the button is disabled.</summary>
 public class UIButton : UIButtonColor
@@ -107,8 +95,6 @@ public class UIButton : UIButtonColor
     public string normalSprite = "";
     public string hoverSprite = "";
     public string pressedSprite = "";
-    public string disabledSprite = "";
-    public bool dragHighlight;
 
     public bool isEnabled
     {
@@ -123,7 +109,6 @@ public class UIButton : UIButtonColor
             Collider c = gameObject.GetComponents<Collider>().FirstOrDefault();
             if (c != null) c.enabled = value;
             else enabled = value;
-            SetState(value ? State.Normal : State.Disabled, false);
         }
     }
 
@@ -160,7 +145,6 @@ public class UIToggle : UIWidgetContainer
         }
     }
 
-    public bool isChecked { get { return value; } set { this.value = value; } }
 
     void Awake() { all.Add(this); }
     void OnDestroy() { all.Remove(this); }
@@ -198,17 +182,10 @@ public class UIEventTrigger : MonoBehaviour
 {
     public static UIEventTrigger current;
 
-    public List<EventDelegate> onHoverOver = new List<EventDelegate>();
-    public List<EventDelegate> onHoverOut = new List<EventDelegate>();
     public List<EventDelegate> onPress = new List<EventDelegate>();
     public List<EventDelegate> onRelease = new List<EventDelegate>();
-    public List<EventDelegate> onSelect = new List<EventDelegate>();
-    public List<EventDelegate> onDeselect = new List<EventDelegate>();
     public List<EventDelegate> onClick = new List<EventDelegate>();
     public List<EventDelegate> onDoubleClick = new List<EventDelegate>();
-    public List<EventDelegate> onDragStart = new List<EventDelegate>();
-    public List<EventDelegate> onDragEnd = new List<EventDelegate>();
-    public List<EventDelegate> onDrag = new List<EventDelegate>();
 
     void Run(List<EventDelegate> list)
     {
@@ -233,11 +210,9 @@ public abstract class UITweener : MonoBehaviour
 
     public Method method;
     public Style style;
-    public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
     public bool ignoreTimeScale = true;
     public float delay;
     public float duration = 1f;
-    public int tweenGroup;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     bool started;
@@ -245,7 +220,6 @@ public abstract class UITweener : MonoBehaviour
     float mFactor;
     float direction = 1f;
 
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
     public float amountPerDelta { get { return duration > 0 ? direction / duration : 1000f * direction; } }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
@@ -285,7 +259,6 @@ public abstract class UITweener : MonoBehaviour
     public void SetOnFinished(EventDelegate del) { onFinished.Clear(); onFinished.Add(del); }
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
     public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-    public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
 
     public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
@@ -322,7 +295,6 @@ public abstract class UITweener : MonoBehaviour
 public class TweenPosition : UITweener
 {
     public Vector3 from, to;
-    public bool worldSpace;
     public Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
     protected override void OnUpdate(float f, bool finished) { value = from * (1f - f) + to * f; }
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)

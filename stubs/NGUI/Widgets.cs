@@ -19,27 +19,17 @@ public class UIWidget : UIRect
     public int height = 100;
     public Pivot pivot = Pivot.Center;
 
-    public Vector2 localSize { get { return new Vector2(width, height); } }
-    public bool isVisible { get { return gameObject.activeInHierarchy && alpha > 0; } }
     public void MakePixelPerfect() { }
-    public void MarkAsChanged() { }
     public void SetDimensions(int w, int h) { width = w; height = h; }
     public void SetAnchor(Transform t) { }
 }
 
 public class UILabel : UIWidget
 {
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-    public enum Effect { None, Shadow, Outline }
 
     [SerializeField] string mText = "";
     public int fontSize = 20;
     public int spacingY;
-    public Color effectColor = Color.black;
-    public Effect effectStyle;
-    public Overflow overflowMethod;
-    public int maxLineCount;
-    public bool supportEncoding = true;
 
     public string text
     {
@@ -56,7 +46,6 @@ public class UIBasicSprite : UIWidget
     public Type type;
     public FillDirection fillDirection;
     public float fillAmount = 1f;
-    public bool invert;
 }
 
 public class UIAtlas : MonoBehaviour { }
@@ -72,7 +61,6 @@ public class UITexture : UIBasicSprite
     public Texture mainTexture;
     public Material material;
     public Shader shader;
-    public Rect uvRect = new Rect(0, 0, 1, 1);
 }
 
 public class UI2DSprite : UIBasicSprite
@@ -88,7 +76,6 @@ public class UIDrawCall : MonoBehaviour
 public class UIPanel : UIRect
 {
     public int depth;
-    public int sortingOrder;
     public UIDrawCall.Clipping clipping;
     public Vector2 clipOffset;
     public Vector4 baseClipRegion;
@@ -104,26 +91,16 @@ public class UIPanel : UIRect
         return t.gameObject.AddComponent<UIPanel>();
     }
 
-    public void Refresh() { }
 }
 
 public class UIRoot : MonoBehaviour
 {
-    public enum Scaling { PixelPerfect, FixedSize, FixedSizeOnMobiles }
-    public Scaling scalingStyle;
     public int manualHeight = 640;
-    public int minimumHeight = 320;
-    public int maximumHeight = 1536;
-    public int activeHeight { get { return manualHeight; } }
-    public float pixelSizeAdjustment { get { return (float)manualHeight / Screen.height; } }
-    public float GetPixelSizeAdjustment(int height) { return (float)manualHeight / height; }
 }
 
 public class UICamera : MonoBehaviour
 {
     public static Camera currentCamera;
-    public static GameObject hoveredObject;
-    public static GameObject selectedObject;
 
     void Awake()
     {
@@ -178,45 +155,30 @@ public class UIScrollView : MonoBehaviour
 {
     public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
     public Movement movement;
-    public bool disableDragIfFits;
     public UIProgressBar horizontalScrollBar;
     public UIProgressBar verticalScrollBar;
-    public Vector3 currentMomentum;
 
-    public void ResetPosition() { }
-    public void UpdatePosition() { }
-    public void UpdateScrollbars(bool recalculateBounds) { }
-    public bool RestrictWithinBounds(bool instant) { return false; }
-    public void SetDragAmount(float x, float y, bool updateScrollbars) { }
-    public void MoveRelative(Vector3 relative) { transform.localPosition += relative; }
 }
 
 public class UIDragScrollView : MonoBehaviour
 {
-    public UIScrollView scrollView;
 }
 
 public class UICenterOnChild : MonoBehaviour
 {
     public GameObject centeredObject;
-    public float springStrength = 8f;
     public float nextPageThreshold;
     public void Recenter() { centeredObject = transform.childCount > 0 ? transform.GetChild(0).gameObject : null; }
-    public void CenterOn(Transform target) { centeredObject = target.gameObject; }
 }
 
 public class UIInput : MonoBehaviour
 {
     public enum InputType { Standard, AutoCorrect, Password }
-    public enum KeyboardType { Default, ASCIICapable, NumbersAndPunctuation }
 
     public UILabel label;
     public InputType inputType;
-    public KeyboardType keyboardType;
     public int characterLimit;
-    public string defaultText = "";
     public bool isSelected;
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] string mValue = "";
 
@@ -240,7 +202,6 @@ public class UIInput : MonoBehaviour
     }
 
     public string text { get { return value; } set { this.value = value; } }
-    public void RemoveFocus() { isSelected = false; }
 }
 
 public class UIProgressBar : UIWidgetContainer
@@ -249,7 +210,6 @@ public class UIProgressBar : UIWidgetContainer
 
     public FillDirection fillDirection;
     public int numberOfSteps;
-    public UIWidget foregroundWidget;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] float mValue = 1f;
 
@@ -273,20 +233,13 @@ public class UIProgressBar : UIWidgetContainer
 
 public class UISlider : UIProgressBar
 {
-    public float sliderValue { get { return value; } set { this.value = value; } }
 }
 
 /// <summary>Types the label's text out a letter at a time: here the whole text stands at once.</summary>
 public class TypewriterEffect : MonoBehaviour
 {
-    public int charsPerSecond = 20;
-    public bool keepFullDimensions;
     public void ResetToBeginning() { }
     public void Finish() { }
 }
 
-public class UIButtonScale : MonoBehaviour
-{
-    public Transform tweenTarget;
-    public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
-}
+public class UIButtonScale : MonoBehaviour { }

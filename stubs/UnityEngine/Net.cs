@@ -30,7 +30,6 @@ namespace UnityEngine
         public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public byte[] bytes { get { return data ?? new byte[0]; } }
         public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
 

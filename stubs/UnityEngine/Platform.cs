@@ -19,7 +19,6 @@ namespace UnityEngine
         public static string dataPath = "";
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
         /// <summary>Every URL the game asked the device to open.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool IsQuitting { get { return isQuit; } }
@@ -33,15 +32,10 @@ namespace UnityEngine
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int def) { return prefs.TryGetValue(key, out object v) && v is int i ? i : def; }
         public static void SetInt(string key, int value) { prefs[key] = value; }
-        public static float GetFloat(string key, float def = 0) { return prefs.TryGetValue(key, out object v) && v is float f ? f : def; }
-        public static void SetFloat(string key, float value) { prefs[key] = value; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string def) { return prefs.TryGetValue(key, out object v) && v is string s ? s : def; }
         public static void SetString(string key, string value) { prefs[key] = value; }
-        public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { prefs.Remove(key); }
         public static void DeleteAll() { prefs.Clear(); }
-        public static void Save() { }
     }
 
     public static class Time
@@ -50,8 +44,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
 
@@ -68,13 +60,10 @@ namespace UnityEngine
     }
 
     public enum KeyCode { None, Escape, Home, Menu, Return, Space, Backspace, A }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
         public Vector2 position;
-        public TouchPhase phase;
-        public int fingerId;
     }
 
     /// <summary>Input that the host sets for the next frame (a key, a press at a point).</summary>
@@ -83,9 +72,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static bool buttonDown, buttonUp, buttonHeld;
         public static Vector3 mousePosition;
-        public static int touchCount { get { return 0; } }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && buttonDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && buttonUp; }
         public static bool GetMouseButton(int button) { return button == 0 && buttonHeld; }
@@ -120,7 +107,6 @@ namespace UnityEngine
         public static void Log(object message) { if (Verbose) Console.Error.WriteLine(message); }
         public static void LogWarning(object message) { if (Verbose) Console.Error.WriteLine("warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("error: " + message); }
-        public static void LogException(Exception e) { Engine.LogError(e); }
     }
 
     public struct Ray
@@ -238,7 +224,7 @@ namespace UnityEngine
             return d.x < ha.x + hb.x && d.y < ha.y + hb.y;
         }
     }
-    public class Rigidbody : Component { public bool isKinematic; public bool useGravity; }
+    public class Rigidbody : Component { }
     public class Light : Behaviour { }
 
     public class AudioClip : Object { }
@@ -248,11 +234,9 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1;
-        public bool mute;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
@@ -264,13 +248,10 @@ namespace UnityEngine
         public bool isPlaying { get { return false; } }
     }
 
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
-
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     /// <summary>A curve evaluated by straight lines between its keys.</summary>
