@@ -53,6 +53,7 @@ public class Host
         Child(element, "TowerParent");
         Child(game, "WaveGuide");
         GameObject ui = Child(camera, "UI");
+        Engine.Close(ui);
         Base = camera.transform;
 
         GameObject managers = new GameObject("GameManager");

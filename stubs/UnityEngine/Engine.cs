@@ -31,6 +31,9 @@ namespace UnityEngine
             Time.Reset(); Input.Reset(); Application.isQuit = false;
         }
 
+        /// <summary>A scene object that the host builds: its children are those made for it, and a look-up of another finds none.</summary>
+        public static void Close(GameObject go) { go.closed = true; }
+
         internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
         public static IEnumerable<GameObject> Roots() { return roots.Where(g => !g.destroyed).ToList(); }
