@@ -70,6 +70,7 @@ namespace GameServer
                 if (nick.Length == 0) return Result("24");
                 if (Players.Any(x => x.Area == area.Path && x.NickName == nick)) return Result("25");
                 p = NewPlayer(area, guest ? mac : null, guest ? null : name, nick);
+                p.Gold += 500; p.Give(11, 55, 1); p.Give(21, 9901, 1);   // the tutorial's gifts: a mid recruit order and its price (second wave), the newcomer's box (fourth)
             }
             string session = Guid.NewGuid().ToString("N");
             sessions[session] = p;

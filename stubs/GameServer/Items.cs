@@ -15,6 +15,7 @@ namespace GameServer
             [1] = new[] { new[] { 1, 1, 1000 }, new[] { 11, 58, 5 } },
             [2] = new[] { new[] { 4, 4, 50 }, new[] { 11, 53, 5 } },
             [3] = new[] { new[] { 11, 56, 1 }, new[] { 51, 20201, 1 } },
+            [9901] = new[] { new[] { 1, 1, 2000 }, new[] { 51, 20201, 1 }, new[] { 11, 57, 2 }, new[] { 31, 10001, 1 }, new[] { 31, 10002, 1 }, new[] { 31, 10003, 1 } },
         };
         /// <summary>The last treasure hunt prizes of every player, newest last.</summary>
         readonly List<JsonObject> huntRecords = new List<JsonObject>();

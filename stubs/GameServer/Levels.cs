@@ -73,7 +73,7 @@ namespace GameServer
             if (!p.Spend(11, FightOrder, 1)) return Result("10");
             p.Counters["battle"] = level;
             JsonArray kinds = new JsonArray(Monster(1, level % 4 + 1, 60 + 20 * level, "60", "1"));
-            JsonArray waves = new JsonArray(Wave(1, 1, 1, 1, 4 + level / 5), Wave(2, 6, 2, 1, 3 + level / 10));
+            JsonArray waves = new JsonArray(Wave(1, 1, 1, 1, 4 + level / 5), Wave(2, 10, 2, 1, 3 + level / 10));
             if (level % 10 == 0)
             {
                 kinds.Add(Monster(2, 5, 300 + 100 * level, "40", "1.5"));
