@@ -15,6 +15,14 @@ public class FightTests
             setup?.Invoke(p);
         });
         UnityEngine.Random.InitState(1);
+        LogIn(g);
+        g.Wait(4);
+        return g;
+    }
+
+    // hero01 logs in and closes the notice.
+    internal static void LogIn(Game g)
+    {
         g.Wait(5);
         g.Click("WelcomePanel/LoginButton");
         g.Type("LoginPanel/InputName", "hero01");
@@ -22,12 +30,10 @@ public class FightTests
         g.Click("LoginPanel/LoginButton");
         g.Wait(12);
         g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
-        g.Wait(4);
-        return g;
     }
 
     // The base tower of a hero's job on a slot (heroes: 0 林风, job 1; 1 赵雷, job 2).
-    static void Tower(GameServer.Player p, int pos, int hero, int map = 1)
+    internal static void Tower(GameServer.Player p, int pos, int hero, int map = 1)
     {
         GameServer.Hero h = p.Heroes[hero];
         p.Towers.Add(new GameServer.Tower { Id = p.NewId(), Pos = pos, HeroId = h.Id, TableId = 1 + (h.Vocation - 1) * 7, Map = map });
@@ -41,13 +47,13 @@ public class FightTests
         g.Wait(4);
     }
 
-    static void WaitFor(Game g, Func<bool> done, float seconds)
+    internal static void WaitFor(Game g, Func<bool> done, float seconds)
     {
         for (float t = 0; t < seconds && !done(); t += 0.5f) g.Wait(0.5f);
         Assert.True(done());
     }
 
-    static TFMonsterManager[] Monsters() { return UnityEngine.Object.FindObjectsOfType(typeof(TFMonsterManager)).Cast<TFMonsterManager>().ToArray(); }
+    internal static TFMonsterManager[] Monsters() { return UnityEngine.Object.FindObjectsOfType(typeof(TFMonsterManager)).Cast<TFMonsterManager>().ToArray(); }
 
     static GameServer.Request Last(Game g, string type) { return g.Server.Received.Last(r => r.Get("type") == type); }
 
@@ -482,6 +488,7 @@ public class FightTests
             Assert.Equal("第2波", g.Text("Main_ui/WindowPanel/MonsterWave"));
             Assert.True(Button(g, "ButtonRecrute_5") && !Button(g, "ButtonTrain_1"));
             Assert.True(g.Has("NewFeaturePanel"));
+            Assert.Equal((1560, 1, 1), (p.Gold, p.Count(11, 55), p.Count(21, 9901)));
             Assert.Empty(Engine.Errors);
         }
     }
