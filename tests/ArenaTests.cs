@@ -25,7 +25,7 @@ public class ArenaTests
             setup?.Invoke(s, me, rival);
         });
         g.Wait(5);
-        LoginTests.LogIn(g, "hero01", "pass01");
+        g.LogIn("hero01", "pass01");
         g.Wait(10);
         g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
         g.Click("ButtonCompetitive_1");

@@ -8,22 +8,6 @@ public class DailyPlayTests
     const string Days = "SignIn_ui/CenterElement/";
     static readonly string Month = DateTime.Now.ToString("yyyy-MM"), Today = DateTime.Now.ToString("yyyy-MM-dd");
 
-    // A veteran (past the tutorial, wave 13) at the main menu, with the state the test gives it.
-    static Game AtMainMenu(Action<GameServer.Player> setup, Action<GameServer.Server> server = null)
-    {
-        Game g = new Game(s =>
-        {
-            GameServer.Player p = s.AddPlayer("s2", "hero01", "pass01", "老玩家");
-            p.Num = 13;
-            setup(p);
-            server?.Invoke(s);
-        });
-        g.Wait(5);
-        LoginTests.LogIn(g, "hero01", "pass01");
-        g.Wait(10);
-        return g;
-    }
-
     static void Open(Game g, string button)
     {
         g.Click(button);
@@ -44,7 +28,7 @@ public class DailyPlayTests
     {
         if (DateTime.Now.Day == 1) return;   // the first of a month has no missed day
         int today = DateTime.Now.Day;
-        using (Game g = AtMainMenu(p => p.Level = 5))
+        using (Game g = Game.Veteran(p => p.Level = 5))
         {
             GameServer.Player p = g.Server.Player("hero01");
             Open(g, "ButtonSign_0");
@@ -74,7 +58,7 @@ public class DailyPlayTests
     // Today's free make-up sign is used: the next one costs a make-up card (prop 60), and ten a month at most.
     static Game FreeMakeUpUsed(int cardsUsed)
     {
-        return AtMainMenu(p =>
+        return Game.Veteran(p =>
         {
             p.Claimed.Add("freeFill " + Today);
             p.Counters["freeFill " + Month] = 1;
@@ -113,7 +97,7 @@ public class DailyPlayTests
     public void SigningADayTheServerHasNotReachedOrHasSignedIsRefused()
     {
         string today = Days + DateTime.Now.Day;
-        using (Game g = AtMainMenu(p => { }))
+        using (Game g = Game.Veteran(p => { }))
         {
             GameServer.Player p = g.Server.Player("hero01");
             Open(g, "ButtonSign_0");
@@ -137,7 +121,7 @@ public class DailyPlayTests
     [Fact]
     public void TheDayTasksScoreFillsAScoreBoxThatIsClaimedOnce()
     {
-        using (Game g = AtMainMenu(p => { p.Counters["fight " + Today] = 3; p.Counters["train " + Today] = 1; }))
+        using (Game g = Game.Veteran(p => { p.Counters["fight " + Today] = 3; p.Counters["train " + Today] = 1; }))
         {
             GameServer.Player p = g.Server.Player("hero01");
             Open(g, "ButtonDaily_4");
@@ -161,7 +145,7 @@ public class DailyPlayTests
     public void YesterdaysTasksScoreNothingToday()
     {
         string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
-        using (Game g = AtMainMenu(p => { p.Counters["fight " + yesterday] = 3; p.Claimed.Add("daily " + yesterday + " 10"); }))
+        using (Game g = Game.Veteran(p => { p.Counters["fight " + yesterday] = 3; p.Claimed.Add("daily " + yesterday + " 10"); }))
         {
             Open(g, "ButtonDaily_4");
             Assert.Equal("[55ff00]0", g.Text("DayTask_ui/BottomPanel/Integral/Label"));
@@ -180,7 +164,7 @@ public class DailyPlayTests
     [Fact]
     public void AFinishedMainTaskIsClaimedAndTheNextOfTheChainLeadsToTheFight()
     {
-        using (Game g = AtMainMenu(p => { }))
+        using (Game g = Game.Veteran(p => { }))
         {
             Open(g, "ButtonTask_3");
             Assert.Equal("[5d310f]通关第5波", g.Text(Task + "Label"));
@@ -201,7 +185,7 @@ public class DailyPlayTests
     [Fact]
     public void GoingToAnUnfinishedHeroTaskOpensTheTraining()
     {
-        using (Game g = AtMainMenu(p => { p.Claimed.Add("mainTask 1"); p.Claimed.Add("mainTask 2"); }))
+        using (Game g = Game.Veteran(p => { p.Claimed.Add("mainTask 1"); p.Claimed.Add("mainTask 2"); }))
         {
             Open(g, "ButtonTask_3");
             Assert.Equal("[5d310f]魔导士等级达到10级", g.Text(Task + "Label"));
@@ -221,7 +205,7 @@ public class DailyPlayTests
     [Fact]
     public void AMapWhoseStarsAreReachedGivesItsRewardAndAnotherLeadsToTheWorldMap()
     {
-        using (Game g = AtMainMenu(p => { p.Num = 22; WinStars(p, 1, 20); p.Stars[21] = 2; }))
+        using (Game g = Game.Veteran(p => { p.Num = 22; WinStars(p, 1, 20); p.Stars[21] = 2; }))
         {
             GameServer.Player p = g.Server.Player("hero01");
             Open(g, "ButtonPointFor");
@@ -244,7 +228,7 @@ public class DailyPlayTests
     [Fact]
     public void AClaimedMapOrOneNotReachedCannotBeClaimed()
     {
-        using (Game g = AtMainMenu(p => { WinStars(p, 1, 40); p.Claimed.Add("integration 0"); }))
+        using (Game g = Game.Veteran(p => { WinStars(p, 1, 40); p.Claimed.Add("integration 0"); }))
         {
             Open(g, "ButtonPointFor");
             Assert.Equal("已领取", g.Text(Maps + "item_0/Complete/id_0"));
@@ -259,7 +243,7 @@ public class DailyPlayTests
     [Fact]
     public void TheDailyLoginGiftOfTheActivitiesIsClaimedOnceADay()
     {
-        using (Game g = AtMainMenu(p => { }))
+        using (Game g = Game.Veteran(p => { }))
         {
             Open(g, "ButtonActivity_3");
             Assert.Equal("活动期间每天登录即可领取一个礼包", g.Text("Desc/LabelContent"));
@@ -282,7 +266,7 @@ public class DailyPlayTests
     [Fact]
     public void ARecruitmentActivityGivesTheGiftsOfTheCountsReachedAndOfItsHero()
     {
-        using (Game g = AtMainMenu(p => p.Counters["recruit 1"] = 5, s => s.Player("hero01").Hire(20201, s.Catalog)))
+        using (Game g = Game.Veteran(p => p.Counters["recruit 1"] = 5, s => s.Player("hero01").Hire(20201, s.Catalog)))
         {
             GameServer.Player p = g.Server.Player("hero01");
             Open(g, "ButtonActivity_3");
@@ -303,7 +287,7 @@ public class DailyPlayTests
     [Fact]
     public void ANewcomerClaimsTheGiftOfADayReachedButNotOfALaterDay()
     {
-        using (Game g = AtMainMenu(p => p.Registered = DateTime.Today.AddDays(-2)))
+        using (Game g = Game.Veteran(p => p.Registered = DateTime.Today.AddDays(-2)))
         {
             GameServer.Player p = g.Server.Player("hero01");
             Open(g, "ButtonSevenDays_2");
@@ -331,7 +315,7 @@ public class DailyPlayTests
             for (int day = 1; day < 7; day++) p.Claimed.Add("xinshou " + day);
             p.Give(61, 30001, 5);
         };
-        using (Game g = AtMainMenu(sixClaimed))
+        using (Game g = Game.Veteran(sixClaimed))
         {
             Open(g, "ButtonSevenDays_2");
             Assert.False(g.Host.Find(SevenDays + "Page_5/SevenBtn").GetComponent<BoxCollider>().enabled);
@@ -340,7 +324,7 @@ public class DailyPlayTests
             Assert.Equal(40, PropDataManage.GetInstance.GetPropDataByID(PropType.heroPieceType, 30001).propStackCount);
             Assert.Equal("35", g.Text("SignInDialog/Panelparent/Panel/ClipPanel/Gird/Page_0/item_1/TopLeft_Number"));
         }
-        using (Game g = AtMainMenu(p => { sixClaimed(p); p.Claimed.Add("xinshou 7"); }))
+        using (Game g = Game.Veteran(p => { sixClaimed(p); p.Claimed.Add("xinshou 7"); }))
         {
             Assert.True(g.Has("ButtonSign_0"));
             Assert.False(g.Has("ButtonSevenDays_2"));
@@ -350,7 +334,7 @@ public class DailyPlayTests
     [Fact]
     public void TheRanksListTheAreasPlayersByLevelAndStarsThenByTheirBestHeroes()
     {
-        using (Game g = AtMainMenu(p => WinStars(p, 1, 4), s =>
+        using (Game g = Game.Veteran(p => WinStars(p, 1, 4), s =>
         {
             s.AddPlayer("s2", "rival1", "pw", "高手").Num = 20;
             GameServer.Player rival = s.AddPlayer("s2", "rival2", "pw", "新秀");
@@ -380,7 +364,7 @@ public class DailyPlayTests
     [Fact]
     public void TheLevelRankTurnsPagesOfNine()
     {
-        using (Game g = AtMainMenu(p => p.Num = 1, s =>
+        using (Game g = Game.Veteran(p => p.Num = 1, s =>
         {
             for (int i = 0; i < 11; i++) s.AddPlayer("s2", "p" + i, "pw", "玩家" + i).Num = 50 - i;
         }))

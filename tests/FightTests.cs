@@ -8,14 +8,8 @@ public class FightTests
     // A player past the tutorial at that level id, logged in at the main menu (crits and the like repeat from run to run).
     static Game AtMainMenu(int num, Action<GameServer.Player> setup = null)
     {
-        Game g = new Game(s =>
-        {
-            GameServer.Player p = s.AddPlayer("s2", "hero01", "pass01", "老玩家");
-            p.Num = num;
-            setup?.Invoke(p);
-        });
-        UnityEngine.Random.InitState(1);
-        LogIn(g);
+        Game g = Game.Veteran(p => { p.Num = num; setup?.Invoke(p); }, s => UnityEngine.Random.InitState(1));
+        g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
         g.Wait(4);
         return g;
     }
@@ -24,11 +18,8 @@ public class FightTests
     internal static void LogIn(Game g)
     {
         g.Wait(5);
-        g.Click("WelcomePanel/LoginButton");
-        g.Type("LoginPanel/InputName", "hero01");
-        g.Type("LoginPanel/InputPassword", "pass01");
-        g.Click("LoginPanel/LoginButton");
-        g.Wait(12);
+        g.LogIn("hero01", "pass01");
+        g.Wait(10);
         g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
     }
 

@@ -8,19 +8,7 @@ public class HeroesAndItemsTests
     // A player past the tutorial, logged in at the main menu; set lets a test give what it needs first.
     static Game Veteran(Action<GameServer.Player, GameServer.Server> set)
     {
-        Game g = new Game(s =>
-        {
-            GameServer.Player p = s.AddPlayer("s2", "hero01", "pass01", "老玩家");
-            p.Num = 13;
-            p.Level = 30;
-            set(p, s);
-        });
-        g.Wait(5);
-        g.Click("WelcomePanel/LoginButton");
-        g.Host.Type("LoginPanel/InputName", "hero01");
-        g.Host.Type("LoginPanel/InputPassword", "pass01");
-        g.Click("LoginPanel/LoginButton");
-        g.Wait(12);
+        Game g = Game.Veteran(p => p.Level = 30, s => set(s.Player("hero01"), s));
         g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
         g.Wait(3);
         return g;

@@ -17,15 +17,6 @@ public class LoginTests
         return g;
     }
 
-    internal static void LogIn(Game g, string name, string password)
-    {
-        g.Click("WelcomePanel/LoginButton");
-        g.Host.Type("LoginPanel/InputName", name);
-        g.Host.Type("LoginPanel/InputPassword", password);
-        g.Click("LoginPanel/LoginButton");
-        g.Wait(2);
-    }
-
     [Fact]
     public void ChoosingAServerShowsItOnTheWelcomeScreen()
     {
@@ -69,7 +60,7 @@ public class LoginTests
     {
         using (Game g = AtWelcome(Veteran))
         {
-            LogIn(g, "hero01", "pass01");
+            g.LogIn("hero01", "pass01");
             g.Wait(10);
             Assert.Equal("老玩家", HeroDataManage.GetInstance.playerBasicData.nickName);
             Assert.Equal("\n\n欢迎来到魔导士守塔！", g.Text("NoticePanel/AnchorTop/Panel/ClipPanel/Content"));
@@ -87,7 +78,7 @@ public class LoginTests
     {
         using (Game g = AtWelcome(Veteran))
         {
-            LogIn(g, "hero01", "wrong");
+            g.LogIn("hero01", "wrong");
             Assert.StartsWith("登陆失败，帐号或密码错误", g.Text("TipPanel/Panel/Label2"));
             g.Click("TipPanel/Panel/Sure");
             g.Type("LoginPanel/InputName", "nobody");
@@ -137,7 +128,7 @@ public class LoginTests
     {
         using (Game g = AtWelcome(Veteran))
         {
-            LogIn(g, "hero01", "pass01");
+            g.LogIn("hero01", "pass01");
             g.Wait(10);
             g.Server.ExpireSessions();
             g.Click("Main_ui/WindowPanel/BottomRightAnchor/Element/ButtonWorldMap");

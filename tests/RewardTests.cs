@@ -22,7 +22,7 @@ public class RewardTests
     [Fact]
     public void TheGrowthFundIsBoughtOnceAndPaysAtEachLevelReached()
     {
-        using (Game g = ShopTests.Veteran(p => { p.Level = 15; p.Diamond = 1500; }))
+        using (Game g = Game.Veteran(p => { p.Level = 15; p.Diamond = 1500; }))
         {
             GameServer.Player p = g.Server.Player("hero01");
             OpenPart(g, "GrowthBtn");
@@ -48,7 +48,7 @@ public class RewardTests
     [Fact]
     public void TheGrowthFundCostsItsPriceInDiamonds()
     {
-        using (Game g = ShopTests.Veteran(p => p.Level = 15))
+        using (Game g = Game.Veteran(p => p.Level = 15))
         {
             OpenPart(g, "GrowthBtn");
             g.Click("GrowthDialog/BuyButton");
@@ -62,7 +62,7 @@ public class RewardTests
     [Fact]
     public void AMonthCardPaysItsDailyDiamondsOnlyAfterAPaidRecharge()
     {
-        using (Game g = ShopTests.Veteran())
+        using (Game g = Game.Veteran())
         {
             GameServer.Player p = g.Server.Player("hero01");
             OpenPart(g, "MonthBtn");
@@ -94,7 +94,7 @@ public class RewardTests
     [Fact]
     public void TheLuckyCatReturnsTwiceTheDiamondsUntilItsLastExchange()
     {
-        using (Game g = ShopTests.Veteran(p => p.Counters["zhaocai"] = 48))
+        using (Game g = Game.Veteran(p => p.Counters["zhaocai"] = 48))
         {
             GameServer.Player p = g.Server.Player("hero01");
             OpenPart(g, "CatBtn");
@@ -112,7 +112,7 @@ public class RewardTests
             Assert.Equal("今日次数已用完，请明日再来", g.Text("WarnWords/LabelText"));
             g.Restart();
             g.Wait(5);
-            LoginTests.LogIn(g, "hero01", "pass01");
+            g.LogIn("hero01", "pass01");
             g.Wait(10);
             g.Click("ButtonReward_1");
             g.Wait(1);
@@ -123,7 +123,7 @@ public class RewardTests
     [Fact]
     public void FightOrdersAreGivenOnceAMealTime()
     {
-        using (Game g = ShopTests.Veteran())
+        using (Game g = Game.Veteran())
         {
             GameServer.Player p = g.Server.Player("hero01");
             bool mealTime = MainUpdateOpenModel.Instance.IsRewardEffect();

@@ -9,18 +9,10 @@ public class SettingsTests
     {
         Game g = new Game(s => s.AddPlayer("s2", "hero01", "pass01", "老玩家").Num = 13);
         g.Wait(5);
-        LogIn(g, "hero01", "pass01");
+        g.LogIn("hero01", "pass01");
+        g.Wait(8);
         OpenSettings(g);
         return g;
-    }
-
-    static void LogIn(Game g, string name, string password)
-    {
-        g.Click("WelcomePanel/LoginButton");
-        g.Type("LoginPanel/InputName", name);
-        g.Type("LoginPanel/InputPassword", password);
-        g.Click("LoginPanel/LoginButton");
-        g.Wait(10);
     }
 
     static void OpenSettings(Game g)
@@ -102,7 +94,8 @@ public class SettingsTests
             Assert.False(g.Has("StrategyItem2"));
             g.Restart();
             g.Wait(5);
-            LogIn(g, "hero01", "pass01");
+            g.LogIn("hero01", "pass01");
+            g.Wait(8);
             Assert.StartsWith("登陆失败，帐号或密码错误", g.Text("TipPanel/Panel/Label2"));
             g.Click("TipPanel/Panel/Sure");
             g.Type("LoginPanel/InputPassword", "pass02");
@@ -131,7 +124,8 @@ public class SettingsTests
             Assert.True(g.Has("StrategyItem2"));
             g.Restart();
             g.Wait(5);
-            LogIn(g, "hero01", "pass01");
+            g.LogIn("hero01", "pass01");
+            g.Wait(8);
             Assert.True(g.Has("Main_ui/WindowPanel"));
         }
     }

@@ -5,20 +5,6 @@ using Xunit;
 
 public class ShopTests
 {
-    // A player past the tutorial, logged in with an account, at the main menu.
-    internal static Game Veteran(Action<GameServer.Player> setup = null)
-    {
-        Game g = LoginTests.AtWelcome(s =>
-        {
-            GameServer.Player p = s.AddPlayer("s2", "hero01", "pass01", "老玩家");
-            p.Num = 13;
-            setup?.Invoke(p);
-        });
-        LoginTests.LogIn(g, "hero01", "pass01");
-        g.Wait(10);
-        return g;
-    }
-
     internal static int Bag(int propId)
     {
         return PropDataManage.GetInstance.GetPropDataByID(PropType.propType, propId)?.propStackCount ?? 0;
@@ -27,7 +13,7 @@ public class ShopTests
     [Fact]
     public void BuyingGoodsSpendsDiamondsAndFillsTheBag()
     {
-        using (Game g = Veteran())
+        using (Game g = Game.Veteran())
         {
             GameServer.Player p = g.Server.Player("hero01");
             g.Click("ButtonShop_1");
@@ -49,7 +35,7 @@ public class ShopTests
     [Fact]
     public void GoodsAboveThePlayersVipLevelOrPurseAreRefusedAndOfferTheRechargeTab()
     {
-        using (Game g = Veteran(p => p.Vip = 2))
+        using (Game g = Game.Veteran(p => p.Vip = 2))
         {
             GameServer.Player p = g.Server.Player("hero01");
             g.Click("ButtonShop_1");
@@ -73,7 +59,7 @@ public class ShopTests
     [Fact]
     public void FromVipFourTheShopChargesTheVipFourPrice()
     {
-        using (Game g = Veteran(p => { p.Vip = 4; p.RechargeDiamond = 1200; }))
+        using (Game g = Game.Veteran(p => { p.Vip = 4; p.RechargeDiamond = 1200; }))
         {
             g.Click("ButtonShop_1");
             g.Wait(1);
@@ -89,7 +75,7 @@ public class ShopTests
     [Fact]
     public void QuickBuyingAMissingItemAndSwitchingToAutoBuy()
     {
-        using (Game g = Veteran())
+        using (Game g = Game.Veteran())
         {
             GameServer.Player p = g.Server.Player("hero01");
             TWFunctionClass game = new TWFunctionClass();
@@ -117,7 +103,7 @@ public class ShopTests
     [Fact]
     public void ARechargeOrdersGoodsForThePayBridgeAndStaysUnpaid()
     {
-        using (Game g = Veteran())
+        using (Game g = Game.Veteran())
         {
             GameServer.Player p = g.Server.Player("hero01");
             AndroidJavaObject.Calls.Clear();
@@ -143,7 +129,7 @@ public class ShopTests
     [Fact]
     public void APaidRechargeBringsItsDiamondsAndTheVipLevelTheyReach()
     {
-        using (Game g = Veteran())
+        using (Game g = Game.Veteran())
         {
             g.Click("ButtonShop_1");
             g.Wait(1);
@@ -164,7 +150,7 @@ public class ShopTests
     [Fact]
     public void TheFirstChargeGiftLeadsToRechargeUntilARechargeIsPaid()
     {
-        using (Game g = Veteran())
+        using (Game g = Game.Veteran())
         {
             GameServer.Player p = g.Server.Player("hero01");
             g.Click("ButtonFirstCharge_0");

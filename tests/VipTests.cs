@@ -17,7 +17,7 @@ public class VipTests
     [Fact]
     public void TheVipPanelShowsProgressClaimsAnAwardOnceAndShowsThePrivileges()
     {
-        using (Game g = ShopTests.Veteran(p => { p.Vip = 1; p.RechargeDiamond = 150; }))
+        using (Game g = Game.Veteran(p => { p.Vip = 1; p.RechargeDiamond = 150; }))
         {
             GameServer.Player p = g.Server.Player("hero01");
             g.Click("ButtonVIP_2");
@@ -44,7 +44,7 @@ public class VipTests
     [Fact]
     public void OnlyTheDailyAwardOfThePlayersOwnLevelIsGivenAndOnceADay()
     {
-        using (Game g = ShopTests.Veteran(p => p.Vip = 2))
+        using (Game g = Game.Veteran(p => p.Vip = 2))
         {
             GameServer.Player p = g.Server.Player("hero01");
             g.Click("ButtonVIP_2");
