@@ -38,7 +38,7 @@ namespace GameServer
             if (have >= count) { p.Spend(11, propId, count); return null; }
             if (p.IsAutoBuy != "1") return "10";
             XmlElement g = Catalog.Rows("ShopData").FirstOrDefault(x => Catalog.Int(x, "items") == propId && Catalog.Int(x, "type") == 11);
-            int cost = g == null ? int.MaxValue : (count - have) * Catalog.Int(g, p.Vip >= 4 ? "vip4Diamond" : "diamond");
+            int cost = g == null ? int.MaxValue : (count - have) * UnitPrice(p, g);
             if (g == null || p.Diamond < cost) return "6";
             p.Diamond -= cost;
             if (have > 0) p.Spend(11, propId, have);

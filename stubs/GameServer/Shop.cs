@@ -29,6 +29,9 @@ namespace GameServer
             return Catalog.Rows("PriceData").First(x => x.Name == kind).ChildNodes.OfType<XmlElement>().ToList();
         }
 
+        // A goods' price in diamonds: VIP4 and above pay vip4Diamond.
+        int UnitPrice(Player p, XmlElement goods) { return Catalog.Int(goods, p.Vip >= 4 ? "vip4Diamond" : "diamond"); }
+
         // buy: id of ShopData, num; 9 below the goods' VIP level, 6 too few diamonds (VIP4 pays vip4Diamond).
         [Module("shop", "buy")]
         JsonObject Buy(Player p, Request r)
@@ -37,17 +40,16 @@ namespace GameServer
             int num = r.Int("num");
             if (goods == null || num < 1 || num > 100) return Result("4");
             if (p.Vip < Catalog.Int(goods, "vipLevel")) return Result("9");
-            int price = num * Catalog.Int(goods, p.Vip >= 4 ? "vip4Diamond" : "diamond");
+            int price = num * UnitPrice(p, goods);
             if (p.Diamond < price) return Result("6");
             p.Diamond -= price;
-            int type = Catalog.Int(goods, "type"), item = Catalog.Int(goods, "items");
-            bool had = p.Item(type, item) != null;
-            Prop prop = p.Give(type, item, num);
+            JsonArray add = new JsonArray(), update = new JsonArray();
+            Grant(p, Catalog.Int(goods, "type"), Catalog.Int(goods, "items"), num, add, update, false);
             return Ok(new JsonObject
             {
                 ["resultDiamond"] = p.Diamond,
-                ["updateList"] = had ? new JsonArray(new JsonObject { ["id"] = prop.Id, ["stackCount"] = num }) : new JsonArray(),
-                ["addList"] = had ? new JsonArray() : new JsonArray(prop.Json(Catalog)),
+                ["updateList"] = update,
+                ["addList"] = add,
                 ["heroList"] = new JsonArray(),
             });
         }
