@@ -135,13 +135,7 @@ namespace GameServer
             p.Diamond += diamond;
             JsonArray gain = new JsonArray(), added = new JsonArray();
             string[] item = row.GetAttribute("items").Split(':');
-            if (item.Length > 1)
-            {
-                bool had = p.Item(11, int.Parse(item[0])) != null;
-                Prop prop = p.Give(11, int.Parse(item[0]), int.Parse(item[1]));
-                if (had) gain.Add(new JsonObject { ["id"] = prop.Id, ["stackCount"] = int.Parse(item[1]) });
-                else added.Add(prop.Json(Catalog));
-            }
+            if (item.Length > 1) Grant(p, 11, int.Parse(item[0]), int.Parse(item[1]), added, gain, false);
             return Ok(new JsonObject
             {
                 ["player"] = p.Json(), ["gainProp"] = gain, ["addList"] = added,

@@ -28,11 +28,8 @@ namespace GameServer
             JsonArray updated = new JsonArray(), added = new JsonArray(), heroes = new JsonArray();
             foreach (int[] g in prizes)
             {
-                if (g[0] == 51) { heroes.Add(p.Hire(g[1], Catalog).Json(Catalog)); continue; }
-                bool had = g[0] != 31 && p.Item(g[0], g[1]) != null;
-                Prop b = p.Give(g[0], g[1], g[2]);
-                if (had) updated.Add(new JsonObject { ["id"] = b.Id, ["stackCount"] = g[2] });
-                else added.Add(b.Json(Catalog));
+                if (g[0] == 51) heroes.Add(p.Hire(g[1], Catalog).Json(Catalog));
+                else Grant(p, g[0], g[1], g[2], added, updated, false);
             }
             return (updated, added, heroes);
         }

@@ -139,11 +139,7 @@ namespace GameServer
             JsonArray added = new JsonArray(), gained = new JsonArray();
             foreach (string item in rewards.Skip(3).Where(_ => times > 0))
             {
-                int id = int.Parse(item.Split(':')[0]), count = Count(item, p.Level) * times;
-                bool had = p.Item(11, id) != null;
-                Prop prop = p.Give(11, id, count);
-                if (had) gained.Add(new JsonObject { ["id"] = prop.Id, ["stackCount"] = count });
-                else added.Add(prop.Json(Catalog));
+                Grant(p, 11, int.Parse(item.Split(':')[0]), Count(item, p.Level) * times, added, gained, false);
             }
             return new JsonObject
             {
