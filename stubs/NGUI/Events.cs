@@ -297,14 +297,6 @@ public class TweenPosition : UITweener
     public Vector3 from, to;
     public Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
     protected override void OnUpdate(float f, bool finished) { value = from * (1f - f) + to * f; }
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-    {
-        TweenPosition t = Begin<TweenPosition>(go, duration);
-        t.from = t.value;
-        t.to = pos;
-        if (duration <= 0f) { t.Sample(1f, true); t.enabled = false; }
-        return t;
-    }
     public override void SetStartToCurrentValue() { from = value; }
     public override void SetEndToCurrentValue() { to = value; }
 }
@@ -314,26 +306,12 @@ public class TweenScale : UITweener
     public Vector3 from = Vector3.one, to = Vector3.one;
     public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
     protected override void OnUpdate(float f, bool finished) { value = from * (1f - f) + to * f; }
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        TweenScale t = Begin<TweenScale>(go, duration);
-        t.from = t.value;
-        t.to = scale;
-        return t;
-    }
 }
 
 public class TweenRotation : UITweener
 {
     public Vector3 from, to;
     protected override void OnUpdate(float f, bool finished) { transform.localEulerAngles = from * (1f - f) + to * f; }
-    public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
-    {
-        TweenRotation t = Begin<TweenRotation>(go, duration);
-        t.from = t.transform.localEulerAngles;
-        t.to = rot.eulerAngles;
-        return t;
-    }
 }
 
 public class TweenAlpha : UITweener
@@ -351,13 +329,6 @@ public class TweenAlpha : UITweener
         }
     }
     protected override void OnUpdate(float f, bool finished) { value = Mathf.Lerp(from, to, f); }
-    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-    {
-        TweenAlpha t = Begin<TweenAlpha>(go, duration);
-        t.from = t.value;
-        t.to = alpha;
-        return t;
-    }
 }
 
 public class TweenTransform : UITweener
