@@ -148,13 +148,7 @@ namespace GameServer
         JsonObject EnterExchange(Player p, Request r)
         {
             Settle();
-            return p.Arena.Added >= VipExtraTries(p) ? Result("120") : Ok(new JsonObject { ["needNum"] = 1 });
-        }
-
-        int VipExtraTries(Player p)
-        {
-            XmlElement v = Catalog.Rows("VipData").FirstOrDefault(x => Catalog.Int(x, "vipLevel") == p.Vip);
-            return v == null ? 0 : Catalog.Int(v, "pkNum");
+            return p.Arena.Added >= VipValue(p, "pkNum") ? Result("120") : Ok(new JsonObject { ["needNum"] = 1 });
         }
 
         // addPkTime: one more try for a ticket (prop 51).
@@ -162,7 +156,7 @@ namespace GameServer
         JsonObject AddPkTime(Player p, Request r)
         {
             Settle();
-            if (p.Arena.Added >= VipExtraTries(p)) return Result("120");
+            if (p.Arena.Added >= VipValue(p, "pkNum")) return Result("120");
             Prop ticket = p.Item(11, 51);
             string refused = Pay(p, 51, 1);
             if (refused != null) return Result(refused);

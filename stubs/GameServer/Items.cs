@@ -180,24 +180,23 @@ namespace GameServer
         // The midas touch: ten common collects a day, and VipData's masterNum + 10 special ones for midas stones (59),
         // one more stone every second time; every fifth special collect is lucky and gives double.
         int MidasGold(Player p) { return 1000 + 100 * p.Level; }
-        int Times(Player p, string key) { p.Counters.TryGetValue(key, out int n); return n; }
-        int StonesFor(Player p) { return Times(p, "special") / 2 + 1; }
+        int StonesFor(Player p) { return Tally(p, "special") / 2 + 1; }
 
         [Module("collect", "enter")]
         JsonObject MidasEnter(Player p, Request r)
         {
             return Ok(new JsonObject
             {
-                ["commonCollectTimes"] = Times(p, "common"), ["consumePropNum"] = StonesFor(p).ToString(),
-                ["gainGold"] = MidasGold(p).ToString(), ["specialCollectTimes"] = Times(p, "special"),
+                ["commonCollectTimes"] = Tally(p, "common"), ["consumePropNum"] = StonesFor(p).ToString(),
+                ["gainGold"] = MidasGold(p).ToString(), ["specialCollectTimes"] = Tally(p, "special"),
             });
         }
 
         [Module("collect", "commonCollect")]
         JsonObject CommonCollect(Player p, Request r)
         {
-            if (Times(p, "common") >= 10) return Result("120");
-            p.Counters["common"] = Times(p, "common") + 1;
+            if (Tally(p, "common") >= 10) return Result("120");
+            p.Counters["common"] = Tally(p, "common") + 1;
             p.Gold += MidasGold(p);
             return Ok(new JsonObject { ["gainGold"] = MidasGold(p) });
         }
@@ -205,7 +204,7 @@ namespace GameServer
         [Module("collect", "specialCollect")]
         JsonObject SpecialCollect(Player p, Request r)
         {
-            int times = Times(p, "special");
+            int times = Tally(p, "special");
             if (times >= VipValue(p, "masterNum") + 10) return Result("120");
             Prop stones = p.Item(11, 59);
             string refused = Pay(p, 59, StonesFor(p));
@@ -239,8 +238,8 @@ namespace GameServer
             List<int[]> prizes = new List<int[]>();
             for (int i = 0; i < count; i++)
             {
-                XmlElement x = pool[Times(p, "hunt") % pool.Count];
-                p.Counters["hunt"] = Times(p, "hunt") + 1;
+                XmlElement x = pool[Tally(p, "hunt") % pool.Count];
+                p.Counters["hunt"] = Tally(p, "hunt") + 1;
                 int type = Catalog.Int(x, "itemsType"), id = Catalog.Int(x, "items");
                 prizes.Add(new[] { type, id, 1 });
                 XmlElement item = Catalog.Item(type, id);

@@ -131,7 +131,7 @@ namespace GameServer
             p.Gold += gold;
             p.Exploit += exploit;
             p.Exp += exp;
-            for (XmlElement row; (row = Catalog.Rows("PlayerXML").FirstOrDefault(x => Catalog.Int(x, "playerLevel") == p.Level)) != null && p.Exp >= Catalog.Int(row, "exp");)
+            for (XmlElement row; (row = Row("PlayerXML", "playerLevel", p.Level)) != null && p.Exp >= Catalog.Int(row, "exp");)
             {
                 p.Exp -= Catalog.Int(row, "exp");
                 p.Level++;
@@ -163,8 +163,7 @@ namespace GameServer
         JsonObject UseFightOrderTickets(Player p, Request r)
         {
             int done = Exchanged(p);
-            XmlElement vip = Catalog.Rows("VipData").FirstOrDefault(x => Catalog.Int(x, "vipLevel") == p.Vip);
-            if (done >= 5 + (vip == null ? 0 : Catalog.Int(vip, "buyFightNum"))) return Result("60");
+            if (done >= 5 + VipValue(p, "buyFightNum")) return Result("60");
             if (!p.Spend(11, OrderTicket, done + 1)) return Result("61");
             p.Counters[TicketKey] = done + 1;
             return Ok(new JsonObject { ["propBase"] = p.Give(11, FightOrder, 1).Json(Catalog) });

@@ -36,7 +36,7 @@ namespace GameServer
         [Module("shop", "buy")]
         JsonObject Buy(Player p, Request r)
         {
-            XmlElement goods = Catalog.Rows("ShopData").FirstOrDefault(x => Catalog.Int(x, "id") == r.Int("id"));
+            XmlElement goods = Row("ShopData", "id", r.Int("id"));
             int num = r.Int("num");
             if (goods == null || num < 1 || num > 100) return Result("4");
             if (p.Vip < Catalog.Int(goods, "vipLevel")) return Result("9");

@@ -22,7 +22,7 @@ namespace GameServer
         [Module("vip", "receive")]
         JsonObject VipReceive(Player p, Request r)
         {
-            XmlElement award = Catalog.Rows("VipAwardData").FirstOrDefault(x => Catalog.Int(x, "id") == r.Int("tableId"));
+            XmlElement award = Row("VipAwardData", "id", r.Int("tableId"));
             if (award == null) return Result("4");
             int level = Catalog.Int(award, "vipLevel");
             bool daily = Catalog.Int(award, "type") == 1;
