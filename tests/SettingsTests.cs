@@ -7,10 +7,7 @@ public class SettingsTests
     // A veteran (past the tutorial) logs in with an account and opens the settings panel.
     static Game Settings()
     {
-        Game g = new Game(s => s.AddPlayer("s2", "hero01", "pass01", "老玩家").Num = 13);
-        g.Wait(5);
-        g.LogIn("hero01", "pass01");
-        g.Wait(8);
+        Game g = Game.Veteran();
         OpenSettings(g);
         return g;
     }
