@@ -24,9 +24,11 @@ public class Host
         throw new DirectoryNotFoundException("Game.csproj not found above " + AppContext.BaseDirectory);
     }
 
-    public Host(GameServer.Server server, string dataPath)
+    /// <summary>The stand-in server's clock starts at clock and passes with the game's simulated time.</summary>
+    public Host(GameServer.Server server, string dataPath, DateTime clock)
     {
         Server = server;
+        server.Now = () => clock.AddSeconds(Time.time);
         Application.dataPath = Path.Combine(Root, "src", "Assets");
         Application.persistentDataPath = dataPath;
         UnityEngine.Resources.Root = Path.Combine(Application.dataPath, "Resources");

@@ -30,6 +30,7 @@ public class TFLoginPanel : MonoBehaviour {
             //赋上账户密码
 			TFWelcomePanel.username = InputName.value;
 			TFWelcomePanel.password = InputPassword.value;
+			TFWelcomePanel.instance.useLoginId = 1;
 			TFWelcomePanel.instance.UseAccountLogin();
             //关闭当前面板
             gameObject.SetActive(false);

@@ -117,6 +117,7 @@ public class ArenaTests
             Assert.Equal("连    胜: 1", g.Text("Reward/LabelWill"));
             Assert.StartsWith("你对[feec02]【对手】[-]发起挑战 [3af508]你战胜了[-]，排名上升到", g.Text("PkPanel/ClipPanel/Gird/item_0/LabelDesc"));
             Assert.Equal(2, Rival(g).Arena.Rank);
+            Assert.Equal(1, Me(g).Counters["pk " + Noon.ToString("yyyy-MM-dd")]);   // the day task of arena challenges
             Assert.Empty(Engine.Errors);
         }
     }
@@ -205,8 +206,7 @@ public class ArenaTests
     [Fact]
     public void AChallengeNeedsBothLineUpsAndNoSettlementHour()
     {
-        DateTime start = Noon;
-        using (Game g = InArena((s, me, rival) => rival.Arena.LineUp.Clear(), () => start))
+        using (Game g = InArena((s, me, rival) => rival.Arena.LineUp.Clear(), () => Noon.AddHours(8).AddMinutes(59)))
         {
             Challenge(g, 1);
             Assert.Equal("请先选择出战魔导士再PK战斗!", g.Text("TipPanel/Panel/Label2"));
@@ -219,7 +219,7 @@ public class ArenaTests
             Assert.Equal("对方还未选择出战魔导士,暂不能PK对方!", g.Text("TipPanel/Panel/Label2"));
             g.Click("TipPanel/Panel/Sure");
             LineUp(Rival(g), 10101);
-            start = Noon.AddHours(9);
+            g.Wait(60);   // 21:00 on the server's clock
             Challenge(g, 1);
             Assert.Equal("结算期间(21:00-21:30)不能PK战斗!", g.Text("TipPanel/Panel/Label2"));
             Assert.Equal(0, Me(g).Arena.Fought);
@@ -320,11 +320,10 @@ public class ArenaTests
     [Fact]
     public void ANewDayKeepsYesterdaysRanksAndRefillsTheTries()
     {
-        DateTime start = Noon;
-        using (Game g = InArena((s, me, rival) => LineUp(me, 10101, 10201), () => start))
+        using (Game g = InArena((s, me, rival) => LineUp(me, 10101, 10201), () => Noon.AddHours(11).AddMinutes(49)))
         {
             Challenge(g);
-            start = Noon.AddDays(1);
+            g.Wait(600);   // past the cooldown and midnight on the server's clock
             g.Click("PKResultPanel/AniPanel/CloseButton");
             g.Wait(2);
             Assert.Equal("剩余次数: 10", g.Text("RemaTime/leftTime"));

@@ -101,33 +101,52 @@ public class DailyPlayTests
         {
             GameServer.Player p = g.Server.Player("hero01");
             Open(g, "ButtonSign_0");
-            g.Server.Now = () => DateTime.Now.AddDays(-1);
-            g.Click(today);
-            Confirm(g, "BtnReceieve");
-            Assert.Equal("补签日期有误", g.Text("WarnWords/LabelText"));
-            g.Server.Now = () => DateTime.Now;
             p.Claimed.Add("sign " + Month + " " + DateTime.Now.Day);
             int gold = p.Gold, exploit = p.Exploit;
             g.Click(today);
             Confirm(g, "BtnReceieve");
             Assert.Equal("已经领取过奖励", g.Text("WarnWords/LabelText"));
             Assert.Equal((gold, exploit), (p.Gold, p.Exploit));
+            Func<DateTime> now = g.Server.Now;
+            g.Server.Now = () => now().AddDays(-1);
+            g.Click(today);
+            Confirm(g, "BtnReceieve");
+            Assert.Equal("补签日期有误", g.Text("WarnWords/LabelText"));
             Assert.Empty(Engine.Errors);
         }
     }
 
     const string Boxes = "DayTask_ui/BottomElement/";
 
-    [Fact]
-    public void TheDayTasksScoreFillsAScoreBoxThatIsClaimedOnce()
+    // Common midas touches from the main menu.
+    static void Midas(Game g, int times)
     {
-        using (Game g = Game.Veteran(p => { p.Counters["fight " + Today] = 3; p.Counters["train " + Today] = 1; }))
+        Open(g, "ButtonMidas_3");
+        for (int i = 0; i < times; i++) Open(g, "ButtonCom");
+        Open(g, "Midas_ui/BackGround/CloseButton");
+    }
+
+    [Fact]
+    public void TrainingTheMidasTouchAndATreasureHuntFillTheDayTasksScoreAndABoxIsClaimedOnce()
+    {
+        using (Game g = Game.Veteran(p => p.Give(11, 61, 1)))
         {
             GameServer.Player p = g.Server.Player("hero01");
+            g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
+            Midas(g, 2);
+            Open(g, "ButtonTreasureHunt_6");
+            g.Click("ButtonOne");
+            g.Wait(4);
+            g.Click("SignInDialog/CloseBtn");
+            Open(g, "TreasureHunt_ui/CloseButton");
+            Open(g, "ButtonTrain_1");
+            g.Click("Toggle8H");
+            Open(g, "TrainingWindow/StartTraining");
+            Open(g, "TrainingWindow/CloseButton");
             Open(g, "ButtonDaily_4");
-            Assert.Equal("[55ff00]20", g.Text("DayTask_ui/BottomPanel/Integral/Label"));
-            Assert.Equal("3/3", g.Text("Page_0/item_0/LabelProgress"));
-            g.Click(Boxes + "30/30");
+            Assert.Equal("[55ff00]40", g.Text("DayTask_ui/BottomPanel/Integral/Label"));
+            Assert.Equal(new[] { "0/3", "1/1", "2/2", "1/1", "0/2" }, Enumerable.Range(0, 5).Select(i => g.Text("Page_0/item_" + i + "/LabelProgress")));
+            g.Click(Boxes + "50/50");
             Assert.False(g.Has("SignInDialog/BtnReceieve"));
             g.Click(Boxes + "20/20");
             Confirm(g, "BtnReceieve");
@@ -142,24 +161,55 @@ public class DailyPlayTests
     }
 
     [Fact]
-    public void YesterdaysTasksScoreNothingToday()
+    public void YesterdaysTasksAndClaimsCountNothingToday()
     {
-        string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
-        using (Game g = Game.Veteran(p => { p.Counters["fight " + yesterday] = 3; p.Claimed.Add("daily " + yesterday + " 10"); }))
+        using (Game g = Game.Veteran(server: s => s.Now = () => DateTime.Today.AddMinutes(-1).AddSeconds(Time.time)))
         {
-            Open(g, "ButtonDaily_4");
-            Assert.Equal("[55ff00]0", g.Text("DayTask_ui/BottomPanel/Integral/Label"));
-            Assert.Equal("11", g.Host.Find(Boxes + "10/10/Background").GetComponent<UISprite>().spriteName);
-            g.Server.Player("hero01").Counters["fight " + Today] = 3;
-            g.Click("DayTask_ui/CloseButton");
+            GameServer.Player p = g.Server.Player("hero01");
+            g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
+            Midas(g, 2);
             Open(g, "ButtonDaily_4");
             g.Click(Boxes + "10/10");
             Confirm(g, "BtnReceieve");
-            Assert.Equal(2000, g.Server.Player("hero01").Gold);
+            g.Click("SignInDialog/BtnSure");
+            Open(g, "DayTask_ui/CloseButton");
+            g.Wait(60);
+            Open(g, "ButtonDaily_4");
+            Assert.Equal("[55ff00]0", g.Text("DayTask_ui/BottomPanel/Integral/Label"));
+            Assert.Equal("0/2", g.Text("Page_0/item_2/LabelProgress"));
+            Assert.Equal("11", g.Host.Find(Boxes + "10/10/Background").GetComponent<UISprite>().spriteName);
+            Open(g, "DayTask_ui/CloseButton");
+            Midas(g, 2);
+            Open(g, "ButtonDaily_4");
+            int gold = p.Gold;
+            g.Click(Boxes + "10/10");
+            Confirm(g, "BtnReceieve");
+            Assert.Equal(gold + 1000, p.Gold);
         }
     }
 
     const string Task = "GeneralTask_ui/Panelparent/ClipPanel/Gird/Page_0/item_0/";
+
+    [Fact]
+    public void TheMidasTaskOfTheChainCountsTheTouchesAndLeadsToTheMidas()
+    {
+        using (Game g = Game.Veteran(p => { for (int i = 1; i <= 4; i++) p.Claimed.Add("mainTask " + i); }))
+        {
+            GameServer.Player p = g.Server.Player("hero01");
+            g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
+            Midas(g, 4);
+            Open(g, "ButtonTask_3");
+            Assert.Equal("[5d310f]点金5次", g.Text(Task + "Label"));
+            Open(g, Task + "Complete");
+            Open(g, "ButtonCom");
+            Open(g, "Midas_ui/BackGround/CloseButton");
+            Open(g, "ButtonTask_3");
+            Assert.Equal("领取", g.Text(Task + "Receive/id_5"));
+            Open(g, Task + "Receive");
+            Assert.Equal(25, p.Count(11, 58));
+            Assert.Empty(Engine.Errors);
+        }
+    }
 
     [Fact]
     public void AFinishedMainTaskIsClaimedAndTheNextOfTheChainLeadsToTheFight()
@@ -266,9 +316,13 @@ public class DailyPlayTests
     [Fact]
     public void ARecruitmentActivityGivesTheGiftsOfTheCountsReachedAndOfItsHero()
     {
-        using (Game g = Game.Veteran(p => p.Counters["recruit 1"] = 5, s => s.Player("hero01").Hire(20201, s.Catalog)))
+        using (Game g = Game.Veteran(p => p.Give(11, 55, 5), s => s.Player("hero01").Hire(20201, s.Catalog)))
         {
             GameServer.Player p = g.Server.Player("hero01");
+            g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
+            Open(g, "ButtonRecrute_5");
+            for (int i = 0; i < 5; i++) Open(g, "ButtonS/ButtonRecruit2");
+            Open(g, "Recruitment_ui/WindowPanel/CloseButton");
             Open(g, "ButtonActivity_3");
             g.Click("Gird/Activity_1_1");
             Assert.Equal("招募赵霆", g.Text(Gifts + "item_0/LabelValue"));

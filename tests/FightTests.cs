@@ -46,6 +46,14 @@ public class FightTests
 
     internal static TFMonsterManager[] Monsters() { return UnityEngine.Object.FindObjectsOfType(typeof(TFMonsterManager)).Cast<TFMonsterManager>().ToArray(); }
 
+    // The progress of a day task (DayTaskXML's order) as the day tasks window shows it.
+    internal static string DayTask(Game g, int task)
+    {
+        g.Click("ButtonDaily_4");
+        g.Wait(1);
+        return g.Text("DayTask_ui/Panelparent/ClipPanel/Gird/Page_0/item_" + task + "/LabelProgress");
+    }
+
     static GameServer.Request Last(Game g, string type) { return g.Server.Received.Last(r => r.Get("type") == type); }
 
     [Fact]
@@ -143,6 +151,7 @@ public class FightTests
             g.Wait(2);
             Assert.Equal("第14波", g.Text("Main_ui/WindowPanel/MonsterWave"));
             Assert.Equal("1180", g.Text("TopLeftAnchor/Element/Gold/Label"));
+            Assert.Equal("1/3", DayTask(g, 0));
             Assert.Empty(Engine.Errors);
         }
     }
@@ -336,6 +345,9 @@ public class FightTests
             Assert.Equal((1340, 18, 2, 13), (p.Gold, p.Count(11, 58), p.Count(11, 53), p.Num));
             Assert.Equal("18/19", g.Text("FightCards"));
             Assert.True(g.Has("Win/Stars/Star3"));
+            g.Click("ScorePanel/AniPanel/CloseButton");
+            g.Wait(2);
+            Assert.Equal("2/3", DayTask(g, 0));
             Assert.Empty(Engine.Errors);
         }
     }
@@ -363,6 +375,29 @@ public class FightTests
             Assert.True(g.Has("SkillPanel"));
             Assert.Equal((0, 13), (p.Count(11, 58), p.Counters["battle"]));
             Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheDaysExchangesStartAgainAtTheServersMidnight()
+    {
+        using (Game g = Game.Veteran(p => { p.Level = 30; p.Stars[12] = 3; Tower(p, 1, 0); p.Spend(11, 58, 20); p.Give(11, 100, 3); },
+            s => s.Now = () => DateTime.Today.AddMinutes(-1).AddSeconds(Time.time)))
+        {
+            g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
+            OpenQuickFight(g);
+            g.Wait(2.5f);
+            Assert.Equal("将消耗1个广武令,今天已经额外战斗0次", g.Text("FightOrderPanel/Label3"));
+            g.Click("FightOrderPanel/BtnUse");
+            g.Wait(1);
+            g.Click("QuickButton");
+            g.Click("InputQuickNum/StartQuickFight");
+            WaitFor(g, () => g.Has("ScorePanel/AniPanel/Win"), 5);
+            g.Click("ScorePanel/AniPanel/CloseButton");
+            g.Wait(60);
+            g.Click("QuickButton");
+            g.Wait(2.5f);
+            Assert.Equal("将消耗1个广武令,今天已经额外战斗0次", g.Text("FightOrderPanel/Label3"));
         }
     }
 

@@ -17,8 +17,8 @@ public sealed class Game : IDisposable
     {
         Debug.Verbose = false;
         PlayerPrefs.DeleteAll();
+        Host = new Host(Server, Data, DateTime.Now);
         setup?.Invoke(Server);
-        Host = new Host(Server, Data);
         Host.Start();
     }
 

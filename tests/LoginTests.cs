@@ -129,8 +129,9 @@ public class LoginTests
         using (Game g = AtWelcome(Veteran))
         {
             g.LogIn("hero01", "pass01");
+            g.Wait(1800);
+            Assert.False(g.Has("TipPanel"));   // the client's ten-minute job is answered, and does not keep the session
             g.Wait(10);
-            g.Server.ExpireSessions();
             g.Click("Main_ui/WindowPanel/BottomRightAnchor/Element/ButtonWorldMap");
             g.Wait(1);
             Assert.StartsWith("您长时间未操作", g.Text("TipPanel/Panel/Label2"));
@@ -139,6 +140,23 @@ public class LoginTests
             g.Wait(10);
             Assert.Equal(logins + 1, g.Server.Received.Count(r => r.Module == "login"));
             Assert.True(g.Has("Main_ui/WindowPanel"));
+            Assert.False(g.Has("TipPanel"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void AnAccountWithoutACharacterGetsOneThroughTheLoginPanel()
+    {
+        using (Game g = AtWelcome(s => s.AddAccount("newbie", "pass03")))
+        {
+            g.LogIn("newbie", "pass03");
+            g.Type("InputNamePanel/Input", "新玩家");
+            g.Click("InputNamePanel/LoginGame");
+            g.Wait(15);
+            GameServer.Player p = g.Server.Players.Single();
+            Assert.Equal(("newbie", "新玩家", null), (p.Username, p.NickName, p.Mac));
+            Assert.Equal("新玩家", HeroDataManage.GetInstance.playerBasicData.nickName);
             Assert.False(g.Has("TipPanel"));
             Assert.Empty(Engine.Errors);
         }

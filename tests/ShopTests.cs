@@ -158,6 +158,7 @@ public class ShopTests
             g.Click("FirstIndex/HandBtn");
             g.Wait(1);
             Assert.Equal("充 值", g.Text("FirstPayPanel/ButtonPay/Label"));
+            Assert.Contains("豪华宝箱", g.Text("FirstPayPanel/Equip3/Label"));
             g.Click("FirstPayPanel/ButtonPay");
             g.Wait(1);
             Assert.False(g.Has("FirstCharge_ui"));
@@ -170,10 +171,12 @@ public class ShopTests
             g.Click("ShopPanel/Vip/FirstRecharge");
             g.Wait(1);
             Assert.Equal("领 取", g.Text("FirstPayPanel/ButtonPay/Label"));
+            int gold = p.Gold;
             g.Click("FirstPayPanel/ButtonPay");
             g.Wait(1);
-            Assert.Equal(1, p.Count(21, 2));
-            Assert.Equal(1, PropDataManage.GetInstance.GetPropDataByID(PropType.boxtype, 2)?.propStackCount);
+            Assert.Equal((40501, gold + 20000), (p.Heroes.Last().TableId, p.Gold));
+            Assert.Equal(new[] { 10078, 10698 }, p.Bag.Where(b => b.Type == 31).Select(b => b.PropId));
+            Assert.Equal("[00f2ff]精钢剑", g.Text("SignInDialog/Panelparent/Panel/ClipPanel/Gird/Page_0/item_0/Bottom_name"));
             g.Click("SignInDialog/CloseBtn");
             g.Click("FirstPayPanel/CloseButton");
             Assert.False(g.Has("ButtonFirstCharge_0"));
@@ -183,7 +186,7 @@ public class ShopTests
             g.Wait(1);
             Assert.Equal("已领取", g.Text("FirstPayPanel/ButtonPay/Label"));
             Assert.False(g.Host.Find("FirstPayPanel/ButtonPay").GetComponent<UIButton>().isEnabled);
-            Assert.Equal(1, p.Count(21, 2));
+            Assert.Equal(3, p.Heroes.Count);
             Assert.Empty(Engine.Errors);
         }
     }

@@ -19,6 +19,9 @@ namespace GameServer
 
     public partial class Server
     {
+        /// <summary>A session ends after 30 minutes without a request of the player; the client's ten-minute job does not keep it.</summary>
+        static readonly TimeSpan SessionTimeout = TimeSpan.FromMinutes(30);
+
         static readonly Dictionary<string, MethodInfo> modules = typeof(Server)
             .GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
             .Where(m => m.GetCustomAttribute<ModuleAttribute>() != null)
@@ -49,6 +52,8 @@ namespace GameServer
             if (area == null) return null;
             if (req.Module == "login") return Login(area, req);
             if (req.Session == null || !sessions.TryGetValue(req.Session, out Player player)) return Result("-1");
+            if (Now() - lastSeen[req.Session] >= SessionTimeout) { sessions.Remove(req.Session); return Result("-1"); }
+            if (req.Module != "clientJob" || req.Get("type") != "upgrade") lastSeen[req.Session] = Now();
             if (!modules.TryGetValue(req.Module + ":" + req.Get("type"), out MethodInfo handler) && !modules.TryGetValue(req.Module, out handler)) return null;
             return (JsonObject)handler.Invoke(this, new object[] { player, req });
         }
@@ -74,6 +79,7 @@ namespace GameServer
             }
             string session = Guid.NewGuid().ToString("N");
             sessions[session] = p;
+            lastSeen[session] = Now();
             return Ok(LoginAnswer(p, session));
         }
 
@@ -120,6 +126,34 @@ namespace GameServer
         {
             AddAccount(name, password);
             return NewPlayer(AreaOf(area), null, name, nick);
+        }
+
+        /// <summary>Players of earlier days, from the JSON that the README shows: each made as AddPlayer makes it, then given its progress
+        /// (heroes are hired besides the two every new character has; equipment comes a piece each).</summary>
+        public void AddPlayers(string json)
+        {
+            lock (gate)
+                foreach (JsonNode a in JsonNode.Parse(json).AsArray())
+                {
+                    Player p = AddPlayer((string)a["area"], (string)a["name"], (string)a["password"], (string)a["nickName"]);
+                    p.Level = (int?)a["level"] ?? p.Level;
+                    p.Exp = (int?)a["exp"] ?? p.Exp;
+                    p.Num = (int?)a["num"] ?? p.Num;
+                    p.Gold = (int?)a["gold"] ?? p.Gold;
+                    p.Exploit = (int?)a["exploit"] ?? p.Exploit;
+                    foreach (var s in a["stars"]?.AsObject() ?? new JsonObject()) p.Stars[int.Parse(s.Key)] = (int)s.Value;
+                    foreach (JsonNode h in a["heroes"]?.AsArray() ?? new JsonArray())
+                    {
+                        Hero hero = p.Hire((int)h["tableId"], Catalog);
+                        hero.Level = (int?)h["level"] ?? hero.Level;
+                        hero.VocationLevel = (int?)h["jobLevel"] ?? hero.VocationLevel;
+                    }
+                    foreach (JsonNode b in a["bag"]?.AsArray() ?? new JsonArray())
+                    {
+                        int type = (int)b["type"], count = (int)b["count"];
+                        for (int i = 0; i < (type == 31 ? count : 1); i++) p.Give(type, (int)b["propId"], type == 31 ? 1 : count);
+                    }
+                }
         }
 
         /// <summary>The announcement that the login answer carries: "title_text|title_text".</summary>

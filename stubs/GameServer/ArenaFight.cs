@@ -153,6 +153,7 @@ namespace GameServer
             fight["rightFighter"] = Fighter(o, his, !won);
             if (won && his < mine) { p.Arena.Rank = his; o.Arena.Rank = mine; }
             p.Arena.Fought++;
+            Add(p, Daily("pk"));
             p.Arena.CoolUntil = now.AddSeconds(CooldownSeconds);
             p.Arena.WinStreak = won ? p.Arena.WinStreak + 1 : 0;
             Func<int, int, int> change = (before, after) => after < before ? 1 : after == before ? 2 : 3;

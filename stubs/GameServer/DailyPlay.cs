@@ -29,6 +29,11 @@ namespace GameServer
 
         static int Tally(Player p, string key) { return p.Counters.TryGetValue(key, out int n) ? n : 0; }
 
+        static void Add(Player p, string key, int n = 1) { p.Counters[key] = Tally(p, key) + n; }
+
+        /// <summary>Today's counter of that name, "<name> <yyyy-MM-dd>" by the server's clock (a daily task counts its taskType).</summary>
+        string Daily(string name) { return name + " " + Now().ToString("yyyy-MM-dd"); }
+
         /// <summary>Those of the ids that the player claimed under that name, as "1,2,3".</summary>
         static string Claims(Player p, string name, IEnumerable<int> ids) { return string.Join(",", ids.Where(i => p.Claimed.Contains(name + " " + i))); }
 

@@ -177,6 +177,7 @@ namespace GameServer
             int cost = Catalog.Int(Row("LevelMoneyXML", "heroLevel", h.Level), new[] { "junior", "middle", "senior" }[kind]);
             if (p.Gold < cost) return Result("5");
             p.Gold -= cost;
+            Add(p, Daily("train"));
             int[] t = s.Training[h.Id] = new[] { 1001 + kind, TrainHours[kind] * 3600 * 1000 };
             return Ok(new JsonObject { ["trainSize"] = s.Training.Count, ["trainModel"] = TrainJson(h.Id, t), ["resultGold"] = p.Gold });
         }
@@ -231,6 +232,7 @@ namespace GameServer
             Prop key = p.Item(11, 53 + tier);
             string refused = Pay(p, 53 + tier, 1);
             if (refused != null) return Result(refused);
+            if (tier > 1) Add(p, "recruit " + (tier - 1));   // the recruitment activities count the mid (1) and high (2) tavern
             Stable s = StableOf(p);
             s.Offer.Clear();
             s.Offer.AddRange(Catalog.Rows("HeroXML").Where(x => Catalog.Int(x, "fire") == 1 && (tier == 3 || Catalog.Int(x, "color") <= tier + 1))

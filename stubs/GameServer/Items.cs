@@ -180,23 +180,26 @@ namespace GameServer
         // The midas touch: ten common collects a day, and VipData's masterNum + 10 special ones for midas stones (59),
         // one more stone every second time; every fifth special collect is lucky and gives double.
         int MidasGold(Player p) { return 1000 + 100 * p.Level; }
-        int StonesFor(Player p) { return Tally(p, "special") / 2 + 1; }
+        // A touch counts for the day's task (midas) and the main task (clickStoneNum).
+        void Touched(Player p) { Add(p, Daily("midas")); Add(p, "clickStoneNum"); }
+        int StonesFor(Player p) { return Tally(p, Daily("special")) / 2 + 1; }
 
         [Module("collect", "enter")]
         JsonObject MidasEnter(Player p, Request r)
         {
             return Ok(new JsonObject
             {
-                ["commonCollectTimes"] = Tally(p, "common"), ["consumePropNum"] = StonesFor(p).ToString(),
-                ["gainGold"] = MidasGold(p).ToString(), ["specialCollectTimes"] = Tally(p, "special"),
+                ["commonCollectTimes"] = Tally(p, Daily("common")), ["consumePropNum"] = StonesFor(p).ToString(),
+                ["gainGold"] = MidasGold(p).ToString(), ["specialCollectTimes"] = Tally(p, Daily("special")),
             });
         }
 
         [Module("collect", "commonCollect")]
         JsonObject CommonCollect(Player p, Request r)
         {
-            if (Tally(p, "common") >= 10) return Result("120");
-            p.Counters["common"] = Tally(p, "common") + 1;
+            if (Tally(p, Daily("common")) >= 10) return Result("120");
+            Add(p, Daily("common"));
+            Touched(p);
             p.Gold += MidasGold(p);
             return Ok(new JsonObject { ["gainGold"] = MidasGold(p) });
         }
@@ -204,13 +207,14 @@ namespace GameServer
         [Module("collect", "specialCollect")]
         JsonObject SpecialCollect(Player p, Request r)
         {
-            int times = Tally(p, "special");
+            int times = Tally(p, Daily("special"));
             if (times >= VipValue(p, "masterNum") + 10) return Result("120");
             Prop stones = p.Item(11, 59);
             string refused = Pay(p, 59, StonesFor(p));
             if (refused != null) return Result(refused);
-            p.Counters["special"] = ++times;
-            bool lucky = times % 5 == 0;
+            Add(p, Daily("special"));
+            Touched(p);
+            bool lucky = ++times % 5 == 0;
             int gold = MidasGold(p) * (lucky ? 4 : 2);
             p.Gold += gold;
             return Ok(new JsonObject
@@ -234,6 +238,7 @@ namespace GameServer
             Prop tokens = p.Item(11, 60 + box);
             string refused = Pay(p, 60 + box, count);
             if (refused != null) return Result(refused);
+            Add(p, Daily("hunt"), count);
             List<XmlElement> pool = Catalog.Rows("HuntXML").Where(x => Catalog.Int(x, new[] { "junior", "middle", "senior" }[box - 1]) == 1).ToList();
             List<int[]> prizes = new List<int[]>();
             for (int i = 0; i < count; i++)

@@ -103,6 +103,7 @@ namespace GameServer
             int level = (r.Int("mapId") - 1) * 20 + r.Int("num"), fail = r.Int("failNum");
             if (!p.Counters.TryGetValue("battle", out int fought) || fought != level) return Result("0");
             p.Counters.Remove("battle");
+            Add(p, Daily("fight"));
             int stars = fail >= Escapes ? 0 : fail == 0 ? 3 : fail <= 3 ? 2 : 1;
             if (stars > 0)
             {
@@ -120,6 +121,7 @@ namespace GameServer
             if (p.Level < 30 && p.Vip < 4) return Result("9");
             if (Stars(p, level) == 0 || times < 1) return Result("0");
             if (!p.Spend(11, FightOrder, times)) return Result("10");
+            Add(p, Daily("fight"), times);
             return Ok(Reward(p, level, times, Stars(p, level)));
         }
 
@@ -149,7 +151,7 @@ namespace GameServer
 
         // exchange / use: with no fight order left, fight-order tickets (prop 100) buy one: the n-th of the day
         // costs n tickets, up to 5 a day and VipData's buyFightNum more.
-        string TicketKey { get { return "orderExchange:" + DateTime.Today.ToString("yyyyMMdd"); } }
+        string TicketKey { get { return "orderExchange:" + Now().ToString("yyyyMMdd"); } }
 
         int Exchanged(Player p) { return p.Counters.TryGetValue(TicketKey, out int n) ? n : 0; }
 

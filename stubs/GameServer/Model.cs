@@ -185,10 +185,8 @@ namespace GameServer
         /// <summary>Every player of every area.</summary>
         public readonly List<Player> Players = new List<Player>();
         readonly Dictionary<string, Player> sessions = new Dictionary<string, Player>();
+        readonly Dictionary<string, DateTime> lastSeen = new Dictionary<string, DateTime>();   // each session's last request of the player
         int nextPlayerId;
-
-        /// <summary>Ends every session: the next request of a logged-in client is answered -1.</summary>
-        public void ExpireSessions() { sessions.Clear(); }
 
         /// <summary>The player who is logged in with that name, or on that device as a guest.</summary>
         public Player Player(string name) { return Players.FirstOrDefault(p => p.Username == name || p.NickName == name || p.Mac == name); }

@@ -102,20 +102,19 @@ namespace GameServer
             return Ok(new JsonObject { ["firstRechargeGiftStatus"] = p.Counters.GetValueOrDefault("firstRecharge") });
         }
 
-        // firstRechargeReceive: the gift (the luxury gift bag) once, after a paid recharge.
+        // The first-charge gift as its window shows it: hero 40501, equipment 10078 and 10698, and the luxury box of gold (Consume 1).
+        static readonly int[][] FirstChargeGift = { new[] { 51, 40501, 1 }, new[] { 31, 10078, 1 }, new[] { 31, 10698, 1 } };
+        const int FirstChargeGold = 20000;
+
+        // firstRechargeReceive: the gift once, after a paid recharge; the answer shows its first new piece of equipment.
         [Module("shop", "firstRechargeReceive")]
         JsonObject FirstRechargeReceive(Player p, Request r)
         {
             int status = p.Counters.GetValueOrDefault("firstRecharge");
             if (status != 1) return Result(status == 0 ? "137" : "138");
             p.Counters["firstRecharge"] = 2;
-            bool had = p.Item(21, 2) != null;
-            Prop gift = p.Give(21, 2, 1);
-            return Ok(new JsonObject
-            {
-                ["addBase"] = had ? new Prop().Json(Catalog) : gift.Json(Catalog),
-                ["updateBase"] = had ? new JsonObject { ["id"] = gift.Id, ["stackCount"] = gift.StackCount } : null,
-            });
+            p.Gold += FirstChargeGold;
+            return Ok(new JsonObject { ["addBase"] = Grant(p, FirstChargeGift).added[0].DeepClone(), ["updateBase"] = null });
         }
     }
 }
