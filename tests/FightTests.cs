@@ -47,7 +47,7 @@ public class FightTests
     internal static TFMonsterManager[] Monsters() { return UnityEngine.Object.FindObjectsOfType(typeof(TFMonsterManager)).Cast<TFMonsterManager>().ToArray(); }
 
     // The progress of a day task (DayTaskXML's order) as the day tasks window shows it.
-    internal static string DayTask(Game g, int task)
+    static string DayTask(Game g, int task)
     {
         g.Click("ButtonDaily_4");
         g.Wait(1);

@@ -109,7 +109,7 @@ namespace GameServer
                 if (uses == "freeFill ") p.Claimed.Add("freeFill " + now.ToString("yyyy-MM-dd"));
                 else if (Tally(p, uses + month) >= 10) return Result("126");
                 else if (!p.Spend(11, 60, 1)) return Result("10");
-                p.Counters[uses + month] = Tally(p, uses + month) + 1;
+                Add(p, uses + month);
             }
             p.Claimed.Add("sign " + month + " " + day);
             return Ok(Reward(p, Row("SignInXML", "date", day)));
@@ -131,34 +131,32 @@ namespace GameServer
             return Ok(answer);
         }
 
-        // Today's tally of a daily task is the counter "<taskType> <yyyy-MM-dd>" that its action adds to.
-        int DailyScore(Player p, string today)
+        // Today's tally of a daily task is the counter Daily(taskType) that its action adds to.
+        int DailyScore(Player p)
         {
-            return Catalog.Rows("DayTaskXML").Where(t => Tally(p, t.GetAttribute("taskType") + " " + today) >= Catalog.Int(t, "taskTarget")).Sum(t => Catalog.Int(t, "taskScore"));
+            return Catalog.Rows("DayTaskXML").Where(t => Tally(p, Daily(t.GetAttribute("taskType"))) >= Catalog.Int(t, "taskTarget")).Sum(t => Catalog.Int(t, "taskScore"));
         }
 
         [Module("dailyTask", "enter")]
         JsonObject DailyEnter(Player p, Request r)
         {
-            string today = Now().ToString("yyyy-MM-dd");
             JsonArray tasks = new JsonArray();
             foreach (XmlElement t in Catalog.Rows("DayTaskXML"))
             {
-                int value = Tally(p, t.GetAttribute("taskType") + " " + today);
+                int value = Tally(p, Daily(t.GetAttribute("taskType")));
                 tasks.Add(new JsonObject { ["status"] = value >= Catalog.Int(t, "taskTarget") ? 1 : 0, ["tableId"] = Catalog.Int(t, "id"), ["taskValue"] = value });
             }
-            return Ok(new JsonObject { ["dailyTaskList"] = tasks, ["hasReceive"] = Claims(p, "daily " + today, Catalog.Rows("DayTaskRewardXML").Select(b => Catalog.Int(b, "taskScore"))) });
+            return Ok(new JsonObject { ["dailyTaskList"] = tasks, ["hasReceive"] = Claims(p, Daily("daily"), Catalog.Rows("DayTaskRewardXML").Select(b => Catalog.Int(b, "taskScore"))) });
         }
 
         // dailyTask receive: a score box once the day's finished tasks reach its score; each once a day.
         [Module("dailyTask", "receive")]
         JsonObject DailyReceive(Player p, Request r)
         {
-            string today = Now().ToString("yyyy-MM-dd");
             XmlElement box = Row("DayTaskRewardXML", "taskScore", r.Int("taskScore"));
             if (box == null) return Result("4");
-            if (DailyScore(p, today) < r.Int("taskScore")) return Result("11");
-            if (!p.Claimed.Add("daily " + today + " " + r.Int("taskScore"))) return Result("12");
+            if (DailyScore(p) < r.Int("taskScore")) return Result("11");
+            if (!p.Claimed.Add(Daily("daily") + " " + r.Int("taskScore"))) return Result("12");
             return Ok(Reward(p, box));
         }
 

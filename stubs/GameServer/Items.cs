@@ -244,7 +244,7 @@ namespace GameServer
             for (int i = 0; i < count; i++)
             {
                 XmlElement x = pool[Tally(p, "hunt") % pool.Count];
-                p.Counters["hunt"] = Tally(p, "hunt") + 1;
+                Add(p, "hunt");
                 int type = Catalog.Int(x, "itemsType"), id = Catalog.Int(x, "items");
                 prizes.Add(new[] { type, id, 1 });
                 XmlElement item = Catalog.Item(type, id);

@@ -151,23 +151,20 @@ namespace GameServer
 
         // exchange / use: with no fight order left, fight-order tickets (prop 100) buy one: the n-th of the day
         // costs n tickets, up to 5 a day and VipData's buyFightNum more.
-        string TicketKey { get { return "orderExchange:" + Now().ToString("yyyyMMdd"); } }
-
-        int Exchanged(Player p) { return p.Counters.TryGetValue(TicketKey, out int n) ? n : 0; }
-
         [Module("guanqia", "exchange")]
         JsonObject FightOrderExchange(Player p, Request r)
         {
-            return Ok(new JsonObject { ["needNum"] = Exchanged(p) + 1, ["hasExchangeTimes"] = Exchanged(p) });
+            int done = Tally(p, Daily("orderExchange"));
+            return Ok(new JsonObject { ["needNum"] = done + 1, ["hasExchangeTimes"] = done });
         }
 
         [Module("guanqia", "use")]
         JsonObject UseFightOrderTickets(Player p, Request r)
         {
-            int done = Exchanged(p);
+            int done = Tally(p, Daily("orderExchange"));
             if (done >= 5 + VipValue(p, "buyFightNum")) return Result("60");
             if (!p.Spend(11, OrderTicket, done + 1)) return Result("61");
-            p.Counters[TicketKey] = done + 1;
+            Add(p, Daily("orderExchange"));
             return Ok(new JsonObject { ["propBase"] = p.Give(11, FightOrder, 1).Json(Catalog) });
         }
     }
