@@ -123,7 +123,7 @@ namespace GameServer
             Hero h = HeroOf(p, r);
             if (h == null) return Result("2");
             if (h.Level >= p.Level) return Result("46");
-            p.Counters.TryGetValue("fastAdd", out int cool);
+            int cool = Tally(p, "fastAdd");
             if (cool > CooldownLimit) return Result("99");
             string refused = Pay(p, 57, 1);
             if (refused != null) return Result(refused);
@@ -152,7 +152,7 @@ namespace GameServer
         JsonObject TrainEnter(Player p, Request r)
         {
             Stable s = StableOf(p);
-            p.Counters.TryGetValue("fastAdd", out int cool);
+            int cool = Tally(p, "fastAdd");
             JsonArray list = new JsonArray();
             foreach (var t in s.Training) list.Add(TrainJson(t.Key, t.Value));
             return Ok(new JsonObject

@@ -72,7 +72,7 @@ namespace GameServer
         [Module("equip", "enter")]
         JsonObject StrengthenEnter(Player p, Request r)
         {
-            p.Counters.TryGetValue("strengthen", out int cool);
+            int cool = Tally(p, "strengthen");
             return Ok(new JsonObject { ["model"] = new JsonObject { ["probability"] = 100, ["chanage"] = 1 }, ["remainTime"] = cool * 1000 });
         }
 
@@ -84,7 +84,7 @@ namespace GameServer
             Prop e = PropOf(p, r);
             if (e == null || e.Type != 31) return Result("3");
             if (e.Level >= p.Level) return Result("100");
-            p.Counters.TryGetValue("strengthen", out int cool);
+            int cool = Tally(p, "strengthen");
             if (cool > CooldownLimit) return Result("99");
             XmlElement x = Catalog.Item(31, e.PropId);
             int cost = Catalog.Int(x, "strongPrice") + (e.Level - 1) * Catalog.Int(x, "strongPriceArg");

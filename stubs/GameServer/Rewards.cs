@@ -15,7 +15,7 @@ namespace GameServer
         const int CatTimes = 50;
 
         // "1" when the meal's fight orders (mid 12-14h, night 18-23h) are taken today.
-        string MealTaken(Player p, string meal) { return p.Counters.GetValueOrDefault(meal) == Today ? "1" : "0"; }
+        string MealTaken(Player p, string meal) { return Tally(p, meal) == Today ? "1" : "0"; }
 
         // gainZhandouLing: five fight orders once a meal; 140 outside meal times, 141 taken.
         [Module("clientJob", "gainZhandouLing")]
@@ -33,7 +33,7 @@ namespace GameServer
         JsonObject GrowthEnter(Player p, Request r)
         {
             string taken = string.Join(",", GrowthFund.Where(g => p.Counters.ContainsKey("growth" + g[0])).Select(g => g[0]));
-            return Ok(new JsonObject { ["hasReceive"] = taken, ["hasBuy"] = p.Counters.GetValueOrDefault("growthFund").ToString() });
+            return Ok(new JsonObject { ["hasReceive"] = taken, ["hasBuy"] = Tally(p, "growthFund").ToString() });
         }
 
         // buy: 142 bought already, 6 too few diamonds.
@@ -67,11 +67,11 @@ namespace GameServer
             JsonArray cards = new JsonArray();
             var kinds = Prices("specialprice");
             for (int k = 1; k <= kinds.Count; k++)
-                if (p.Counters.GetValueOrDefault("monthCard" + k) > 0)
+                if (Tally(p, "monthCard" + k) > 0)
                     cards.Add(new JsonObject
                     {
                         ["gainDiamond"] = Catalog.Int(kinds[k - 1], "dayDiamond"), ["times"] = p.Counters["monthCard" + k], ["type"] = k,
-                        ["status"] = p.Counters.GetValueOrDefault("monthCardDay" + k) == Today ? 2 : 1,
+                        ["status"] = Tally(p, "monthCardDay" + k) == Today ? 2 : 1,
                     });
             return Ok(new JsonObject { ["monthCardList"] = cards, ["dayDiamond"] = string.Join(",", kinds.Select(x => Catalog.Int(x, "dayDiamond"))) });
         }
@@ -82,8 +82,8 @@ namespace GameServer
         {
             int k = r.Int("id") - Prices("normalprice").Count;
             if (k < 1 || k > Prices("specialprice").Count) return Result("4");
-            if (p.Counters.GetValueOrDefault("monthCard" + k) == 0) return Result("144");
-            if (p.Counters.GetValueOrDefault("monthCardDay" + k) == Today) return Result("145");
+            if (Tally(p, "monthCard" + k) == 0) return Result("144");
+            if (Tally(p, "monthCardDay" + k) == Today) return Result("145");
             p.Counters["monthCardDay" + k] = Today;
             p.Counters["monthCard" + k]--;
             p.Diamond += Catalog.Int(Prices("specialprice")[k - 1], "dayDiamond");
@@ -95,7 +95,7 @@ namespace GameServer
 
         JsonObject CatConfig(Player p)
         {
-            int times = p.Counters.GetValueOrDefault("zhaocai");
+            int times = Tally(p, "zhaocai");
             return new JsonObject
             {
                 ["times"] = times, ["config"] = new JsonObject { ["diamond"] = CatCost(times).ToString(), ["returnDiamond"] = (2 * CatCost(times)).ToString() },
@@ -110,7 +110,7 @@ namespace GameServer
         [Module("zhaocai", "exchange")]
         JsonObject CatExchange(Player p, Request r)
         {
-            int times = p.Counters.GetValueOrDefault("zhaocai");
+            int times = Tally(p, "zhaocai");
             if (times >= CatTimes) return Result("120");
             if (p.Diamond < CatCost(times)) return Result("6");
             p.Diamond += CatCost(times);

@@ -88,10 +88,10 @@ namespace GameServer
                 p.Diamond += Catalog.Int(price, "diamond") + Catalog.Int(price, "present");
                 p.RechargeDiamond += Catalog.Int(price, "diamond");
                 string card = "monthCard" + (o.Goods - normal);
-                if (o.Goods > normal) p.Counters[card] = p.Counters.GetValueOrDefault(card) + Catalog.Int(price, "times");
+                if (o.Goods > normal) Add(p, card, Catalog.Int(price, "times"));
                 int total = p.RechargeDiamond + p.VipAdd;
                 p.Vip = Math.Max(p.Vip, Catalog.Rows("VipData").Where(v => Catalog.Int(v, "buyDiamond") <= total).Max(v => Catalog.Int(v, "vipLevel")));
-                if (p.Counters.GetValueOrDefault("firstRecharge") == 0) p.Counters["firstRecharge"] = 1;
+                if (Tally(p, "firstRecharge") == 0) p.Counters["firstRecharge"] = 1;
             }
         }
 
@@ -99,7 +99,7 @@ namespace GameServer
         [Module("shop", "firstRechargeEnter")]
         JsonObject FirstRechargeEnter(Player p, Request r)
         {
-            return Ok(new JsonObject { ["firstRechargeGiftStatus"] = p.Counters.GetValueOrDefault("firstRecharge") });
+            return Ok(new JsonObject { ["firstRechargeGiftStatus"] = Tally(p, "firstRecharge") });
         }
 
         // The first-charge gift as its window shows it: hero 40501, equipment 10078 and 10698, and the luxury box of gold (Consume 1).
@@ -110,7 +110,7 @@ namespace GameServer
         [Module("shop", "firstRechargeReceive")]
         JsonObject FirstRechargeReceive(Player p, Request r)
         {
-            int status = p.Counters.GetValueOrDefault("firstRecharge");
+            int status = Tally(p, "firstRecharge");
             if (status != 1) return Result(status == 0 ? "137" : "138");
             p.Counters["firstRecharge"] = 2;
             p.Gold += FirstChargeGold;

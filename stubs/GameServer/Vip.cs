@@ -15,7 +15,7 @@ namespace GameServer
         {
             JsonArray gifts = new JsonArray();
             foreach (string k in p.Counters.Keys.Where(k => k.StartsWith("vipGift"))) gifts.Add(k.Substring(7));
-            return Ok(new JsonObject { ["hasReceive"] = p.Counters.GetValueOrDefault("vipDay") == Today ? 1 : 0, ["hasReceiveGift"] = gifts });
+            return Ok(new JsonObject { ["hasReceive"] = Tally(p, "vipDay") == Today ? 1 : 0, ["hasReceiveGift"] = gifts });
         }
 
         // receive: tableId of VipAwardData; 9 above the player's level, 11 a daily award of another level, 12 taken.
@@ -29,7 +29,7 @@ namespace GameServer
             if (level > p.Vip) return Result("9");
             if (daily && level != p.Vip) return Result("11");
             string key = daily ? "vipDay" : "vipGift" + r.Get("tableId");
-            if (p.Counters.GetValueOrDefault(key) == (daily ? Today : 1)) return Result("12");
+            if (Tally(p, key) == (daily ? Today : 1)) return Result("12");
             p.Counters[key] = daily ? Today : 1;
             return Ok(Reward(p, award));
         }
