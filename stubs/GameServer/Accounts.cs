@@ -52,7 +52,7 @@ namespace GameServer
             if (area == null) return null;
             if (req.Module == "login") return Login(area, req);
             if (req.Session == null || !sessions.TryGetValue(req.Session, out Player player)) return Result("-1");
-            if (Now() - lastSeen[req.Session] >= SessionTimeout) { sessions.Remove(req.Session); return Result("-1"); }
+            if (Now() - lastSeen[req.Session] >= SessionTimeout) { sessions.Remove(req.Session); lastSeen.Remove(req.Session); return Result("-1"); }
             if (req.Module != "clientJob" || req.Get("type") != "upgrade") lastSeen[req.Session] = Now();
             if (!modules.TryGetValue(req.Module + ":" + req.Get("type"), out MethodInfo handler) && !modules.TryGetValue(req.Module, out handler)) return null;
             return (JsonObject)handler.Invoke(this, new object[] { player, req });
