@@ -24,10 +24,7 @@ public class ArenaTests
             s.Now = () => (from == null ? Noon : from()).AddSeconds(Time.time);
             setup?.Invoke(s, me, rival);
         });
-        g.Wait(5);
-        g.LogIn("hero01", "pass01");
-        g.Wait(10);
-        g.Click("NoticePanel/AnchorTop/Panel/CloseButton");
+        FightTests.LogIn(g);
         g.Click("ButtonCompetitive_1");
         g.Wait(1);
         g.Click("Toggle_Pk");
