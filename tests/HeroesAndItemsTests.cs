@@ -449,7 +449,7 @@ public class HeroesAndItemsTests
             g.Click("ButtonOne");
             g.Wait(4);
             Assert.Equal(0, p.Count(11, 61));
-            Assert.Single(p.Bag.Where(b => b.Type == 31 && b.PropId == 10001));
+            Assert.Single(p.Bag, b => b.Type == 31 && b.PropId == 10001);
             Assert.True(g.Has("SignInDialog/BtnNice"));
             g.Click("SignInDialog/CloseBtn");
             g.Click("ButtonTen");
