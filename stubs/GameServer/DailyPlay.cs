@@ -263,7 +263,7 @@ namespace GameServer
                 list.Add(new JsonObject
                 {
                     ["activityType"] = a.Type, ["duration"] = days, ["hasArrive"] = 0, ["hasReceive"] = "",
-                    ["receiveStatus"] = p.Claimed.Contains("activity " + a.Type + " " + now.ToString("yyyy-MM-dd") + " " + a.Target) ? 1 : 0,
+                    ["receiveStatus"] = p.Claimed.Contains(Daily("activity " + a.Type) + " " + a.Target) ? 1 : 0,
                 });
             foreach (Activity a in recruitActivities)
                 recruits.Add(new JsonObject
@@ -281,7 +281,7 @@ namespace GameServer
         {
             Activity a = activities.FirstOrDefault(x => x.Type == r.Int("id"));
             if (a == null) return Result("135");
-            return ActivityGift(p, "activity " + a.Type + " " + Now().ToString("yyyy-MM-dd"), a.Gift, a.Target, r.Int("targetNum"), 0);
+            return ActivityGift(p, Daily("activity " + a.Type), a.Gift, a.Target, r.Int("targetNum"), 0);
         }
 
         // activity receiveHeroReward: targetNum 0 is the gift for having recruited the activity's hero, else a recruitment count's gift.
