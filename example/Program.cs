@@ -26,7 +26,7 @@ public static class Program
         }
         string data = Path.Combine(Path.GetTempPath(), "tf-client-" + Guid.NewGuid().ToString("N"));
         Host host = new Host(server, data, clock);
-        if (accounts != null) server.AddPlayers(File.ReadAllText(accounts));   // on the server's clock: registered that day
+        if (accounts != null) server.AddPlayers(File.ReadAllText(accounts));
         host.Start();
         Console.WriteLine("ready: show, click PATH, type PATH TEXT, key NAME, tap X Y, wait SECONDS, quit");
         string line;

@@ -403,6 +403,42 @@ public class ArenaTests
     }
 
     [Fact]
+    public void SilverMedalsBuyTheDodgeCriticalHitAndBlockSoulsThatAreThenEquipped()
+    {
+        using (Game g = InArena((s, me, rival) => me.Give(11, 102, 240)))
+        {
+            g.Click("TargetWindow/ButtonExchange");
+            g.Wait(1);
+            g.Click("Toggle_Medium");
+            g.Wait(1);
+            foreach (string row in new[] { "Btn_8", "Btn_9", "Btn_10" })
+            {
+                g.Click(row);
+                g.Click("InputNumber/BtnExchange");
+                g.Wait(1);
+                g.Click("InputNumber/BtnCancel");
+                g.Wait(1);
+            }
+            Assert.Equal(new[] { 6, 7, 8 }, Me(g).Arena.Souls.Select(x => x.TableId).OrderBy(x => x));
+            Assert.Equal(0, Me(g).Count(11, 102));
+            g.Click("Exchange_ui/TargetWindow/CloseButton");
+            g.Click("TargetWindow/ButtonSoul");
+            g.Wait(1);
+            for (int i = 0; i < 3; i++)
+            {
+                g.Click("Page_0/item_0");
+                g.Click("Dialog/ButtonS/BtnOtherRight");
+                g.Wait(1);
+            }
+            Assert.Equal(3, Me(g).Arena.Equipped.Count);
+            Assert.Contains("暴    击 [00CDCD]+50%", g.Text("PKSoul_ui/TargetWindow/AttackPowerLeft"));
+            Assert.Contains("闪    避 [00CDCD]+50%", g.Text("PKSoul_ui/TargetWindow/AttackPowerRight"));
+            Assert.Contains("格    挡 [00CDCD]+50%", g.Text("PKSoul_ui/TargetWindow/AttackPowerRight"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
     public void MedalsBuyTheExchangeRows()
     {
         using (Game g = InArena((s, me, rival) => me.Give(11, 101, 150)))

@@ -338,10 +338,16 @@ public class DailyPlayTests
 
     const string SevenDays = "SeventDays_ui/WindowPanel/SevenPagePanel/Panel/ClipPanel/Gird/";
 
+    // The player logged in on each of the days before today.
+    static void LoggedIn(GameServer.Player p, int days)
+    {
+        for (int d = 1; d <= days; d++) p.Claimed.Add("login " + DateTime.Today.AddDays(-d).ToString("yyyy-MM-dd"));
+    }
+
     [Fact]
     public void ANewcomerClaimsTheGiftOfADayReachedButNotOfALaterDay()
     {
-        using (Game g = Game.Veteran(p => p.Registered = DateTime.Today.AddDays(-2)))
+        using (Game g = Game.Veteran(p => LoggedIn(p, 2)))
         {
             GameServer.Player p = g.Server.Player("hero01");
             Open(g, "ButtonSevenDays_2");
@@ -361,11 +367,39 @@ public class DailyPlayTests
     }
 
     [Fact]
+    public void ADaysGiftOpensOnlyAfterALoginOnThatManyDays()
+    {
+        DateTime late = DateTime.Today.AddHours(23).AddMinutes(55);
+        using (Game g = Game.Veteran(null, s => s.Now = () => late.AddSeconds(Time.time)))
+        {
+            Open(g, "ButtonSevenDays_2");
+            g.Click("SeventDays_ui/WindowPanel/CloseButton");
+            g.Wait(300);   // past midnight, still in the same login
+            Open(g, "ButtonSevenDays_2");
+            Assert.Equal("1/7", g.Text("SevenPagePanel/PageNumber/LabelValue"));
+            g.Click(SevenDays + "Page_1/SevenBtn");
+            Assert.Equal("登陆2天可以领取", g.Text("WarnWords/LabelText"));
+            g.Click("SeventDays_ui/WindowPanel/CloseButton");
+            Open(g, "ButtonStartegy_7");
+            g.Click("StrategyPanel/Panel/Button3");
+            g.Click("TipPanel/Panel/Sure");
+            g.Wait(10);
+            g.LogIn("hero01", "pass01");
+            g.Wait(10);
+            Open(g, "ButtonSevenDays_2");
+            Assert.Equal("2/7", g.Text("SevenPagePanel/PageNumber/LabelValue"));
+            g.Click(SevenDays + "Page_1/SevenBtn");
+            g.Wait(1);
+            Assert.Equal(1, g.Server.Player("hero01").Count(21, 2));
+        }
+    }
+
+    [Fact]
     public void TheLastSevenDayGiftAddsToTheChipsAndHidesTheButtonAtTheNextLogin()
     {
         Action<GameServer.Player> sixClaimed = p =>
         {
-            p.Registered = DateTime.Today.AddDays(-6);
+            LoggedIn(p, 6);
             for (int day = 1; day < 7; day++) p.Claimed.Add("xinshou " + day);
             p.Give(61, 30001, 5);
         };

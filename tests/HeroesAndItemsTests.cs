@@ -457,11 +457,28 @@ public class HeroesAndItemsTests
             Assert.Equal(0, p.Diamond);
             Assert.Equal(6, p.Bag.Count(b => b.Type == 31 && b.PropId == 10001));
             Assert.Equal(5, p.Count(11, 53));
+            Assert.Equal("5", g.Text("SignInDialog/Panelparent/Panel/ClipPanel/Gird/Page_0/item_0/TopLeft_Number"));
+            Assert.Equal(5, ShopTests.Bag(53));
             Assert.Equal("0", g.Text("TopLeftAnchor/Element/Diamond/Label"));
             Menu(g, "TreasureHunt_ui/CloseButton");
             Menu(g, "ButtonTreasureHunt_6");
             Assert.StartsWith("恭喜，【老玩家】通过【初级宝屋】获得了【[-][00e003]铁剑[-]】*1", g.Text("VerticalLabel/Panel/ClipPanel/Label"));
             Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void TheTreasureHuntPreviewListsThePrizesOfTheChosenBox()
+    {
+        using (Game g = Veteran((p, s) => p.Vip = 1))
+        {
+            const string Grid = "/Panelparent/Panel/ClipPanel/Gird/Page_0/";
+            Menu(g, "ButtonTreasureHunt_6");
+            Assert.Equal("[00e003]铁剑", g.Text("LowTarget" + Grid + "item_0/Bottom_name"));
+            Assert.Equal("[00e003]强化石", g.Text("LowTarget" + Grid + "item_1/Bottom_name"));
+            g.Click("ToggleS/ToggleMedium");
+            Assert.Equal("[00f2ff]精钢剑碎片", g.Text("MediumTarget" + Grid + "item_1/Bottom_name"));
+            Assert.Equal("[FFFFFF]林风碎片", g.Text("MediumTarget" + Grid + "item_2/Bottom_name"));
         }
     }
 

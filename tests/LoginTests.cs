@@ -74,6 +74,21 @@ public class LoginTests
     }
 
     [Fact]
+    public void TheMenusLevelAndCurrenciesShowThePlayerAndEachCurrencysTip()
+    {
+        using (Game g = AtWelcome(Veteran))
+        {
+            g.LogIn("hero01", "pass01");
+            g.Wait(10);
+            g.Click("TopLeftAnchor/Element/Level");
+            Assert.Equal("1\n老玩家\n1\n0/100(0%)", g.Text("Main_ui/Dialog/LabelDesc"));
+            g.Click("TopLeftAnchor/Element/Diamond");
+            Assert.Equal("100\n充值获得", g.Text("Main_ui/Dialog/LabelDesc"));
+            Assert.StartsWith("钻    石:", g.Text("Main_ui/Dialog/LabelIntroduce"));
+        }
+    }
+
+    [Fact]
     public void AccountLoginErrorsShowTheirTips()
     {
         using (Game g = AtWelcome(Veteran))

@@ -128,6 +128,16 @@ public class SettingsTests
     }
 
     [Fact]
+    public void TheInfoTextOpensTheAddressOfItsFifthLine()
+    {
+        using (Game g = Settings())
+        {
+            g.Click("StrategyPanel/Panel/InfoLabel");
+            Assert.Equal("http://www.baidu.com/", Application.OpenedUrls.Last());
+        }
+    }
+
+    [Fact]
     public void FeedbackReachesTheServer()
     {
         using (Game g = Settings())

@@ -33,6 +33,18 @@ public class ShopTests
     }
 
     [Fact]
+    public void AGoodsIconShowsItsTip()
+    {
+        using (Game g = Game.Veteran())
+        {
+            g.Click("ButtonShop_1");
+            g.Wait(1);
+            g.Click("Page1/58/Icon");
+            Assert.Equal("[FFFFFF]征战令[-]\n10\n发起一次征战", g.Text("Dialog/LabelDesc"));
+        }
+    }
+
+    [Fact]
     public void GoodsAboveThePlayersVipLevelOrPurseAreRefusedAndOfferTheRechargeTab()
     {
         using (Game g = Game.Veteran(p => p.Vip = 2))

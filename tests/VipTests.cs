@@ -42,6 +42,20 @@ public class VipTests
     }
 
     [Fact]
+    public void TheVipHerosSkillIconsShowTheTowerAndArenaSkills()
+    {
+        using (Game g = Game.Veteran())
+        {
+            g.Click("ButtonVIP_2");
+            g.Wait(1);
+            g.Click("VipPanel/Panel/Button1");
+            Assert.StartsWith("冰封术\n塔防技能", g.Text("VipPanel/Dialog/LabelDesc"));
+            g.Click("VipPanel/Panel/Button2");
+            Assert.StartsWith("冰锥\n额外伤害", g.Text("VipPanel/Dialog/LabelDesc"));
+        }
+    }
+
+    [Fact]
     public void OnlyTheDailyAwardOfThePlayersOwnLevelIsGivenAndOnceADay()
     {
         using (Game g = Game.Veteran(p => p.Vip = 2))

@@ -80,13 +80,14 @@ namespace GameServer
             string session = Guid.NewGuid().ToString("N");
             sessions[session] = p;
             lastSeen[session] = Now();
+            p.Claimed.Add("login " + Now().ToString("yyyy-MM-dd"));
             return Ok(LoginAnswer(p, session));
         }
 
         // A new character starts with what the game's first minutes need: two heroes, fight orders, gold.
         Player NewPlayer(Area area, string mac, string username, string nick)
         {
-            Player p = new Player { Id = ++nextPlayerId, Area = area.Path, Mac = mac, Username = username, NickName = nick, Registered = Now().Date };
+            Player p = new Player { Id = ++nextPlayerId, Area = area.Path, Mac = mac, Username = username, NickName = nick };
             p.Hire(10101, Catalog);
             p.Hire(10201, Catalog);
             p.Give(11, 58, 20);

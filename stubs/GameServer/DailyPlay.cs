@@ -68,11 +68,15 @@ namespace GameServer
         }
 
         // Into the bag: a new prop goes to add, a stack that grew to gain as {id, stackCount} (what was added, or the new total).
+        // An answer carries each stack once: a later prize of the same stack adds to its entry.
         void Grant(Player p, int type, int id, int n, JsonArray add, JsonArray gain, bool total)
         {
             bool had = type != 31 && p.Item(type, id) != null;
             Prop prop = p.Give(type, id, n);
-            if (had) gain.Add(new JsonObject { ["id"] = prop.Id, ["stackCount"] = total ? prop.StackCount : n });
+            JsonNode added = add.FirstOrDefault(a => (int)a["id"] == prop.Id), grown = gain.FirstOrDefault(g => (int)g["id"] == prop.Id);
+            if (added != null) added["stackCount"] = prop.StackCount;
+            else if (grown != null) grown["stackCount"] = total ? prop.StackCount : (int)grown["stackCount"] + n;
+            else if (had) gain.Add(new JsonObject { ["id"] = prop.Id, ["stackCount"] = total ? prop.StackCount : n });
             else add.Add(prop.Json(Catalog));
         }
 
@@ -312,8 +316,8 @@ namespace GameServer
             return new JsonArray(Enumerable.Range(1, 7).Select(d => (JsonNode)new JsonObject { ["days"] = d, ["gift"] = ((d - 1) % 3 + 1) + ":1", ["heroChip"] = "30001:" + 5 * d }).ToArray());
         }
 
-        // The newcomer can claim one more day for each day since registering, up to seven.
-        int SevenDays(Player p) { return Math.Min(7, (Now().Date - p.Registered.Date).Days + 1); }
+        // The newcomer can claim one more day for each day on which the player logged in, up to seven.
+        int SevenDays(Player p) { return Math.Min(7, p.Claimed.Count(c => c.StartsWith("login "))); }
 
         [Module("xinshouReward", "enter")]
         JsonObject SevenDaysEnter(Player p, Request r)

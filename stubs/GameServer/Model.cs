@@ -69,8 +69,7 @@ namespace GameServer
         public readonly List<Tower> Towers = new List<Tower>();
         public readonly Dictionary<int, int> Stars = new Dictionary<int, int>();    // the stars won at each level id
         public readonly Dictionary<string, int> Counters = new Dictionary<string, int>();
-        public readonly HashSet<string> Claimed = new HashSet<string>();   // rewards claimed and days signed
-        public DateTime Registered = DateTime.Today;
+        public readonly HashSet<string> Claimed = new HashSet<string>();   // rewards claimed, days signed and days logged in
         public readonly ArenaState Arena = new ArenaState();
         static int nextId = 100;                              // ids are unique server-wide, as a fight shows both players' heroes
 
