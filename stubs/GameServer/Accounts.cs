@@ -80,7 +80,7 @@ namespace GameServer
             string session = Guid.NewGuid().ToString("N");
             sessions[session] = p;
             lastSeen[session] = Now();
-            p.Claimed.Add("login " + Now().ToString("yyyy-MM-dd"));
+            p.Claimed.Add(Daily("login"));
             return Ok(LoginAnswer(p, session));
         }
 
