@@ -96,7 +96,7 @@ namespace GameServer
         // A make-up sign is free once a day, five times a month; past that each costs a make-up card (prop 60), ten a month.
         bool FreeFill(Player p, DateTime now)
         {
-            return !p.Claimed.Contains("freeFill " + now.ToString("yyyy-MM-dd")) && Tally(p, "freeFill " + now.ToString("yyyy-MM")) < 5;
+            return !p.Claimed.Contains(Daily("freeFill")) && Tally(p, "freeFill " + now.ToString("yyyy-MM")) < 5;
         }
 
         // sign sign: today, or with buqian=1 a missed day of this month; a day signed stays signed.
@@ -110,7 +110,7 @@ namespace GameServer
             if (p.Claimed.Contains("sign " + month + " " + day)) return Result("12");
             if (day < now.Day)
             {
-                if (uses == "freeFill ") p.Claimed.Add("freeFill " + now.ToString("yyyy-MM-dd"));
+                if (uses == "freeFill ") p.Claimed.Add(Daily("freeFill"));
                 else if (Tally(p, uses + month) >= 10) return Result("126");
                 else if (!p.Spend(11, 60, 1)) return Result("10");
                 Add(p, uses + month);
