@@ -55,9 +55,10 @@ public class TFMonsterManager : TFTextureAnimationBase
 		{ 
 			if(null != monsterData && null != hpSlider)
 			{
+				int oldHp = hp;
 				hp = value; 
 				hpSlider.value = (float)hp / (float)monsterData.hp;
-				if (hp <= 0)
+				if (hp <= 0 && oldHp > 0)
 				{
 					TFFightManager.instance.CreateMonsterDie(transform.localPosition + new Vector3(0f, 20f, 0f));
 					TFFightManager.instance.CreateMonsterBrow(transform.localPosition + hpSlider.transform.localPosition);
@@ -254,6 +255,7 @@ public class TFMonsterManager : TFTextureAnimationBase
 				TFFightManager.instance.TipSurplusMonster();
 				
 				Destroy(gameObject);
+				enabled = false;
 			}
 			
 			SetMoveDirection();
