@@ -76,6 +76,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && buttonDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && buttonUp; }
         public static bool GetMouseButton(int button) { return button == 0 && buttonHeld; }
+        public static int touchCount { get { return buttonHeld ? 1 : 0; } }
         public static Touch GetTouch(int index) { return new Touch { position = mousePosition }; }
 
         /// <summary>Host: the key is down during the next frame.</summary>

@@ -70,7 +70,7 @@ public class TFSkillManager : MonoBehaviour
 				if(Application.platform == RuntimePlatform.WindowsEditor)
 				{
 					clickPos = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition)/ TFMainMenuPanel.instance.scale;
-				}else{
+				}else if(Input.touchCount > 0){
 					clickPos = UICamera.currentCamera.ScreenToWorldPoint(Input.GetTouch(0).position)/ TFMainMenuPanel.instance.scale;
 				}
 			}
@@ -276,7 +276,7 @@ public class TFSkillManager : MonoBehaviour
 		
 		foreach(GameObject obj in monsterObjs)
 		{
-			float dis = Vector3.Distance(clickPos, obj.transform.localPosition);
+			float dis = Vector3.Distance(hramTipPos, obj.transform.localPosition);
 			
 			if(dis < skillData.atkArea)
 			{		
