@@ -40,7 +40,7 @@ public class TFTextureAnimationBase : MonoBehaviour
         {
             ++textureId;
             curTime = Time.time + animation.frameSpeed;
-            if (null != animation.eventTarget && textureId == animation.lsTexture.Count - 2)
+            if (null != animation.eventTarget && textureId % animation.lsTexture.Count == animation.lsTexture.Count - 2)
             {
                 animation.eventTarget.SendMessage(animation.functionName);
             }
