@@ -258,10 +258,7 @@ public class BackpackOperation : MessageModel {
 
 		if(propData_List.Count > gridCount)
 		{
-			for(int i = gridCount - 1; i < propData_List.Count; i++)
-			{
-				propData_List.Remove(propData_List[i]);
-			}
+			propData_List = propData_List.GetRange(0, gridCount);
 		}
 
 		DrawPageFunction.FillPropItemElement (propData_List, OnClickBtn, pageParent, TextureType.Prop, 18);
@@ -698,7 +695,7 @@ public class BackpackOperation : MessageModel {
 			{
 				for(int j = 0; j < xmlData_List.Count; j++)
 				{
-					if(xmlData_List[j] != giftBaglist[i].serverid && giftBaglist[i].type == PropType.boxtype)
+					if(!xmlData_List.Contains(giftBaglist[i].serverid) && giftBaglist[i].type == PropType.boxtype)
 					{	
 						if(itemNubmerCount != 0)
 						{	
