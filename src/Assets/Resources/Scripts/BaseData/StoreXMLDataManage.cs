@@ -584,8 +584,8 @@ public class StoreXMLDataManage
             HeroXmlData xmldata = GetHeroIdData(id);
             if (xmldata != null)
             {
-                data.propID = id;
                 data = PropdataBack(xmldata.itemIcon, xmldata.star, type, xmldata.heroName,id);
+                data.propID = id;
             }
         }
 
