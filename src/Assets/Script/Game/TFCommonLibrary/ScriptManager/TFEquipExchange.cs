@@ -122,7 +122,7 @@ public class TFEquipExchange : TFDestroySelf
 
             //4.兑换button按钮
             UIButton changeButton =  itemObj.transform.Find("Button").GetComponent<UIButton>();
-            bool isEnable = countData >= 10 ? true : false;
+            bool isEnable = countData >= data.materialNum ? true : false;
             changeButton.isEnabled = isEnable;
 	
 
@@ -163,7 +163,7 @@ public class TFEquipExchange : TFDestroySelf
 
             if (null != changeButton)
             {
-                bool isEnable = countData >= 10 ? true : false;
+                bool isEnable = countData >= data.materialNum ? true : false;
                 changeButton.isEnabled = isEnable;
             }
 
@@ -262,6 +262,7 @@ public class TFEquipExchange : TFDestroySelf
         UIButton exchangeButton = UIButton.current;
         Debug.Log(exchangeButton.name);
         string[] temp = exchangeButton.name.Split('_');
+        int materialNum = TFGameManager.instance.lsGroupEquip[selectId].lsEquipData[exchangeButton.transform.parent.GetSiblingIndex()].materialNum;
        
 
         Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -283,7 +284,7 @@ public class TFEquipExchange : TFDestroySelf
 
 
             int tableid = int.Parse(temp[1]);
-            PropDataManage.GetInstance.UpdateStackCountByTableId(tableid,10,PropType.propType);
+            PropDataManage.GetInstance.UpdateStackCountByTableId(tableid,materialNum,PropType.propType);
 
             UpdateLabelData();
 
