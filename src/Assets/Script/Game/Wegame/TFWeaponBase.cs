@@ -100,6 +100,12 @@ public class TFWeaponBase : TFTextureAnimationBase
             {
                 hitpos = hitTarget.localPosition;
             }
+            else
+            {
+                enabled = false;
+                Destroy(gameObject);
+                return;
+            }
             //标准方向的向量
             dirVector = Vector3.right;
 
