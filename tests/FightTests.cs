@@ -445,6 +445,22 @@ public class FightTests
         }
     }
 
+    [Fact]
+    public void ExchangingTheLastTenStonesTakesThemOutOfTheBag()
+    {
+        using (Game g = AtMainMenu(13, p => { Tower(p, 1, 0); p.Give(11, 53, 10); }))
+        {
+            g.Click("ButtonFight");
+            g.Wait(1);
+            g.Click("Top/Button2");
+            g.Wait(1);
+            g.Click("ItemEquip/10078_53");
+            g.Wait(1);
+            Assert.Null(PropDataManage.GetInstance.GetPropDataByID(PropType.propType, 53));
+            Assert.Equal("0/10", g.Text("ItemEquip/Label"));
+        }
+    }
+
     static bool Button(Game g, string name) { return g.Has("ButtonLeftBottom/" + name); }
 
     [Fact]

@@ -1108,7 +1108,8 @@ public class PropDataManage
                         if (prop.Value[item.Key].propStackCount == 0)
                         {
                             PropData propdata = new PropData();
-                            propdata.propStackCount = count;
+                            propdata.propID = tableid;
+                            propdata.propStackCount = 0;
 							RemovePropDataByTableID(type, propdata);
                         }
                         return;
