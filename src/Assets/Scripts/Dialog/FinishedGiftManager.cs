@@ -61,6 +61,9 @@ public class SignInDialogOperation : MonoBehaviour
             } else if (Mathf.Abs(index) + 1 == totalPage) {
                 SetBoxCollider(left, true, "right");
                 SetBoxCollider(right, false, "right1");
+            } else {
+                SetBoxCollider(left, true, "right");
+                SetBoxCollider(right, true, "right");
             }
             isMouseUp = false;
             timee = Time.time;
