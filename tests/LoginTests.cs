@@ -34,6 +34,22 @@ public class LoginTests
     }
 
     [Fact]
+    public void ChoosingAnotherGroupOfTenShowsItsServers()
+    {
+        using (Game g = AtWelcome(s => { for (int i = 3; i <= 12; i++) s.Areas.Add(new GameServer.Area { Id = i, Name = "Local " + i, Path = "s" + i }); }))
+        {
+            g.Click("WelcomePanel/AreaButton");
+            g.Wait(1);
+            g.Click("SelectAreaPanel/Groups/AreaGroup1");
+            g.Wait(1);
+            Assert.StartsWith("011区 Local 11", g.Text("SelectAreaPanel/ClipPanel/Areas/Area10/Label"));
+            g.Click("SelectAreaPanel/Groups/AreaGroup0");
+            g.Wait(1);
+            Assert.StartsWith("001区 Local 1", g.Text("SelectAreaPanel/ClipPanel/Areas/Area0/Label"));
+        }
+    }
+
+    [Fact]
     public void AGuestCreatesACharacterAndReachesTheMainMenu()
     {
         using (Game g = AtWelcome())

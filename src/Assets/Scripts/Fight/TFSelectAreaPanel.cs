@@ -48,7 +48,7 @@ public class TFSelectAreaPanel : TFDestroySelf
             UIToggle toggle = objArea.GetComponent<UIToggle>();
             EventDelegate.Add(toggle.onChange, ClickViewGroupArea);
             if (pageCount > 6) {
-                objArea.AddComponent<UIScrollView>();
+                objArea.AddComponent<UIDragScrollView>();
             }
 
             if (i == serverArea) {
@@ -59,7 +59,7 @@ public class TFSelectAreaPanel : TFDestroySelf
 
     void ClickViewGroupArea() {
         UIToggle toggle = UIToggle.current;
-        if (toggle.value == false) {
+        if (toggle.value) {
             int line = int.Parse(toggle.name.Substring(9));
             clipPanel2.transform.localPosition = clip2Pos;
             clipPanel2.clipOffset = Vector2.zero;
