@@ -56,6 +56,7 @@ public class TFGameManager : MonoBehaviour
     public List<MapMonsterData> lsMonsterLevelData = new List<MapMonsterData>();//怪物关卡数据列表
 
     int failNum;//怪物逃跑的个数
+    bool isAllClear;//是否已通关最后一关
     [HideInInspector]
     public GameObject GameLogo;//游戏LOGO
     GameObject serverLabel;//服务器登录提示
@@ -793,10 +794,14 @@ public class TFGameManager : MonoBehaviour
                 maxLevelId = currentLevelId;
             }
         }
+        else
+        {
+            isAllClear = true;
+        }
     }
     public void CheckChangeMap()//是否更换地图
     {
-        if (currentLevelId < 1199) //如果没有通关
+        if (!isAllClear) //如果没有通关
         {
             if (currentLevelWaveId == 20)//一关打完
             {
