@@ -24,6 +24,11 @@ public class MidasTouchOperation : MessageModel
     {
         TWFunctionClass.buyPropEvent_List.Add(new TWFunctionClass.BuyPropHandl(BuyMessage));
     }
+
+    void OnDestroy()
+    {
+        TWFunctionClass.buyPropEvent_List.Remove(new TWFunctionClass.BuyPropHandl(BuyMessage));
+    }
     // 购买物品后相关改变内容
     private void BuyMessage()
     {
