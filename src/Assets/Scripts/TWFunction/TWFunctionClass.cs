@@ -53,7 +53,7 @@ public class TWFunctionClass
 		{
 			return null;
 		}
-		obj = AddObjReturn(parent, obj, Vector3.zero, name);
+		obj = AddObjReturn(parent, obj, postion, name);
 		UIDialogTarget = obj;
 		return obj;
 	}
@@ -172,7 +172,7 @@ public class TWFunctionClass
 		if (target == null)
 			return;
 		UITexture textureTarget = target.GetComponent<UITexture>();
-		if (textureTarget == null)
+		if (textureTarget != null)
 			return;
 		target.AddComponent<UITexture>();
 	}
@@ -1219,7 +1219,7 @@ public class TWFunctionClass
 	{
 		if(root!= null)
 		{
-			Transform btnTrans = root.Find(path);
+			Transform btnTrans = string.IsNullOrEmpty(path) ? root : root.Find(path);
 			
 			if(path == string.Empty || path == null)
 			{
