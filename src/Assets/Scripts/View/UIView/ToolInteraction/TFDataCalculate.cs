@@ -135,8 +135,8 @@ public class TFDataCalculate {
             }
             HeroXmlData xmlData = StoreXMLDataManage.GetInstance.GetHeroIdData(heroInfo.tableId);
 
-            int atk = xmlData.attack + (heroInfo.curLevel + 1) * xmlData.attackArg + heroInfo.eqAtkValue;
-            int hp = xmlData.Hp + (heroInfo.curLevel + 1) * xmlData.HpArg + heroInfo.eqHpValue;
+            int atk = xmlData.attack + heroInfo.curLevel * xmlData.attackArg + heroInfo.eqAtkValue;
+            int hp = xmlData.Hp + heroInfo.curLevel * xmlData.HpArg + heroInfo.eqHpValue;
 
             str += "\n" + "[-]" + "[ffff00]" + "PK 战力:" + "[-]" + heroInfo.pkPower + "[00ff05]" + "→" + StoreXMLDataManage.GetInstance.PKSkillPower(atk, hp, heroInfo.pkSkillId1);
 
@@ -153,7 +153,7 @@ public class TFDataCalculate {
     public string PropElement(PropData prop, PropType type) {
         string str = FixedAttribute(prop, type);
 
-        if (prop.prop_List.Count > 0) {
+        if (prop.prop_List != null && prop.prop_List.Count > 0) {
             for (int i = 0; i < prop.prop_List.Count; i++) {
                 string quip = AttributeEquip(prop.prop_List[i].basic, prop.propLevel, prop.prop_List[i].ratio) + string.Empty;
                 string attrName = PropDataManage.GetInstance.Attribute(prop.prop_List[i].type);
