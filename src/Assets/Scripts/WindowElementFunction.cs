@@ -314,7 +314,7 @@ public class WindowElementFunction
                 Transform childpage = target.Find("Panel/ClipPanel/Gird/Page_" + i / count);
                 if(childpage != null)
                 {
-                    UpdateItem(count, nownumber, childpage, bgname,0);
+                    UpdateItem(count, nownumber, childpage, bgname,totalcount);
                     nownumber = 0;
                 }
 
@@ -1055,7 +1055,11 @@ public class WindowElementFunction
             Transform clickitem_parent = clickHeroTarget.transform.parent;
             Transform effect_trans = clickitem_parent.Find("Effect");
 
-            clickHeroTarget = clickitem_parent.Find("item_" + (hero_name - 1)).gameObject;
+            Transform prev_item = clickitem_parent.Find("item_" + (hero_name - 1));
+            if (prev_item != null)
+            {
+                clickHeroTarget = prev_item.gameObject;
+            }
             effect_trans.localPosition = clickHeroTarget.transform.localPosition;
         }
 
