@@ -217,6 +217,7 @@ public class TFMainMenuPanel : MonoBehaviour
 
 	private void AnalyzeLevelRewardData(){
 		JsonData lsReward = TFNetWorkManager.instance.jsRootData["guanqiaRewardList"];
+		lsLevelRewardData.Clear();
 		for(int i = 0; i < lsReward.Count; i++){
 			VipAwardData awardgold = new VipAwardData();
 			for(int j = 0; j < 4; j ++){
@@ -385,6 +386,7 @@ public class TFMainMenuPanel : MonoBehaviour
 			for(int i = 0; i < textureObjs.Length; i ++){
 				lsQuickTexture.Add(textureObjs[i] as Texture);
 			}
+			ab.Unload(false);
 			PlayQuickFightAnimation();
 		}));
 	}
