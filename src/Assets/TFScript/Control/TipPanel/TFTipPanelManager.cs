@@ -144,9 +144,10 @@ public class TFTipPanelManager
     /// <param name="button"></param>
     private void SetUIButtonClickEvent(UIButton button)
     {
+        GameObject panel = tipPanel;
         EventDelegate.Add(button.onClick, delegate()
         {
-            Object.Destroy(tipPanel);
+            Object.Destroy(panel);
             Resources.UnloadUnusedAssets();
         });
     }
