@@ -171,7 +171,7 @@ public class TFPagePanel : MonoBehaviour
 
         for(int i = 0; i < root.childCount; i++)
         {
-            if(root.GetChild(i).name != ture.name)
+            if(ture == null || root.GetChild(i).name != ture.name)
             {
                 root.GetChild(i).gameObject.SetActive(false);
             }
