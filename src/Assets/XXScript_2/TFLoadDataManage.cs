@@ -311,6 +311,7 @@ public class TFLoadDataManage : MessageModel {
 		PropDataManage.GetInstance.m_HideBag_List.Clear ();
 		HeroDataManage.GetInstance.m_HeroData_Lsit.Clear ();
 		HeroDataManage.GetInstance.m_DictHeroArg_List.Clear ();
+		HeroDataManage.GetInstance.m_TrainQueue_list.Clear ();
         ActivityDataManage.Instance.m_ActivityConfigList.Clear();
         ActivityDataManage.Instance.m_ActivityRecruitConfigList.Clear();
         SevenDayDataManage.Instance.m_ServerData_list.Clear();
