@@ -19,7 +19,7 @@ public class CatUpdateTime : MonoBehaviour {
         List<int> list = functionClass.IntCallBack(times, '-');
         for(int i = 0; i < list.Count; i ++)
         {
-            if (i == 0) catHours = 24 - list[i];
+            if (i == 0) catHours = 23 - list[i];
             else if (i == 1)
             {
                 catMinutes = 60 - list[i];
