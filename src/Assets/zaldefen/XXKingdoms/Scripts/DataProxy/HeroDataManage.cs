@@ -253,7 +253,7 @@ public class HeroDataManage
         {
             if (m_HeroData_Lsit[i].serverID == serverid)
             {
-                HeroData hero = m_HeroData_Lsit[i];
+                HeroData hero = BackHeroData(m_HeroData_Lsit[i]);
                 hero.atk += 12;
                 return hero;//返回是否出战
             }
