@@ -399,6 +399,8 @@ public class ArenaTests
             g.Click("PKSoul_ui/TargetWindow/ButtonCom");
             g.Wait(1);
             Assert.Equal(new[] { "1:1", "5:1" }, Me(g).Arena.Souls.OrderBy(x => x.TableId).Select(x => x.TableId + ":" + x.Count));
+            Assert.True(g.Has("Page_0/" + g.Host.Find("Icon_5").transform.parent.name + "/LabelType"));
+            Assert.Empty(Engine.Errors);
         }
     }
 

@@ -33,12 +33,15 @@ public class PKSoulOperation : MessageModel
 
 	private int equipPos;
 
+	private bool isSoulCountInit;
+
 	public void Init()
 	{
 		m_EquipSoul_List = new List<ServerSoulData>();
 		soul_List = PKDataManage.Instance.m_ServerSoulData_List;
 		m_EquipSoul_List = PKDataManage.Instance.m_EquipSoul_List;
 		CreateGrid();
+		isSoulCountInit = true;
 		for (int i = 0; i < 5; i++)
 		{
 			Transform transform = base.transform.Find("TargetWindow/SoulItemS/SoulItem_" + i);
@@ -112,7 +115,10 @@ public class PKSoulOperation : MessageModel
 			{
 				if (soul_List[i].serverId == m_EquipSoul_List[k].serverId)
 				{
-					PKDataManage.Instance.UpdateSoulCount(soul_List[i].soulId, false);
+					if (!isSoulCountInit)
+					{
+						PKDataManage.Instance.UpdateSoulCount(soul_List[i].soulId, false);
+					}
 					if (soul_List[i].count <= 0)
 					{
 						flag = false;
@@ -219,6 +225,15 @@ public class PKSoulOperation : MessageModel
 		}
 		else if (num == 1)
 		{
+			nowClickSoul = null;
+			for (int k = 0; k < item_List.Count; k++)
+			{
+				if (item_List[k] != null && WindowElementFunction.SoulIDValue(item_List[k]) == soulID)
+				{
+					nowClickSoul = item_List[k].transform;
+					break;
+				}
+			}
 			RequestSoulCommon(base.gameObject);
 		}
 	}
