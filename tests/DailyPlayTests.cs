@@ -116,6 +116,17 @@ public class DailyPlayTests
         }
     }
 
+    [Fact]
+    public void OnlyTheBoxesClaimedShowAsClaimed()
+    {
+        using (Game g = Game.Veteran(p => p.Claimed.Add("signBox " + Month + " 103")))
+        {
+            Open(g, "ButtonSign_0");
+            Assert.Equal("11", g.Host.Find("SignIn_ui/BottomElement/101/101/Background").GetComponent<UISprite>().spriteName);
+            Assert.Equal("32", g.Host.Find("SignIn_ui/BottomElement/103/103/Background").GetComponent<UISprite>().spriteName);
+        }
+    }
+
     const string Boxes = "DayTask_ui/BottomElement/";
 
     // Common midas touches from the main menu.

@@ -207,7 +207,7 @@ public class SignInOperation : MessageModel
             {
                 for (int j = 0; j < heepReward_list.Count; j++)
                 {
-                    if (i == j)
+                    if (heepReward_list[j] == (101 + i))
                     {
                         heepReward_list[j] = (101 + i);
                         path = (10 + i * 10 + 2) + "";
