@@ -122,8 +122,8 @@ public class ReadXML
 				xmlData.id = int.Parse (xmlElement.GetAttribute ("id"));
 				xmlData.name = xmlElement.GetAttribute ("name");
 				xmlData.needNum = int.Parse (xmlElement.GetAttribute ("needNum"));
-				xmlData.sailPriceArg = int.Parse (xmlElement.GetAttribute ("sailPrice"));
-				xmlData.sailPrice = int.Parse (xmlElement.GetAttribute ("sailPriceArg"));
+				xmlData.sailPriceArg = int.Parse (xmlElement.GetAttribute ("sailPriceArg"));
+				xmlData.sailPrice = int.Parse (xmlElement.GetAttribute ("sailPrice"));
 				xmlData.type = int.Parse (xmlElement.GetAttribute ("type"));
 				xmlData.compoundId = xmlElement.GetAttribute ("compoundId");
 				xmlData.introduce = xmlElement.GetAttribute ("introduce");
@@ -154,8 +154,8 @@ public class ReadXML
 				XmlElement xmlElement = node as XmlElement;
 				xmlData.id = int.Parse (xmlElement.GetAttribute ("id"));
 				xmlData.name = xmlElement.GetAttribute ("name");
-				xmlData.sailPriceArg = int.Parse (xmlElement.GetAttribute ("sailPrice"));
-				xmlData.sailPrice = int.Parse (xmlElement.GetAttribute ("sailPriceArg"));
+				xmlData.sailPriceArg = int.Parse (xmlElement.GetAttribute ("sailPriceArg"));
+				xmlData.sailPrice = int.Parse (xmlElement.GetAttribute ("sailPrice"));
 				xmlData.type = int.Parse (xmlElement.GetAttribute ("type"));
 				xmlData.introduce = xmlElement.GetAttribute ("introduce");
 				xmlData.overlap = int.Parse (xmlElement.GetAttribute ("overlap"));
