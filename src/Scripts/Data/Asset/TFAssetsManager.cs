@@ -53,7 +53,7 @@ public class TFAssetsManager:MonoBehaviour {
     public static string localResPath;
     public static string localResUrl;
     //streamingAsset路径
-    public static string streamingPath = "jar:file://" + Application.dataPath + "!/assets/";
+    public static string streamingPath;
     //服务器资源路径
     public static string serverResPath;
     public static string serverResUrl;
@@ -74,6 +74,7 @@ public class TFAssetsManager:MonoBehaviour {
 
     void Awake() {
         GetAppData();
+        streamingPath = Application.platform == RuntimePlatform.Android ? Application.streamingAssetsPath + "/" : "file://" + Application.streamingAssetsPath + "/";
         localResPath = Application.persistentDataPath + "/ExternalRes/";
         localResUrl = "file:///" + localResPath;
         if (!Directory.Exists(localResPath)) {
@@ -316,6 +317,9 @@ public class TFAssetsManager:MonoBehaviour {
         if (www.error == null && finishEvent != null) {
             //执行加载完成委托
             finishEvent(www);
+        } else if (www.error != null) {
+            Debug.LogWarning("资源下载失败" + url + " " + www.error);
+            TFTipPanelManager.GetInstance().OpenTipPanel(TFTipPanelManager.TipType.OneButton, string.Empty, "网络不给力，请检测网络是否开启。点击【确定】刷新试试！", () => StartCoroutine(Download(url, finishEvent)));
         }
 
         www.Dispose();
