@@ -542,9 +542,10 @@ public class TFGuideTool : MonoBehaviour {
         GameObject tip=null;
         if (isenable)
         {
-             if (null != tip)
+            Transform tiptrans = nulltower.transform.Find("InvalidTowerTip");
+             if (null != tiptrans)
             {
-                tip = nulltower.transform.Find("InvalidTowerTip").gameObject;
+                tip = tiptrans.gameObject;
                 Destroy(tip);
             }
         }
