@@ -108,7 +108,10 @@ public class TFNetWorkManager : MonoBehaviour
 		}
 		else
 		{
-			ResultFailEvent();
+			if(null != ResultFailEvent)
+			{
+				ResultFailEvent();
+			}
 			Debug.Log(www.error);
 		}
 		ClearDelegate();
