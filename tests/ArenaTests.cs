@@ -351,6 +351,24 @@ public class ArenaTests
     }
 
     [Fact]
+    public void TheRealTimeRankingTurnsAPageOnAndBack()
+    {
+        using (Game g = InArena((s, me, rival) => { for (int i = 0; i < 8; i++) s.AddPlayer("s2", "other0" + i, "pass", "其他" + i).Num = 20; }))
+        {
+            g.Click("TargetWindow/ButtonRank");
+            g.Wait(1);
+            g.Click("ButtonS/Toggle_RealTime");
+            g.Wait(1);
+            g.Click("RealTimePanel/ButtonRight");
+            g.Wait(1);
+            Assert.Equal("其他7", g.Text("RealTimePanel/Pageparent/Page_0/rank1/Two"));
+            g.Click("RealTimePanel/ButtoncLeft");
+            g.Wait(1);
+            Assert.Equal("[f9b232]对手", g.Text("RealTimePanel/Pageparent/Page_0/rank0/Two"));
+        }
+    }
+
+    [Fact]
     public void WarSoulsCombineByThreesAndEquip()
     {
         using (Game g = InArena((s, me, rival) => { s.AddSouls(me, 1, 4); s.AddSouls(me, 2, 1); }))

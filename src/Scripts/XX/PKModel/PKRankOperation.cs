@@ -310,11 +310,14 @@ public class PKRankOperation : MessageModel
     {
         if (count < 0 || count + interval < 0) { return; }
         string str = string.Empty;
+        int begin = count;
+        int end = count + interval;
         if (interval < 0)
         {
             nowTimeRankCount = count + interval;
             if (nowTimeRankCount == 8) { nowTimeRankCount = 0; }
             str = "&begin=" + (count + interval - 8) + "&end=" + (count + interval);
+            begin = count + interval - 8;
         }
         else
         {
@@ -324,8 +327,8 @@ public class PKRankOperation : MessageModel
 		string url = TFJSONDataType.GetInstance.RequestPath("jingjichang/operator.do;", "?type=" + type + str);
 		Dictionary<string, string> sendData = new Dictionary<string, string>();
 		sendData.Add("type", type);
-		sendData.Add("begin", count.ToString());
-		sendData.Add("end", (count + interval).ToString());
+		sendData.Add("begin", begin.ToString());
+		sendData.Add("end", end.ToString());
         StartCoroutine(WWWHeadquartersMsg(sendData, url, requestType));
         if (nowTimeRankCount == 0) { rankStartNum = 0; }
         else { rankStartNum = (nowTimeRankCount - 8); }
