@@ -36,6 +36,7 @@ public class TreasureHuntOperation : MessageModel {
     private int gridCount;
 
     void OnDestroy() {
+        TWFunctionClass.buyPropEvent_List.Remove(BuyMessage);
         important_List.Clear();
         huntNow_List.Clear();
     }
