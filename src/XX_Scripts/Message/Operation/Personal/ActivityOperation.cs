@@ -594,7 +594,7 @@ public class ActivityOperation : MessageModel
                     rtl.receieveStatus = 2;
                     break;
                 }
-                else if (targetNum > 0)
+                else if (targetNum > 0 && m_RecruitList[i].type == activityType && m_RecruitList[i].id == activityID)
                 {
                     if (m_RecruitList[i].hasReceieve != null)
                     {
@@ -613,7 +613,7 @@ public class ActivityOperation : MessageModel
         {
             for (int i = 0; i < m_ActivityList.Count; i++)
             {
-                if (activityType == 1)
+                if (activityType == 1 && m_ActivityList[i].activityType == activityType)
                 {
                     ActivityList ac = m_ActivityList[i];
                     ac.receieveStatue = 2;
