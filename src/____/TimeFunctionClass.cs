@@ -67,11 +67,11 @@ public class TimeFunctionClass  {
 		}
 			
 		public int ReturnSecondsSpan(int days,int hours, int minutes, int seconds,int milliseconds ){
-				TimeSpan timeSpan = new TimeSpan(0,0,0,0,milliseconds);		
+				TimeSpan timeSpan = new TimeSpan(days,hours,minutes,seconds,milliseconds);		
 				int hourss = timeSpan.Hours;
 				int minutess = timeSpan.Minutes;
 				int secondss = timeSpan.Seconds;
-				int _totalSeconds = ((hourss*60*60) + (minutess*60) + secondss);
+				int _totalSeconds = ((timeSpan.Days*24*60*60) + (hourss*60*60) + (minutess*60) + secondss);
 				return _totalSeconds;
 		}
 		
