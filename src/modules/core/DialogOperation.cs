@@ -133,7 +133,7 @@ public class DialogOperation : MonoBehaviour
 
 			height = labelDescText.height + labelDescText.fontSize + labelDescText.spacingY;
 			int strconvert = 0;
-			string[] strone = desc.Split('\n');
+			string[] strone = (desc ?? string.Empty).Split('\n');
 			for(int i=0;i<strone.Length;i++)
 			{
 				if(strconvert < JudgeStrLength(strone[i]))
