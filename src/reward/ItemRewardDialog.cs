@@ -26,10 +26,15 @@ public class ItemRewardDialog : MonoBehaviour {
 	/// <param name="pagecount">Pagecount.</param>
 	public void HuntRewardData(List<PropData> huntreward,int pagecount)
 	{
+		important_List = new List<PropData> ();
 		for (int i = 0; i < huntreward.Count; i++) {
 			if(huntreward[i].propID == 1 || huntreward[i].propID == 2 || huntreward[i].propID == 3)
 			{//   显示金币、经验或者功勋数
 				SetExpGold(huntreward[i].propID,huntreward[i].propStackCount);
+			}
+			else
+			{
+				important_List.Add(huntreward[i]);
 			}
 		}
 
