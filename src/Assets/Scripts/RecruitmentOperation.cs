@@ -38,6 +38,7 @@ public class RecruitmentOperation : MessageModel {
 	
 	void OnDestroy()
 	{
+		TWFunctionClass.buyPropEvent_List.Remove(BuyMessage);
 		this.m_HeroUpdate_List.Clear();
 		this.m_Lastlist.Clear();
 		Instance = null;

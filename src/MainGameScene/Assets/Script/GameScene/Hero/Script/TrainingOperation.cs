@@ -91,6 +91,7 @@ public class TrainingOperation : MessageModel {
 	private bool isArriveTime;
 
 	void OnDestroy(){
+		TWFunctionClass.buyPropEvent_List.Remove (BuyMessage);
 		mark_List = null;
 	}
 
