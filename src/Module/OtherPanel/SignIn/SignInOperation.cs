@@ -209,7 +209,6 @@ public class SignInOperation : MessageModel
                 {
                     if (heepReward_list[j] == (101 + i))
                     {
-                        heepReward_list[j] = (101 + i);
                         path = (10 + i * 10 + 2) + "";
                         break;
                     }
