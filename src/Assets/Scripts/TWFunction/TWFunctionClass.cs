@@ -1221,11 +1221,6 @@ public class TWFunctionClass
 		{
 			Transform btnTrans = string.IsNullOrEmpty(path) ? root : root.Find(path);
 			
-			if(path == string.Empty || path == null)
-			{
-				btnTrans = root;
-			}
-			
 			if(btnTrans!=null)
 			{
 				if(btnType == ButtonType.UIButton)
