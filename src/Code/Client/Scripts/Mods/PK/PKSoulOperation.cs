@@ -44,8 +44,8 @@ public class PKSoulOperation : MessageModel
 		isSoulCountInit = true;
 		for (int i = 0; i < 5; i++)
 		{
-			Transform transform = base.transform.Find("TargetWindow/SoulItemS/SoulItem_" + i);
-			equipSoulItemList.Add(transform.gameObject);
+			Transform soulItem = base.transform.Find("TargetWindow/SoulItemS/SoulItem_" + i);
+			equipSoulItemList.Add(soulItem.gameObject);
 		}
 		for (int j = 0; j < m_EquipSoul_List.Count; j++)
 		{
@@ -64,7 +64,7 @@ public class PKSoulOperation : MessageModel
 			UnityEngine.Object.Destroy(pageParent.gameObject);
 			pageParent = null;
 		}
-		int num = 0;
+		int hiddenCount = 0;
 		for (int i = 0; i < soul_List.Count; i++)
 		{
 			for (int j = 0; j < m_EquipSoul_List.Count; j++)
@@ -73,13 +73,13 @@ public class PKSoulOperation : MessageModel
 				{
 					if (soul_List[i].count <= 1)
 					{
-						num++;
+						hiddenCount++;
 					}
 					break;
 				}
 			}
 		}
-		CreatePageItem.totalCount = soul_List.Count - num;
+		CreatePageItem.totalCount = soul_List.Count - hiddenCount;
 		if (CreatePageItem.totalCount < 16)
 		{
 			CreatePageItem.totalCount = 16;
@@ -92,11 +92,11 @@ public class PKSoulOperation : MessageModel
 		pageParent = DrawPageFunction.CreateOtherPageTarget(parent, new Vector3(0f, -230f, 0f), new Vector3(170f, -36f, 0f), "XX_UI/PKModel/SoulPagePanel");
 		if (soul_List.Count == 0)
 		{
-			Transform transform = pageParent.Find("Panel/ClipPanel");
-			if (transform != null)
+			Transform clipPanel = pageParent.Find("Panel/ClipPanel");
+			if (clipPanel != null)
 			{
-				UIScrollView component = transform.gameObject.GetComponent<UIScrollView>();
-				component.enabled = false;
+				UIScrollView scrollView = clipPanel.gameObject.GetComponent<UIScrollView>();
+				scrollView.enabled = false;
 			}
 		}
 		FileItemElement();
@@ -104,13 +104,13 @@ public class PKSoulOperation : MessageModel
 
 	private void FileItemElement()
 	{
-		Transform transform = null;
+		Transform page = null;
 		Transform element = null;
-		int num = 0;
+		int shownCount = 0;
 		int j = 0;
 		for (int i = 0; i < soul_List.Count; i++)
 		{
-			bool flag = true;
+			bool isShown = true;
 			for (int k = 0; k < m_EquipSoul_List.Count; k++)
 			{
 				if (soul_List[i].serverId == m_EquipSoul_List[k].serverId)
@@ -121,23 +121,23 @@ public class PKSoulOperation : MessageModel
 					}
 					if (soul_List[i].count <= 0)
 					{
-						flag = false;
+						isShown = false;
 					}
 					break;
 				}
 			}
-			if (!flag)
+			if (!isShown)
 			{
 				continue;
 			}
-			if (num % 16 == 0)
+			if (shownCount % 16 == 0)
 			{
-				transform = pageParent.Find("Panel/ClipPanel/Gird/Page_" + num / 16);
+				page = pageParent.Find("Panel/ClipPanel/Gird/Page_" + shownCount / 16);
 				j = 0;
 			}
-			if (transform != null)
+			if (page != null)
 			{
-				element = transform.Find("item_" + j);
+				element = page.Find("item_" + j);
 			}
 			j++;
 			SetElement(element, soul_List[i]);
@@ -145,7 +145,7 @@ public class PKSoulOperation : MessageModel
 			{
 				item_List.Add(element.gameObject);
 			}
-			num++;
+			shownCount++;
 		}
 	}
 
@@ -159,12 +159,12 @@ public class PKSoulOperation : MessageModel
 		TWFunctionClass.BtnEvent(item, SoulItemBtnEvent, ButtonType.UIEventTrigger);
 		if (item != null)
 		{
-			UISprite[] componentsInChildren = item.gameObject.GetComponentsInChildren<UISprite>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			UISprite[] sprites = item.gameObject.GetComponentsInChildren<UISprite>();
+			for (int i = 0; i < sprites.Length; i++)
 			{
-				if (componentsInChildren[i].name.Length >= 4 && componentsInChildren[i].name.Substring(0, 4) == "Icon")
+				if (sprites[i].name.Length >= 4 && sprites[i].name.Substring(0, 4) == "Icon")
 				{
-					componentsInChildren[i].name = "Icon_" + soul.soulId;
+					sprites[i].name = "Icon_" + soul.soulId;
 					break;
 				}
 			}
@@ -203,27 +203,27 @@ public class PKSoulOperation : MessageModel
 
 	private void TotalRequestSoulCommon()
 	{
-		int num = 0;
+		int composableCount = 0;
 		for (int i = 0; i < soul_List.Count; i++)
 		{
 			if (soul_List[i].count >= 3)
 			{
-				num++;
+				composableCount++;
 				soulID = soul_List[i].soulId;
 			}
 		}
-		if (num > 1)
+		if (composableCount > 1)
 		{
 			string path = TFJSONDataType.GetInstance.RequestPath("zhanhun/operator.do;", "?type=yijianhecheng");
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			dictionary.Add("type", "yijianhecheng");
 			StartCoroutine(WWWHeadquartersMsg(dictionary, path, RequestMessageType.SOULYIJIANHECHENG));
 		}
-		else if (num == 0)
+		else if (composableCount == 0)
 		{
 			WarnWordsMessage("没有可合成的战魂");
 		}
-		else if (num == 1)
+		else if (composableCount == 1)
 		{
 			nowClickSoul = null;
 			for (int k = 0; k < item_List.Count; k++)
@@ -273,16 +273,16 @@ public class PKSoulOperation : MessageModel
 		}
 		if (m_EquipSoul_List.Count >= 5)
 		{
-			bool flag = false;
+			bool hasSameType = false;
 			for (int j = 0; j < m_EquipSoul_List.Count; j++)
 			{
 				if (equipSoul.type == m_EquipSoul_List[j].type)
 				{
-					flag = true;
+					hasSameType = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!hasSameType)
 			{
 				WarnWordsMessage("当前装备战旗已满，请先卸载");
 				return;
@@ -338,18 +338,18 @@ public class PKSoulOperation : MessageModel
 		if (equipPos > -1 && exchangeSoul != null)
 		{
 			PKDataManage.Instance.UpdateSoulCount(exchangeSoul.soulId, true);
-			Transform transform = null;
+			Transform exchangeItem = null;
 			SetEquipSoulItem(equipSoul, equipPos);
 			if (equipSoul.count > 0)
 			{
 				functionClass.PathChangeLabelText(nowClickSoul, "LabeNumber", equipSoul.count.ToString());
 				if (!IsTotalSoulList(exchangeSoul))
 				{
-					transform = ElementUnit(exchangeSoul.soulId);
+					exchangeItem = ElementUnit(exchangeSoul.soulId);
 				}
-				if (transform != null && !IsOldItem(transform.gameObject))
+				if (exchangeItem != null && !IsOldItem(exchangeItem.gameObject))
 				{
-					item_List.Add(transform.gameObject);
+					item_List.Add(exchangeItem.gameObject);
 					if (item_List.Count % 16 == 1)
 					{
 						CreateGrid();
@@ -391,10 +391,10 @@ public class PKSoulOperation : MessageModel
 				}
 				if (!IsTotalSoulList(soul_List[i]))
 				{
-					Transform transform = ElementUnit(soul_List[i].soulId);
-					if (transform != null && !IsOldItem(transform.gameObject))
+					Transform unloadItem = ElementUnit(soul_List[i].soulId);
+					if (unloadItem != null && !IsOldItem(unloadItem.gameObject))
 					{
-						item_List.Add(transform.gameObject);
+						item_List.Add(unloadItem.gameObject);
 					}
 				}
 				break;
@@ -404,16 +404,16 @@ public class PKSoulOperation : MessageModel
 
 	private void SetEquipSoulItem(ServerSoulData soul, int number)
 	{
-		Transform transform = base.transform.Find("TargetWindow/SoulItemS/SoulItem_" + number);
-		SetSoulElementFalse(transform);
+		Transform soulItem = base.transform.Find("TargetWindow/SoulItemS/SoulItem_" + number);
+		SetSoulElementFalse(soulItem);
 		string colorRGB = TFWordWithTableClass.GetInstance().GetColorRGB(soul.color);
-		functionClass.PathChangeLabelText(transform, "LabelType", colorRGB + soul.name + " Lv" + soul.level);
-		functionClass.PathChangeSprite(transform, "Color", "color_" + soul.color);
-		functionClass.PathChangeSprite(transform, "Icon", soul.itemIcon.ToString());
-		if (transform != null)
+		functionClass.PathChangeLabelText(soulItem, "LabelType", colorRGB + soul.name + " Lv" + soul.level);
+		functionClass.PathChangeSprite(soulItem, "Color", "color_" + soul.color);
+		functionClass.PathChangeSprite(soulItem, "Icon", soul.itemIcon.ToString());
+		if (soulItem != null)
 		{
-			Transform transform2 = transform.Find("Icon");
-			transform2.name = "Icon_" + soul.soulId;
+			Transform icon = soulItem.Find("Icon");
+			icon.name = "Icon_" + soul.soulId;
 		}
 	}
 
@@ -449,8 +449,8 @@ public class PKSoulOperation : MessageModel
 	public override void HandOutMesssage(JsonData json, RequestMessageType mesgtype)
 	{
 		base.HandOutMesssage(json, mesgtype);
-		string text = json["result"].ToString();
-		if (!(text == "1"))
+		string result = json["result"].ToString();
+		if (!(result == "1"))
 		{
 			return;
 		}
@@ -476,12 +476,12 @@ public class PKSoulOperation : MessageModel
 		case RequestMessageType.SOULYIJIANHECHENG:
 		{
 			PKDataManage.Instance.m_ServerSoulData_List.Clear();
-			JsonData jsonData = json["zhanhunList"];
-			for (int i = 0; i < jsonData.Count; i++)
+			JsonData zhanhunList = json["zhanhunList"];
+			for (int i = 0; i < zhanhunList.Count; i++)
 			{
-				if (jsonData[i] != null)
+				if (zhanhunList[i] != null)
 				{
-					ServerSoulData serverSoulData = PkServerData.Instance.JsonSoulData(jsonData[i]);
+					ServerSoulData serverSoulData = PkServerData.Instance.JsonSoulData(zhanhunList[i]);
 					for (int j = 0; j < m_EquipSoul_List.Count; j++)
 					{
 						if (m_EquipSoul_List[j].serverId == serverSoulData.serverId)
@@ -502,10 +502,10 @@ public class PKSoulOperation : MessageModel
 
 	private void ReceieveSoulCommon(JsonData json)
 	{
-		JsonData jsonData = json["delModel"];
-		int num = (int)jsonData["id"];
+		JsonData delModel = json["delModel"];
+		int delId = (int)delModel["id"];
 		PKDataManage.Instance.m_EquipSoul_List = m_EquipSoul_List;
-		if (num > 0)
+		if (delId > 0)
 		{
 			PKDataManage.Instance.UpdateSoulValue(soulID, 0);
 		}
@@ -513,8 +513,8 @@ public class PKSoulOperation : MessageModel
 		{
 			PKDataManage.Instance.UpdateSoulValue(soulID, soulCount % 3);
 		}
-		JsonData jsonData2 = json["gainZhanhun"];
-		ServerSoulData soulData = PkServerData.Instance.JsonSoulData(jsonData2);
+		JsonData gainZhanhun = json["gainZhanhun"];
+		ServerSoulData soulData = PkServerData.Instance.JsonSoulData(gainZhanhun);
 		PKDataManage.Instance.AddSoulData(soulData);
 		soul_List = PKDataManage.Instance.m_ServerSoulData_List;
 		for (int i = 0; i < soul_List.Count; i++)
@@ -546,10 +546,10 @@ public class PKSoulOperation : MessageModel
 				CreateGrid();
 				return;
 			}
-			Transform transform = ElementUnit(soulData.soulId);
-			if (transform != null && !IsOldItem(transform.gameObject))
+			Transform soulItem = ElementUnit(soulData.soulId);
+			if (soulItem != null && !IsOldItem(soulItem.gameObject))
 			{
-				item_List.Add(transform.gameObject);
+				item_List.Add(soulItem.gameObject);
 			}
 			ServerSoulData soulDataById = PKDataManage.Instance.GetSoulDataById(soulID);
 			if (soulDataById != null)
@@ -573,10 +573,10 @@ public class PKSoulOperation : MessageModel
 		}
 		else
 		{
-			ServerSoulData soulDataById2 = PKDataManage.Instance.GetSoulDataById(soulID);
-			if (soulDataById2 != null)
+			ServerSoulData soulDataById = PKDataManage.Instance.GetSoulDataById(soulID);
+			if (soulDataById != null)
 			{
-				functionClass.PathChangeLabelText(nowClickSoul, "LabeNumber", soulDataById2.count.ToString());
+				functionClass.PathChangeLabelText(nowClickSoul, "LabeNumber", soulDataById.count.ToString());
 			}
 		}
 	}
@@ -587,29 +587,29 @@ public class PKSoulOperation : MessageModel
 		{
 			return;
 		}
-		UILabel[] componentsInChildren = item.gameObject.GetComponentsInChildren<UILabel>();
-		if (componentsInChildren != null)
+		UILabel[] labels = item.gameObject.GetComponentsInChildren<UILabel>();
+		if (labels != null)
 		{
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			for (int i = 0; i < labels.Length; i++)
 			{
-				if (componentsInChildren[i].name != "LabeNumber")
+				if (labels[i].name != "LabeNumber")
 				{
-					componentsInChildren[i].name = "LabelType";
+					labels[i].name = "LabelType";
 				}
-				componentsInChildren[i].text = string.Empty;
+				labels[i].text = string.Empty;
 			}
 		}
-		UISprite[] componentsInChildren2 = item.gameObject.GetComponentsInChildren<UISprite>();
-		if (componentsInChildren2 != null)
+		UISprite[] sprites = item.gameObject.GetComponentsInChildren<UISprite>();
+		if (sprites != null)
 		{
-			for (int j = 0; j < componentsInChildren2.Length; j++)
+			for (int j = 0; j < sprites.Length; j++)
 			{
-				if (componentsInChildren2[j] != null && componentsInChildren2[j].name != "OtherSprite")
+				if (sprites[j] != null && sprites[j].name != "OtherSprite")
 				{
-					componentsInChildren2[j].gameObject.SetActive(false);
-					if (componentsInChildren2[j].name.Length >= 4 && componentsInChildren2[j].name.Substring(0, 4) == "Icon")
+					sprites[j].gameObject.SetActive(false);
+					if (sprites[j].name.Length >= 4 && sprites[j].name.Substring(0, 4) == "Icon")
 					{
-						componentsInChildren2[j].name = "Icon";
+						sprites[j].name = "Icon";
 					}
 				}
 			}
@@ -647,45 +647,45 @@ public class PKSoulOperation : MessageModel
 
 	private void SetPKSkillAttribute()
 	{
-		float num = 0f;
-		string text = string.Empty;
-		string text2 = string.Empty;
-		int num2 = 0;
+		float fightValue = 0f;
+		string leftText = string.Empty;
+		string rightText = string.Empty;
+		int attributeCount = 0;
 		for (int i = 1; i < 15; i++)
 		{
 			if (i != 2 && i != 3)
 			{
-				num = 0f;
-				string text3 = TFWordWithTableClass.GetInstance().GetSoulAttributeDesc(i);
+				fightValue = 0f;
+				string line = TFWordWithTableClass.GetInstance().GetSoulAttributeDesc(i);
 				for (int j = 0; j < m_EquipSoul_List.Count; j++)
 				{
 					if (m_EquipSoul_List[j].type == i)
 					{
-						num = StoreXMLDataManage.GetInstance.GetSoulFightValue(m_EquipSoul_List[j].soulId, m_EquipSoul_List[j].type);
+						fightValue = StoreXMLDataManage.GetInstance.GetSoulFightValue(m_EquipSoul_List[j].soulId, m_EquipSoul_List[j].type);
 						break;
 					}
 				}
-				if (num > 0f)
+				if (fightValue > 0f)
 				{
-					text3 = text3 + " [00CDCD]+" + num * 100f + "%[-]\n";
+					line = line + " [00CDCD]+" + fightValue * 100f + "%[-]\n";
 				}
 				else
 				{
-					text3 = text3 + " +" + num * 100f + "%\n";
+					line = line + " +" + fightValue * 100f + "%\n";
 				}
-				num2++;
-				if (num2 % 2 == 0)
+				attributeCount++;
+				if (attributeCount % 2 == 0)
 				{
-					text2 += text3;
+					rightText += line;
 				}
 				else
 				{
-					text += text3;
+					leftText += line;
 				}
 			}
 		}
-		functionClass.PathChangeLabelText(base.transform, "TargetWindow/AttackPowerLeft", text);
-		functionClass.PathChangeLabelText(base.transform, "TargetWindow/AttackPowerRight", text2);
+		functionClass.PathChangeLabelText(base.transform, "TargetWindow/AttackPowerLeft", leftText);
+		functionClass.PathChangeLabelText(base.transform, "TargetWindow/AttackPowerRight", rightText);
 	}
 
 	private bool IsTotalSoulList(ServerSoulData soul)
@@ -694,8 +694,8 @@ public class PKSoulOperation : MessageModel
 		{
 			if (item_List[i] != null)
 			{
-				int num = WindowElementFunction.SoulIDValue(item_List[i]);
-				if (num == soul.soulId)
+				int itemSoulId = WindowElementFunction.SoulIDValue(item_List[i]);
+				if (itemSoulId == soul.soulId)
 				{
 					functionClass.PathChangeLabelText(item_List[i].transform, "LabeNumber", soul.count.ToString());
 					return true;
@@ -707,47 +707,47 @@ public class PKSoulOperation : MessageModel
 
 	private Transform ElementUnit(int id)
 	{
-		int num = 0;
+		int pageIndex = 0;
 		if (item_List.Count > 16)
 		{
-			num = item_List.Count / 16;
+			pageIndex = item_List.Count / 16;
 		}
-		Transform transform = pageParent.Find("Panel/ClipPanel/Gird/Page_" + num);
-		if (transform == null)
+		Transform page = pageParent.Find("Panel/ClipPanel/Gird/Page_" + pageIndex);
+		if (page == null)
 		{
 			return null;
 		}
-		int num2 = 0;
+		int slot = 0;
 		if (item_List.Count <= 16)
 		{
-			num2 = item_List.Count;
+			slot = item_List.Count;
 		}
 		else
 		{
-			num2 = item_List.Count % 16;
+			slot = item_List.Count % 16;
 		}
-		Transform transform2 = transform.Find("item_" + num2);
+		Transform item = page.Find("item_" + slot);
 		for (int i = 0; i < soul_List.Count; i++)
 		{
 			if (soul_List[i].soulId == id)
 			{
-				SetElement(transform2, soul_List[i]);
+				SetElement(item, soul_List[i]);
 				break;
 			}
 		}
-		return transform2;
+		return item;
 	}
 
 	private void ResultIconObj(GameObject obj)
 	{
 		if (obj != null)
 		{
-			UISprite[] componentsInChildren = obj.GetComponentsInChildren<UISprite>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			UISprite[] sprites = obj.GetComponentsInChildren<UISprite>();
+			for (int i = 0; i < sprites.Length; i++)
 			{
-				if (componentsInChildren[i].name.Length >= 4 && componentsInChildren[i].name.Substring(0, 4) == "Icon")
+				if (sprites[i].name.Length >= 4 && sprites[i].name.Substring(0, 4) == "Icon")
 				{
-					componentsInChildren[i].name = "Icon_0";
+					sprites[i].name = "Icon_0";
 					break;
 				}
 			}
