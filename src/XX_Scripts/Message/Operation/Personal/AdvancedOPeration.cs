@@ -66,10 +66,7 @@ public class AdvancedOPeration : MessageModel
     private void SetTower(string tower, Color color, int posy)
     {
         Transform tf1 = base.transform.Find("WindowPanel/Center/" + tower);
-        for (int i = tf1.childCount - 1; i >= 0; i--)
-        {
-            Destroy(tf1.GetChild(i).gameObject);
-        }
+        TFGameManager.instance.DestroyParentChild(tf1);
         GameObject mhero = TFGameManager.instance.CreateUITower(towerId, new Vector3(0, posy, 0), tf1);
         TFTowerManager tem = mhero.GetComponent<TFTowerManager>();
         if (tem != null)
