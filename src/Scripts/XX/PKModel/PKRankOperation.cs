@@ -316,13 +316,13 @@ public class PKRankOperation : MessageModel
         {
             nowTimeRankCount = count + interval;
             if (nowTimeRankCount == 8) { nowTimeRankCount = 0; }
-            str = "&begin=" + (count + interval - 8) + "&end=" + (count + interval);
             begin = count + interval - 8;
+            str = "&begin=" + begin + "&end=" + end;
         }
         else
         {
             nowTimeRankCount = count + interval;
-            str = "&begin=" + count + "&end=" + (count + interval);
+            str = "&begin=" + begin + "&end=" + end;
         }
 		string url = TFJSONDataType.GetInstance.RequestPath("jingjichang/operator.do;", "?type=" + type + str);
 		Dictionary<string, string> sendData = new Dictionary<string, string>();
