@@ -313,24 +313,24 @@ public class GameRankOperation : MessageModel
     void JsonDataRankData(JsonData json)
     {
         string rankkey = string.Empty;
-        string num1 = string.Empty;
-        string num2 = string.Empty;
-        string num3 = string.Empty;
+        string threeKey = string.Empty;
+        string fourKey = string.Empty;
+        string fiveKey = string.Empty;
         switch (rankType)
         {
             case "levelRank":
                 rankkey = "levelRankList";
 
-                num1 = "level";
-                num2 = "vipLevel";
-                num3 = "starNum";
+                threeKey = "level";
+                fourKey = "vipLevel";
+                fiveKey = "starNum";
                 break;
             case "heroRank":
                 rankkey = "heroRankList";
 
-                num1 = "vipLevel";
-                num2 = "orangeNum";
-                num3 = "purpleNum";
+                threeKey = "vipLevel";
+                fourKey = "orangeNum";
+                fiveKey = "purpleNum";
                 break;
         }
         JsonData rankData = json[rankkey];
@@ -346,9 +346,9 @@ public class GameRankOperation : MessageModel
                     RankData data = new RankData();
                     data.One = maxRank;
                     data.Two = rankData[i]["name"].ToString();
-                    data.Three = (int)rankData[i][num1];
-                    data.Four = (int)rankData[i][num2];
-                    data.five = (int)rankData[i][num3];
+                    data.Three = (int)rankData[i][threeKey];
+                    data.Four = (int)rankData[i][fourKey];
+                    data.five = (int)rankData[i][fiveKey];
                     rankData_List.Add(data);
                 }
             }
