@@ -353,13 +353,13 @@ public class EvolutionOperation : MessageModel
          HeroData data = HeroDataManage.GetInstance.GetHeroServerIdData(id);
          Transform target1 = nowRandHero.Find("Background");
          functionClass.ChangeSprite(target1, "professBg_"+data.star, 80, 80);
-         Transform flag = nowRandHero.transform.Find("HandIcon");
-         if (flag == null)
+         Transform headIcon = nowRandHero.transform.Find("HandIcon");
+         if (headIcon == null)
          {
-             flag = nowRandHero.GetComponentInChildren<UITexture>().transform;
+             headIcon = nowRandHero.GetComponentInChildren<UITexture>().transform;
          }
-            LoadTexture.GetInsatnce.FindBundleTexture(data.headIconID, TextureType.HeroHead, flag);
-         functionClass.SetTextureSize(flag, 80, 80, data.serverID.ToString());
+            LoadTexture.GetInsatnce.FindBundleTexture(data.headIconID, TextureType.HeroHead, headIcon);
+         functionClass.SetTextureSize(headIcon, 80, 80, data.serverID.ToString());
          GameObject target2 = nowRandHero.Find("Choose").gameObject;
          target2.SetActive(true);
          string name = TFWordWithTableClass.GetInstance().GetColorRGB(data.color) + StoreXMLDataManage.GetInstance.GetHeroName(data.tableId);
