@@ -309,7 +309,6 @@ public class PKRankOperation : MessageModel
     private void RequestOpenPKRank(int count, int interval, string type, RequestMessageType requestType)
     {
         if (count < 0 || count + interval < 0) { return; }
-        string str = string.Empty;
         int begin = count;
         int end = count + interval;
         if (interval < 0)
@@ -317,13 +316,12 @@ public class PKRankOperation : MessageModel
             nowTimeRankCount = count + interval;
             if (nowTimeRankCount == 8) { nowTimeRankCount = 0; }
             begin = count + interval - 8;
-            str = "&begin=" + begin + "&end=" + end;
         }
         else
         {
             nowTimeRankCount = count + interval;
-            str = "&begin=" + begin + "&end=" + end;
         }
+        string str = "&begin=" + begin + "&end=" + end;
 		string url = TFJSONDataType.GetInstance.RequestPath("jingjichang/operator.do;", "?type=" + type + str);
 		Dictionary<string, string> sendData = new Dictionary<string, string>();
 		sendData.Add("type", type);
