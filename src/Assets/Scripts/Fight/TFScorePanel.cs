@@ -190,17 +190,17 @@ public class TFScorePanel : MonoBehaviour {
     public void ClickOpenFailHelp() {
         ClickClosePanel();
         UIButton btn = UIButton.current;
-        StartCoroutine(OpenFailHelpPanel(btn.name));
+        MainSceneOperation.Instance.StartCoroutine(OpenFailHelpPanel(btn.name));
     }
 
     IEnumerator OpenFailHelpPanel(string id) {
         yield return new WaitForSeconds(0.3f);
         if (id == "Button1") {
-            MainSceneOperation.Instance.BtnEvent(MainBtnEvent.BtnRecrute, gameObject);
+            MainSceneOperation.Instance.BtnEvent(MainBtnEvent.BtnRecrute, MainSceneOperation.Instance.gameObject);
         } else if (id == "Button2") {
-            MainSceneOperation.Instance.BtnEvent(MainBtnEvent.BtnStrengthe, gameObject);
+            MainSceneOperation.Instance.BtnEvent(MainBtnEvent.BtnStrengthe, MainSceneOperation.Instance.gameObject);
         } else if (id == "Button3") {
-            MainSceneOperation.Instance.BtnEvent(MainBtnEvent.BtnTrain, gameObject);
+            MainSceneOperation.Instance.BtnEvent(MainBtnEvent.BtnTrain, MainSceneOperation.Instance.gameObject);
         }
     }
 }
